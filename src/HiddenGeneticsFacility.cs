@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Same state rules as SaintMaizeHospital, inherited through SaintMaizeGeneticsLab.
+/// </summary>
+public class HiddenGeneticsFacility : SaintMaizeGeneticsLab {}
