@@ -316,7 +316,7 @@ namespace UnityEngine
         internal IEnumerator routine;
         internal object waiting;
         internal double resumeAt;
-        internal bool realtime, done;
+        internal bool done;
         internal int steppedFrame;
     }
 
