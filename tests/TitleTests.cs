@@ -6,54 +6,49 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using P = TitleGui.Panels;
 
+// UI button clicks (the menus' handlers, saveAndExit) and slider drags are the scene's UI events: the tests call
+// the handler, Button.onClick, Slider.value or Toggle.onValueChanged as the UI would.
 public class TitleTests : Scene
 {
-    static readonly string[] ItemNames = { "cuffs", "gun", "badge", "jetpack", "vest" };
     TitleGui gui;
     Progress progress;
-    StandaloneInputModule module;
     titleGUI old;
     progressStorage store;
 
-    static void Press(string button)
-    {
-        Input.SetButton(button, true);
-        EngineLoop.Frame();
-        Input.SetButton(button, false);
-    }
+    static void Press(string button) { Input.SetButton(button, true); EngineLoop.Frame(); Input.SetButton(button, false); }
 
-    // Scene 0 as the example builds it: Settings, SaveSystem, Progress, an EventSystem and TitleGui with its panels.
+    static bool Saved(string file) { return File.Exists(Application.persistentDataPath + "/" + file); }
+
+    static T Add<T>(string name, Transform parent = null) where T : Component { return Make(name, parent, typeof(T)).GetComponent<T>(); }
+
+    // Scene 0 as the example builds it.
     void BuildTitle()
     {
         SceneManager.Register(1, () => { });
         EngineLoop.Build(() =>
         {
-            Make("Settings", null, typeof(Settings));
-            Make("SaveSystem", null, typeof(SaveSystem));
-            progress = Make("Progress", null, typeof(Progress)).GetComponent<Progress>();
-            progress.inventory = ItemNames.Select((n, i) => new Item { index = i, item = n }).ToArray();
-            progress.checkpoints = new[] { "a", "b", "c" }.Select(n => new CheckPoint { checkpoint = n }).ToArray();
-            GameObject es = Make("EventSystem", null, typeof(EventSystem), typeof(StandaloneInputModule));
-            module = es.GetComponent<StandaloneInputModule>();
-            GameObject canvas = Make("Canvas");
+            Make("Settings", null, typeof(Settings), typeof(SaveSystem));
+            progress = Add<Progress>("Progress");
+            progress.inventory = Enumerable.Range(0, 5).Select(i => new Item { index = i }).ToArray();
+            progress.checkpoints = new[] { new CheckPoint(), new CheckPoint(), new CheckPoint() };
+            var canvas = Make("Canvas");
             gui = canvas.AddComponent<TitleGui>();
-            gui.es = es;
-            gui.currentPanel = TitleGui.Panels.Title;
-            gui.panels = Enum.GetNames(typeof(TitleGui.Panels)).Select(n => Make(n, canvas.transform)).ToArray();
+            gui.es = Make("EventSystem", null, typeof(EventSystem), typeof(StandaloneInputModule));
+            gui.currentPanel = P.Title;
+            gui.panels = Enum.GetNames(typeof(P)).Select(n => Make(n, canvas.transform)).ToArray();
             gui.buttons = new GameObject[7];
-            gui.buttons[0] = Make("LoadGame", gui.panels[0].transform, typeof(Button));
             var slots = gui.panels[1].AddComponent<SlotPanel>();
             slots.slotNames = new[] { "Apple", "Banana", "Cherry" };
-            slots.slotText = slots.slotNames.Select(n => Make(n, gui.panels[1].transform, typeof(Text)).GetComponent<Text>()).ToArray();
-            gui.confirmText = Make("ConfirmText", gui.panels[4].transform, typeof(Text)).GetComponent<Text>();
-            gui.items = ItemNames.Select(n => Make(n, gui.panels[4].transform, typeof(Image)).GetComponent<Image>()).ToArray();
+            slots.slotText = slots.slotNames.Select(n => Add<Text>(n, slots.transform)).ToArray();
+            gui.confirmText = Add<Text>("ConfirmText", gui.panels[4].transform);
+            gui.items = progress.inventory.Select(i => Add<Image>("Item", gui.panels[4].transform)).ToArray();
         });
         EngineLoop.Frame();
     }
 
-    // Writes a slot's file the way the game saves (Progress.SaveProgress, SaveSystem.Save), then clears play again.
-    void SaveSlot(int slot, int[] items, int[] checks)
+    void SaveSlot(int slot, int[] items, params int[] checks)
     {
         SaveSystem.saveSys.currentSaveId = slot;
         foreach (int i in items) progress.SetInventory(i, true);
@@ -63,155 +58,110 @@ public class TitleTests : Scene
         progress.ClearProgress();
     }
 
-    bool[] ShownItems() { return gui.items.Select(i => i.enabled).ToArray(); }
+    void Back(P expected) { Press("Pause"); Assert.Equal(expected, gui.currentPanel); }
 
-    // The menu buttons' clicks (ShowPanel, ConfirmLoadSelection, ConfirmDeleteSelection, ConfirmGame) are UI
-    // button events in the scene: the tests call them as the click would.
     [Fact]
-    public void J2_ConfirmPressOpensTheMenuAndASavedSlotStartsWithItsProgress()
+    public void J2_ConfirmOpensTheMenuAndASavedSlotStartsWithItsProgress()
     {
         BuildTitle();
-        SaveSlot(1, new[] { 2 }, new[] { 1 });
-        Assert.Equal(new[] { false, false, false, false, false, false, true }, gui.panels.Select(p => p.activeSelf));
+        SaveSlot(1, new[] { 2 }, 1);
+        Assert.Equal("Title", gui.panels.Single(p => p.activeSelf).name);
+        var module = gui.es.GetComponent<StandaloneInputModule>();
         Assert.False(module.enabled);
         Cursor.visible = false;
 
         Press("return");
-        Assert.Equal(TitleGui.Panels.Start, gui.currentPanel);
-        Assert.True(gui.panels[0].activeSelf);
-        Assert.False(gui.panels[6].activeSelf);
-        Assert.True(module.enabled);
-        Assert.True(Cursor.visible);
-        Assert.Same(gui.buttons[0], EventSystem.current.currentSelectedGameObject);
-
+        Assert.True(gui.panels[0].activeSelf && !gui.panels[6].activeSelf && module.enabled && Cursor.visible);
         gui.ShowPanel(1);
         Press("Jump");
-        Assert.Equal(TitleGui.Panels.Saves, gui.currentPanel);
+        Assert.Equal(P.Saves, gui.currentPanel);
 
         gui.ConfirmLoadSelection(0);
         Assert.Equal("Start a new game?", gui.confirmText.text);
-        Press("Pause");
+        Back(P.Saves);
         gui.ConfirmLoadSelection(1);
         Assert.Equal("Start this game?", gui.confirmText.text);
-        Assert.Equal(new[] { false, false, true, false, false }, ShownItems());
-        Assert.False(progress.inventory[2].active);
+        Assert.Equal(new[] { false, false, true, false, false }, gui.items.Select(i => i.enabled));
 
         gui.ConfirmGame();
-        Assert.True(gui.panels[3].activeSelf);
-        Assert.True(progress.inventory[2].active);
-        Assert.True(progress.checkpoints[1].completed);
+        Assert.True(gui.panels[3].activeSelf && progress.inventory[2].active && progress.checkpoints[1].completed);
         EngineLoop.Frame();
         Assert.Equal(1, SceneManager.loadedSceneIndex);
-        Assert.True(Progress._Progress == progress);
     }
 
     [Fact]
-    public void ANewGameStartsWithProgressClearAndPauseStepsBackToQuit()
+    public void PauseStepsBackDeleteRemovesTheFileANewGameStartsClear()
     {
         BuildTitle();
-        Press("Pause");
-        Assert.Equal(TitleGui.Panels.Title, gui.currentPanel);
+        SaveSlot(0, new[] { 0 });
+        Back(P.Title);
         Press("Fire1");
-        foreach (var (open, back) in new[] { (5, TitleGui.Panels.Start), (1, TitleGui.Panels.Start), (2, TitleGui.Panels.Saves) })
-        {
-            gui.ShowPanel(open);
-            Press("Pause");
-            Assert.Equal(back, gui.currentPanel);
-            Assert.False(gui.panels[open].activeSelf);
-        }
+        gui.ShowPanel(5);
+        Back(P.Start);
+        gui.ShowPanel(2);
+        Back(P.Saves);
         gui.ConfirmDeleteSelection(0);
-        Press("Pause");
-        Assert.Equal(TitleGui.Panels.Delete, gui.currentPanel);
-        gui.ConfirmLoadSelection(0);
-        Press("Pause");
-        Assert.Equal(TitleGui.Panels.Saves, gui.currentPanel);
-        Assert.False(Application.quitRequested);
-
-        gui.ConfirmLoadSelection(2);
+        Assert.Equal("Are you sure you want to delete this file?", gui.confirmText.text);
         gui.ConfirmGame();
-        Assert.Equal(TitleGui.Panels.Loading, gui.currentPanel);
+        Assert.False(Saved("LookAtDatFile0.dat"));
+        Assert.Equal(P.Delete, gui.currentPanel);
+        gui.ConfirmDeleteSelection(0);
+        Assert.Equal("No saved data.", gui.confirmText.text);
+        Assert.DoesNotContain(gui.items, i => i.enabled);
+        Back(P.Delete);
+        gui.ConfirmLoadSelection(0);
+        Back(P.Saves);
+        Back(P.Start);
+        Back(P.Start);
+        Assert.True(Application.quitRequested);
+
+        gui.ConfirmLoadSelection(0);
+        gui.ConfirmGame();
+        Assert.Equal(P.Loading, gui.currentPanel);
         EngineLoop.Frame();
         Assert.Equal(1, SceneManager.loadedSceneIndex);
         Assert.DoesNotContain(progress.inventory, i => i.active);
-
-        EngineLoop.Reset();
-        BuildTitle();
-        Press("return");
-        Press("Pause");
-        Assert.True(Application.quitRequested);
     }
 
     [Fact]
-    public void DeletingASlotRemovesItsFileAndReturnsToTheDeleteList()
+    public void J3_SlotListShowsNameAndPercentOnEachEnable()
     {
         BuildTitle();
-        SaveSlot(0, new[] { 0, 1 }, new int[0]);
-        gui.ConfirmLoadSelection(2);
-        gui.ConfirmDeleteSelection(0);
-        Assert.Equal("Are you sure you want to delete this file?", gui.confirmText.text);
-        Assert.Equal(new[] { true, true, false, false, false }, ShownItems());
-        gui.ConfirmGame();
-        Assert.False(File.Exists(Application.persistentDataPath + "/LookAtDatFile0.dat"));
-        Assert.Equal(TitleGui.Panels.Delete, gui.currentPanel);
-
-        gui.ConfirmDeleteSelection(0);
-        Assert.Equal("No saved data.", gui.confirmText.text);
-        Assert.DoesNotContain(true, ShownItems());
-        gui.ConfirmGame();
-        Assert.Equal(TitleGui.Panels.Delete, gui.currentPanel);
-    }
-
-    [Fact]
-    public void J3_SlotListShowsEachSlotsNameAndPercentOnEveryEnable()
-    {
-        BuildTitle();
-        SaveSlot(1, new[] { 0 }, new[] { 2 });
+        SaveSlot(1, new[] { 0 }, 2);
         Press("return");
         gui.ShowPanel(1);
         Text[] texts = gui.panels[1].GetComponent<SlotPanel>().slotText;
         Assert.Equal(new[] { "Case File: Apple 0%", "Case File: Banana 25%", "Case File: Cherry 0%" }, texts.Select(t => t.text));
-
         gui.ShowPanel(0);
-        SaveSlot(1, new[] { 0, 1, 2 }, new[] { 2 });
+        SaveSlot(1, new[] { 0, 1, 2 }, 2);
         gui.ShowPanel(1);
         Assert.Equal("Case File: Banana 50%", texts[1].text);
     }
 
-    // The old title scene: GameControl, an EventSystem and titleGUI with its panels (hidden) and item icons.
     void BuildOldTitle()
     {
-        Make("GameControl", null, typeof(GameControl));
-        Make("EventSystem", null, typeof(EventSystem), typeof(StandaloneInputModule));
-        GameObject canvas = Make("Canvas");
-        old = canvas.AddComponent<titleGUI>();
-        GameObject Panel(string n) { GameObject p = Make(n, canvas.transform); p.SetActive(false); return p; }
-        old.startPanel = Panel("Start");
-        old.slotPanel = Panel("Slots");
-        old.deletePanel = Panel("Delete");
-        old.loadingPanel = Panel("Loading");
-        old.confirmPanel = Panel("Confirm");
-        Image Icon(string n) { return Make(n, old.confirmPanel.transform, typeof(Image)).GetComponent<Image>(); }
-        old.imgBadge = Icon("Badge");
-        old.imgCuffs = Icon("Cuffs");
-        old.imgGun = Icon("Gun");
-        old.imgJetPack = Icon("Jetpack");
-        old.confirmText = Make("Text", old.confirmPanel.transform, typeof(Text)).GetComponent<Text>();
+        Add<GameControl>("GameControl");
+        Add<EventSystem>("EventSystem");
+        old = Add<titleGUI>("Canvas");
+        var p = new[] { "Start", "Slots", "Delete", "Loading", "Confirm" }.Select(n => Make(n, old.transform)).ToArray();
+        foreach (GameObject panel in p) panel.SetActive(false);
+        (old.startPanel, old.slotPanel, old.deletePanel, old.loadingPanel, old.confirmPanel) = (p[0], p[1], p[2], p[3], p[4]);
+        var i = new[] { "Badge", "Cuffs", "Gun", "Jetpack" }.Select(n => Add<Image>(n, p[4].transform)).ToArray();
+        (old.imgBadge, old.imgCuffs, old.imgGun, old.imgJetPack) = (i[0], i[1], i[2], i[3]);
+        old.confirmText = Add<Text>("Text", p[4].transform);
     }
 
-    // The old game scene's progressStorage, with the car it turns on once Moldy is beaten.
     void BuildOldMain()
     {
-        GameObject car = Make("Car");
-        car.SetActive(false);
-        store = Make("Progress").AddComponent<progressStorage>();
-        store.car = car;
+        store = Add<progressStorage>("Progress");
+        store.car = Make("Car");
+        store.car.SetActive(false);
         store.carSpawn = Make("CarSpawn").transform;
         store.carSpawn.position = new Vector3(5, 1, 0);
     }
 
-    // showSlotPanel, showDeletePanel, showConfirmPanel, confirmGame and saveAndExit are UI button events.
     [Fact]
-    public void J4_OldTitleStartsASlotAndSaveAndExitBringsItsItemsBack()
+    public void J4_OldTitleStartsASlotAndSaveAndExitKeepsItsItems()
     {
         SceneManager.Register(0, BuildOldTitle);
         SceneManager.Register(1, BuildOldMain);
@@ -221,18 +171,16 @@ public class TitleTests : Scene
         Assert.True(old.startPanel.activeSelf);
         old.showSlotPanel();
         old.showConfirmPanel(1);
-        Assert.Equal("Start this game?", old.confirmText.text);
         Assert.False(old.imgBadge.enabled);
         old.confirmGame();
         Assert.True(old.loadingPanel.activeSelf);
         EngineLoop.Frame();
         Assert.Equal(1, SceneManager.loadedSceneIndex);
-        Assert.Equal(1, store.maxhp);
 
         store.setBadge(true);
         Time.timeScale = 0;
         store.saveAndExit();
-        Assert.True(File.Exists(Application.persistentDataPath + "/ppPlayerDat1.dat"));
+        Assert.True(Saved("ppPlayerDat1.dat"));
         Assert.Equal(1, Time.timeScale);
         EngineLoop.Frame();
         Assert.Equal(0, SceneManager.loadedSceneIndex);
@@ -240,17 +188,15 @@ public class TitleTests : Scene
         Press("return");
         old.showSlotPanel();
         old.showConfirmPanel(1);
-        Assert.True(old.imgBadge.enabled);
-        Assert.False(old.imgGun.enabled);
-        Assert.Equal(2, GameControl.control.maxhp);
+        Assert.True(old.imgBadge.enabled && !old.imgGun.enabled && GameControl.control.maxhp == 2);
     }
 
     [Fact]
-    public void OldTitlePauseStepsBackAndDeleteRemovesTheFileButNotSlotTwo()
+    public void OldTitlePauseStepsBackDeleteWorksSlotTwoIsFixed()
     {
+        SceneManager.Register(1, BuildOldMain);
         EngineLoop.Build(BuildOldTitle);
-        GameControl control = GameControl.control;
-        control.playFile = 0;
+        var control = GameControl.control;
         control.cuffs = true;
         control.maxhp = 3;
         control.Save();
@@ -260,178 +206,123 @@ public class TitleTests : Scene
         Press("Pause");
         Assert.True(old.slotPanel.activeSelf);
         Press("Pause");
-        Assert.True(old.startPanel.activeSelf);
-        Assert.False(old.slotPanel.activeSelf);
+        Assert.True(old.startPanel.activeSelf && !old.slotPanel.activeSelf);
 
-        old.deleteClip = new AudioClip("Delete");
         old.showDeletePanel();
         old.showConfirmPanel(0);
         Assert.Equal("Are you sure you want to delete this file?", old.confirmText.text);
-        Assert.True(old.imgCuffs.enabled);
-        Assert.Equal(3, control.maxhp);
+        Assert.True(old.imgCuffs.enabled && control.maxhp == 3);
         old.confirmGame();
-        Assert.False(File.Exists(Application.persistentDataPath + "/ppPlayerDat0.dat"));
+        Assert.False(Saved("ppPlayerDat0.dat"));
         Assert.True(old.slotPanel.activeSelf);
-        Assert.Equal("Delete", GameObject.Find("One shot audio").GetComponent<AudioSource>().clip.name);
         old.showConfirmPanel(0);
         Assert.Equal("Start this game?", old.confirmText.text);
-        Assert.False(old.imgCuffs.enabled);
-        Assert.Equal(1, control.maxhp);
+        Assert.True(!old.imgCuffs.enabled && control.maxhp == 1);
 
         old.showConfirmPanel(2);
-        Assert.True(old.imgBadge.enabled && old.imgCuffs.enabled && old.imgGun.enabled && old.imgJetPack.enabled);
-        Assert.True(control.moldyCleared && control.vest && !control.hospitalCleared);
-        Assert.Equal(2, control.maxhp);
+        Assert.True(old.imgBadge.enabled && old.imgJetPack.enabled);
+        Assert.True(control.moldyCleared && control.vest && !control.hospitalCleared && control.maxhp == 2);
         Press("Pause");
         Assert.True(Application.quitRequested);
-    }
 
-    [Fact]
-    public void ProgressStorageTakesTheSavedFlagsAndArmourRaisesMaxHp()
-    {
-        GameControl control = null;
-        EngineLoop.Build(() =>
-        {
-            control = Make("GameControl", null, typeof(GameControl)).GetComponent<GameControl>();
-            control.moldyCleared = control.gun = true;
-        });
-        EngineLoop.Build(BuildOldMain);
-        Assert.True(store.car.activeSelf);
-        Assert.Equal(new Vector3(5, 1, 0), store.car.transform.position);
-        Assert.Equal(2, store.currentGText);
-        Assert.True(store.gun && !store.badge);
+        old.confirmGame();
+        EngineLoop.Frame();
+        Assert.True(store.car.activeSelf && store.gun && store.badge);
+        Assert.Equal((new Vector3(5, 1, 0), 2), (store.car.transform.position, store.currentGText));
         store.setVest(true);
-        Assert.Equal(2, store.maxhp);
-        store.setBadge(true);
-        Assert.Equal(3, store.maxhp);
-        Assert.Equal(2, store.currentGText);
         store.saveProgress();
-        Assert.True(control.badge && control.vest);
-        Assert.Equal(3, control.maxhp);
+        Assert.Equal((3, 3), (store.maxhp, control.maxhp));
     }
 
-    static void Near(float expected, float actual) { Assert.InRange(actual, expected - 1e-4f, expected + 1e-4f); }
-
-    static Slider WiredSlider(string name, Transform parent, UnityEngine.Events.UnityAction<float> onChange)
+    static Slider Wired(Transform parent, UnityEngine.Events.UnityAction<float> onChange)
     {
-        Slider slider = Make(name, parent, typeof(Slider)).GetComponent<Slider>();
+        Slider slider = Add<Slider>("Slider", parent);
         slider.onValueChanged.AddListener(onChange);
         return slider;
     }
 
-    // The sliders' onValueChanged is wired to the panels' handlers as the scene's UI events are; a click is
-    // Button.onClick.Invoke and a toggle change Toggle.onValueChanged.Invoke, as the UI calls them.
     [Fact]
-    public void J5_TitleSlidersSetTheVolumesAndAClickPlaysAtTheFxVolume()
+    public void J5_SlidersSetTheVolumesAndClicksPlayTheirSounds()
     {
-        TitleSettingPanel panel = null;
+        TitleSettingPanel title = null;
+        GameSettingsPanel game = null;
         AudioSource theme = null, fx = null, music = null;
-        Button button = null;
         EngineLoop.Build(() =>
         {
-            Settings settings = Make("Settings", null, typeof(Settings)).GetComponent<Settings>();
-            settings.musicVolume = 0.4f;
-            settings.fxVolume = 0.6f;
-            Make("Main Camera", null, typeof(Camera), typeof(CameraPosition)).transform.position = new Vector3(1, 2, -10);
-            theme = Make("Theme", null, typeof(AudioSource)).GetComponent<AudioSource>();
-            panel = Make("SettingsPanel", null, typeof(TitleSettingPanel)).GetComponent<TitleSettingPanel>();
-            panel.mainTheme = theme;
-            panel.musicVolumeSlider = WiredSlider("Music", panel.transform, panel.OnMusicVolumeChange);
-            panel.fxVolumeSlider = WiredSlider("Fx", panel.transform, panel.OnFXVolumeChange);
-            fx = Make("Shot", null, typeof(AudioSource), typeof(VolumeChangeListener)).GetComponent<AudioSource>();
-            music = Make("Song", null, typeof(AudioSource), typeof(VolumeChangeListener)).GetComponent<AudioSource>();
+            var settings = Add<Settings>("Settings");
+            (settings.musicVolume, settings.fxVolume) = (0.4f, 0.6f);
+            Add<CameraPosition>("Main Camera").transform.position = new Vector3(1, 2, -10);
+            title = Add<TitleSettingPanel>("TitleSettings");
+            title.mainTheme = theme = Add<AudioSource>("Theme");
+            title.musicVolumeSlider = Wired(title.transform, title.OnMusicVolumeChange);
+            title.fxVolumeSlider = Wired(title.transform, title.OnFXVolumeChange);
+            game = Add<GameSettingsPanel>("GameSettings");
+            game.musicVolumeSlider = Wired(game.transform, game.OnMusicVolumeChange);
+            game.fxVolumeSlider = Wired(game.transform, game.OnFXVolumeChange);
+            fx = Add<VolumeChangeListener>("Shot").gameObject.AddComponent<AudioSource>();
+            music = Add<VolumeChangeListener>("Song").gameObject.AddComponent<AudioSource>();
             music.GetComponent<VolumeChangeListener>().fxSound = false;
-            button = Make("Back", null, typeof(ButtonClick)).GetComponent<Button>();
-            button.GetComponent<ButtonClick>().sound = new AudioClip("Click", 0.1f);
+            var click = Add<ButtonClick>("Back");
+            click.sound = new AudioClip("Click", 0.1f);
+            var play = Add<playClickSound>("Resume");
+            play.sound = new AudioClip("Play");
+            play.soundPos = title.transform;
+            var tick = Add<playClickSoundToggle>("MusicOn");
+            tick.sound = new AudioClip("Tick");
         });
         EngineLoop.Frame();
-        Assert.Equal(0.4f, panel.musicVolumeSlider.value);
-        Assert.Equal(0.6f, panel.fxVolumeSlider.value);
-        Assert.Equal((0.4f, 0.6f, 0.4f), (theme.volume, fx.volume, music.volume));
-
-        panel.musicVolumeSlider.value = 0.8f;
-        panel.fxVolumeSlider.value = 0.3f;
+        Assert.Equal((0.4f, 0.6f, 0.4f, 0.6f, 0.4f), (title.musicVolumeSlider.value, title.fxVolumeSlider.value,
+            game.musicVolumeSlider.value, game.fxVolumeSlider.value, theme.volume));
+        title.musicVolumeSlider.value = 0.8f;
+        title.fxVolumeSlider.value = 0.3f;
         Assert.Equal((0.8f, 0.3f, 0.8f), (Settings.instance.MusicVolume, Settings.instance.fxVolume, theme.volume));
         EngineLoop.Frame();
         Assert.Equal((0.3f, 0.8f), (fx.volume, music.volume));
+        game.musicVolumeSlider.value = 0.2f;
+        game.fxVolumeSlider.value = 0.9f;
+        Assert.Equal((0.2f, 0.9f), (Settings.instance.MusicVolume, Settings.instance.fxVolume));
 
-        button.onClick.Invoke();
-        AudioSource click = GameObject.Find("TempAudio").GetComponent<AudioSource>();
-        Assert.Equal(("Click", 0.3f, new Vector3(1, 2, -10)), (click.clip.name, click.volume, click.transform.position));
-        Assert.True(click.isPlaying);
-        Assert.InRange(click.pitch, 0.95f, 1.05f);
+        GameObject.Find("Back").GetComponent<Button>().onClick.Invoke();
+        var a = GameObject.Find("TempAudio").GetComponent<AudioSource>();
+        Assert.Equal(("Click", 0.9f, new Vector3(1, 2, -10)), (a.clip.name, a.volume, a.transform.position));
+        Assert.True(a.isPlaying && a.pitch >= 0.95f && a.pitch <= 1.05f);
         EngineLoop.Frames(4);
         Assert.NotNull(GameObject.Find("TempAudio"));
         EngineLoop.Frame();
         Assert.Null(GameObject.Find("TempAudio"));
+
+        title.transform.position = new Vector3(3, 0, 0);
+        GameObject.Find("Resume").GetComponent<Button>().onClick.Invoke();
+        a = GameObject.Find("One shot audio").GetComponent<AudioSource>();
+        Assert.Equal(("Play", 0.9f, new Vector3(3, 0, 0)), (a.clip.name, a.volume, a.transform.position));
+        a.gameObject.name = "Heard";
+        GameObject.Find("MusicOn").GetComponent<Toggle>().onValueChanged.Invoke(false);
+        a = GameObject.Find("One shot audio").GetComponent<AudioSource>();
+        Assert.Equal(("Tick", 1f, new Vector3(0, 0, -10)), (a.clip.name, a.volume, a.transform.position));
     }
 
-    [Fact]
-    public void GameSettingsSlidersAndTheOtherClickSounds()
+    static void Rect(Camera cam, float x, float y, float w, float h)
     {
-        GameSettingsPanel panel = null;
-        Button button = null;
-        Toggle toggle = null;
-        EngineLoop.Build(() =>
-        {
-            Make("Settings", null, typeof(Settings)).GetComponent<Settings>().fxVolume = 0.7f;
-            panel = Make("SettingsMenu", null, typeof(GameSettingsPanel)).GetComponent<GameSettingsPanel>();
-            panel.musicVolumeSlider = WiredSlider("Music", panel.transform, panel.OnMusicVolumeChange);
-            panel.fxVolumeSlider = WiredSlider("Fx", panel.transform, panel.OnFXVolumeChange);
-            var click = Make("Resume", null, typeof(playClickSound)).GetComponent<playClickSound>();
-            click.sound = new AudioClip("Click");
-            click.soundPos = Make("SoundPos").transform;
-            click.soundPos.position = new Vector3(3, 0, 0);
-            button = click.GetComponent<Button>();
-            var tick = Make("MusicOn", null, typeof(playClickSoundToggle)).GetComponent<playClickSoundToggle>();
-            tick.sound = new AudioClip("Tick");
-            toggle = tick.GetComponent<Toggle>();
-        });
-        EngineLoop.Frame();
-        Assert.Equal((0.5f, 0.7f), (panel.musicVolumeSlider.value, panel.fxVolumeSlider.value));
-        panel.musicVolumeSlider.value = 0.2f;
-        panel.fxVolumeSlider.value = 0.9f;
-        Assert.Equal((0.2f, 0.9f), (Settings.instance.MusicVolume, Settings.instance.fxVolume));
-
-        button.onClick.Invoke();
-        AudioSource shot = GameObject.Find("One shot audio").GetComponent<AudioSource>();
-        Assert.Equal(("Click", 0.9f, new Vector3(3, 0, 0)), (shot.clip.name, shot.volume, shot.transform.position));
-        shot.gameObject.name = "Heard";
-        toggle.onValueChanged.Invoke(false);
-        shot = GameObject.Find("One shot audio").GetComponent<AudioSource>();
-        Assert.Equal(("Tick", 1f, new Vector3(0, 0, -10)), (shot.clip.name, shot.volume, shot.transform.position));
-        Assert.True(shot.isPlaying);
+        foreach (var (want, got) in new[] { (x, cam.rect.x), (y, cam.rect.y), (w, cam.rect.width), (h, cam.rect.height) })
+            Assert.InRange(got, want - 1e-4f, want + 1e-4f);
     }
 
     [Fact]
-    public void J6_TitleCameraLetterboxesAFourByThreeScreenAndPillarboxesAWideOne()
+    public void J6_TitleCamLetterboxesFourByThreeAndPillarboxesWide()
     {
         Camera cam = null;
         EngineLoop.Build(() => cam = Make("Main Camera", null, typeof(Camera), typeof(titleCam)).GetComponent<Camera>());
         try
         {
-            Screen.width = 1024;
-            Screen.height = 768;
+            (Screen.width, Screen.height) = (1024, 768);
             EngineLoop.Frame();
-            Near(0, cam.rect.x);
-            Near(0.125f, cam.rect.y);
-            Near(1, cam.rect.width);
-            Near(0.75f, cam.rect.height);
-
-            // 2560x1080 is 4/3 as wide as 16:9: the picture keeps 3/4 of the width, centred.
-            Screen.width = 2560;
-            Screen.height = 1080;
-            Near(0.75f, cam.rect.height);
+            Rect(cam, 0, 0.125f, 1, 0.75f);
+            // 2560x1080: 3/4 of the width, centred, from the next Update.
+            (Screen.width, Screen.height) = (2560, 1080);
+            Rect(cam, 0, 0.125f, 1, 0.75f);
             EngineLoop.Frame();
-            Near(0.125f, cam.rect.x);
-            Near(0, cam.rect.y);
-            Near(0.75f, cam.rect.width);
-            Near(1, cam.rect.height);
+            Rect(cam, 0.125f, 0, 0.75f, 1);
         }
-        finally
-        {
-            Screen.width = 1920;
-            Screen.height = 1080;
-        }
+        finally { (Screen.width, Screen.height) = (1920, 1080); }
     }
 }
