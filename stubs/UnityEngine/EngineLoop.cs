@@ -75,6 +75,7 @@ namespace UnityEngine
             Input.Clear();
             Physics2D.Clear();
             Application.quitRequested = false;
+            SceneManagement.SceneManager.pending = -1;
         }
 
         static void Broadcast(string message)

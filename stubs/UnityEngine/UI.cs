@@ -97,7 +97,7 @@ namespace UnityEngine.SceneManagement
     public class SceneManager
     {
         static readonly Dictionary<int, Action> builders = new Dictionary<int, Action>();
-        static int pending = -1;
+        internal static int pending = -1;
 
         /// <summary>Host side: the index of the scene loaded last.</summary>
         public static int loadedSceneIndex { get; private set; } = -1;
