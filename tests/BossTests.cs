@@ -1,0 +1,224 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class BossTests : Scene
+{
+    static GameObject player;
+    static float X => player.transform.position.x;
+
+    static GameObject Box(string name, Transform parent, float x, float y, float w, float h, bool trigger, params Type[] types)
+    {
+        GameObject go = Make(name, parent);
+        go.transform.position = new Vector3(x, y, 0);
+        var box = go.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(w, h);
+        box.isTrigger = trigger;
+        foreach (Type t in types) go.AddComponent(t);
+        return go;
+    }
+
+    static Transform Spot(Transform parent, float x, float y) { Transform t = Make("Spot", parent).transform; t.position = new Vector3(x, y, 0); return t; }
+    static GameObject Prefab(string name, params Type[] types) { GameObject go = Make(name, null, types); go.KeepOutOfScene(); return go; }
+    static void Seconds(float s) { EngineLoop.Frames((int)Math.Round(s / 0.02f)); }
+    static int Count(Animator a, string trigger) { return a.triggers.Count(t => t == trigger); }
+
+    static GameObject Bullet(string name)
+    {
+        GameObject b = Prefab(name, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(SpriteRenderer), typeof(Projectile));
+        b.tag = "projectile";
+        b.GetComponent<CircleCollider2D>().radius = 0.2f;
+        b.GetComponent<Projectile>().impact = Prefab("Impact", typeof(DestroyInSeconds));
+        return b;
+    }
+
+    /// <summary>The Main scene as the example builds it, with one level (phases Fight and After, spawn at x 0) that fill stocks.</summary>
+    static Level MainScene(Type custom, Action<Level> fill)
+    {
+        Level level = null;
+        EngineLoop.Build(() =>
+        {
+            LayerMask.SetLayerName(8, "Ground");
+            GameObject camera = Make("Main Camera", null, typeof(Camera), typeof(CameraFollow), typeof(Fader), typeof(AudioSource));
+            camera.tag = "MainCamera";
+            camera.GetComponent<Fader>().screenOverlay = Make("Overlay", null, typeof(Image)).GetComponent<Image>();
+            GameObject management = Make("GameManagement", null, typeof(GameManagement), typeof(SoundManager), typeof(AudioSource),
+                typeof(Settings), typeof(Progress), typeof(LevelControl), typeof(InventoryControl));
+            var progress = management.GetComponent<Progress>();
+            progress.inventory = new Item[0];
+            progress.checkpoints = new[] { new CheckPoint(), new CheckPoint(), new CheckPoint() };
+            management.GetComponent<InventoryControl>().inventory = new GameObject[0];
+            var gm = management.GetComponent<GameManagement>();
+            gm.cameraObj = camera;
+
+            GameObject root = Make("Lair", null);
+            GameObject fight = Make("Fight", root.transform), after = Make("After", root.transform);
+            gm.spawnPoint = Spot(fight.transform, 0, 1.6f);
+            Box("Ground", root.transform, 10, -0.5f, 60, 1, false).layer = 8;
+            level = root.AddComponent<Level>();
+            level.phases = new[] { fight, after };
+            level.camSettings = new[] { new CamSetting { depth = -10, camBoundry = new CamBoundry { xMin = -20, xMax = 40, yMax = 20 } } };
+            level.musicClips = new AudioClip[0];
+            management.GetComponent<LevelControl>().levels = new[] { level };
+            root.AddComponent(custom);
+
+            player = Make("Player", null, typeof(PlayerStatic), typeof(PlayerHealth), typeof(PlayerMovement), typeof(InputReader),
+                typeof(IFrames), typeof(Rigidbody2D), typeof(Animator));
+            player.tag = "Player";
+            player.AddComponent<BoxCollider2D>().size = new Vector2(1, 2.2f);
+            player.AddComponent<CircleCollider2D>().offset = new Vector2(0, -1);
+            player.GetComponent<DualGroundCheck>().whatIsGround = 1 << 8;
+            camera.GetComponent<CameraFollow>().followObject = player.transform;
+            GameObject gun = Make("Gun", player.transform, typeof(ParticleSystem), typeof(PlayerGun));
+            gun.transform.localPosition = new Vector3(0.8f, 0.2f, 0);
+            gun.GetComponent<PlayerGun>().bullets = Bullet("Bullet");
+            fill(level);
+        });
+        EngineLoop.Frame();
+        return level;
+    }
+
+    /// <summary>Holds the walk axis until done (at most 10 s), then lets go.</summary>
+    static void Walk(int dir, Func<bool> done)
+    {
+        Input.SetAxis("Horizontal", dir);
+        for (int i = 0; i < 500 && !done(); i++) EngineLoop.Frame();
+        Input.SetAxis("Horizontal", 0);
+        EngineLoop.Frame();
+    }
+
+    static void Fire() { Input.SetButton("Fire1", true); EngineLoop.Frame(); Input.SetButton("Fire1", false); }
+
+    // ---- J25 Moldy ----
+    static Moldy moldy;
+    static MoldySwitch[] switches;
+    static Animator lab, lightning;
+
+    static void MoldyLair(Level level)
+    {
+        Transform fight = level.phases[0].transform;
+        moldy = Box("Moldy", fight, 17, 3, 28, 10, true, typeof(Moldy)).GetComponent<Moldy>();
+        moldy.moldyGO = Make("Body", moldy.transform, typeof(Animator), typeof(AudioSource));
+        moldy.moldyGO.transform.position = new Vector3(8, 2, 0);
+        moldy.startSpot = Spot(fight, 6, 2);
+        moldy.walkToSpot = Spot(fight, 14, 2);
+        moldy.shockLength = 1;
+        Box("Stomp", moldy.moldyGO.transform, 8, 2, 2, 4, true, typeof(moldyStomp)).GetComponent<moldyStomp>().moldy = moldy;
+        lab = Make("Lab", fight, typeof(Animator)).GetComponent<Animator>();
+        var control = Make("Lightning", fight, typeof(Animator), typeof(MoldyLightningControl)).GetComponent<MoldyLightningControl>();
+        control.moldy = moldy;
+        control.labAnim = lab;
+        lightning = control.GetComponent<Animator>();
+        switches = new MoldySwitch[3];
+        for (int i = 0; i < 3; i++)
+        {
+            switches[i] = Box("Switch" + i, fight, 7 + i, 1.7f, 0.5f, 1, false, typeof(SpriteRenderer), typeof(MoldySwitch)).GetComponent<MoldySwitch>();
+            switches[i].hitArray = new[] { "projectile" };
+            switches[i].triggerObject = control.gameObject;
+            switches[i].onSprite = new Sprite("on");
+            switches[i].offSprite = new Sprite("off");
+        }
+        fight.gameObject.AddComponent<MoldySetup>().switches = switches;
+    }
+
+    [Fact]
+    public void J25_MoldyWalksTossesAtTheEndAndDiesAfterThreeSwitchShocks()
+    {
+        Level level = MainScene(typeof(MoldyBossLair), MoldyLair);
+        Transform body = moldy.moldyGO.transform;
+        var anim = body.GetComponent<Animator>();
+        Seconds(0.5f);
+        Assert.Equal(8f, body.position.x);
+        Walk(1, () => X > 4);
+        Seconds(0.5f);
+        Assert.True(body.position.x > 8);
+        for (int i = 0; i < 300 && Count(anim, "Toss") == 0; i++) EngineLoop.Frame();
+        float end = body.position.x;
+        Assert.True(end >= 14);
+        Seconds(0.9f);
+        Assert.Equal(end, body.position.x);
+        Seconds(0.2f);
+        Assert.True(body.position.x < end);
+
+        // Each shot turns the first switch still on its stand; each switch sends one shock.
+        for (int i = 0; i < 3; i++) { Fire(); Seconds(1.3f); }
+        Assert.All(switches, s => Assert.True(s.on));
+        Assert.Equal(3, Count(lightning, "start"));
+        Assert.Equal(0, moldy.hp);
+        Assert.Contains("die", anim.triggers);
+        Assert.Contains("run", lab.triggers);
+        Assert.True(Progress._Progress.checkpoints[1].completed);
+
+        level.gameObject.SetActive(false);
+        level.gameObject.SetActive(true);
+        Assert.Equal(1, level.State);
+        Assert.True(level.phases[1].activeSelf);
+        Assert.False(level.phases[0].activeSelf);
+    }
+
+    [Fact]
+    public void MoldyStopsWhenThePlayerLeavesAndStompsWithACooldownFromTheStompsEnd()
+    {
+        MainScene(typeof(MoldyBossLair), MoldyLair);
+        Transform body = moldy.moldyGO.transform;
+        var anim = body.GetComponent<Animator>();
+        body.GetComponentInChildren<BoxCollider2D>().size = new Vector2(20, 4);
+        Walk(1, () => X > 4);
+        Walk(-1, () => X < 2);
+        float at = body.position.x;
+        Seconds(1);
+        Assert.Equal(at, body.position.x);
+        Assert.Equal(0f, anim.GetFloat("Speed"));
+
+        Walk(1, () => Count(anim, "Stomp") > 0);
+        at = body.position.x;
+        float t = Time.time;
+        Seconds(1);
+        Assert.Equal(at, body.position.x);
+        for (int i = 0; i < 200 && Count(anim, "Stomp") == 1; i++) EngineLoop.Frame();
+        Assert.InRange(Time.time - t, 2.55f, 2.7f);
+    }
+
+    [Fact]
+    public void AShockDuringAShockIsIgnoredAndReenteringResetsSwitchesAndHp()
+    {
+        Level level = MainScene(typeof(MoldyBossLair), MoldyLair);
+        moldy.shockLength = 3;
+        Walk(1, () => X > 4);
+        Fire(); Seconds(1.1f); Fire(); Seconds(0.2f);
+        Assert.True(switches[1].on);
+        Assert.False(switches[0].GetComponent<BoxCollider2D>().enabled);
+        Assert.Equal(2, Count(lightning, "start"));
+        Assert.Equal(2, moldy.hp);
+        Seconds(3);
+
+        level.gameObject.SetActive(false);
+        level.gameObject.SetActive(true);
+        Assert.False(switches[0].on);
+        Assert.True(switches[0].GetComponent<BoxCollider2D>().enabled);
+        Assert.Equal("off", switches[0].GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal(3, moldy.hp);
+    }
+
+    [Fact]
+    public void AReusableSwitchTogglesAndStartsItsTriggerObject()
+    {
+        Animator door = null;
+        MainScene(typeof(MoldyBossLair), level =>
+        {
+            MoldyLair(level);
+            door = Make("Door", level.phases[0].transform, typeof(Animator), typeof(TriggerObject)).GetComponent<Animator>();
+            switches[0].triggerObject = door.gameObject;
+            switches[0].oneTimeUse = false;
+        });
+        Fire(); Seconds(1.1f);
+        Assert.True(switches[0].on);
+        Fire(); Seconds(0.4f);
+        Assert.False(switches[0].on);
+        Assert.True(switches[0].GetComponent<BoxCollider2D>().enabled);
+        Assert.Equal(2, Count(door, "start"));
+        Assert.Equal(3, moldy.hp);
+    }
+}
