@@ -221,4 +221,123 @@ public class BossTests : Scene
         Assert.Equal(2, Count(door, "start"));
         Assert.Equal(3, moldy.hp);
     }
+
+    // ---- J26 Chimera ----
+    static chimeraAI chimera;
+    static ChimeraFight fight;
+    static PlayerGun gun;
+    static GameObject large;
+
+    static void ChimeraLab(Level level)
+    {
+        Transform ph = level.phases[0].transform;
+        fight = level.GetComponent<ChimeraFight>();
+        gun = player.GetComponentInChildren<PlayerGun>();
+        large = Bullet("BananaBulletLarge");
+        var area = Box("BossArea", ph, 11.5f, 3, 17, 10, true, typeof(PlayerInTrigger)).GetComponent<PlayerInTrigger>();
+        GameObject c = Box("Chimera", ph, 10, 1.5f, 2, 3, false, typeof(Rigidbody2D), typeof(Animator), typeof(DetectProjectile), typeof(chimeraAI));
+        c.GetComponent<Rigidbody2D>().isKinematic = true;
+        c.GetComponent<DetectProjectile>().sendUpward = true;
+        chimera = c.GetComponent<chimeraAI>();
+        chimera.anim = c.GetComponent<Animator>();
+        chimera.flySpots = new[] { Spot(ph, 10, 1.5f), Spot(ph, 13, 1.5f) };
+        chimera.endSpot = Spot(ph, 25, 8);
+        chimera.inRange = area;
+        chimera.cFight = fight;
+        chimera.mouthCannon = Make("Mouth", Make("Head", c.transform).transform);
+        chimera.grapeSpawner = Make("Belly", c.transform);
+        chimera.shotArray = new[] { Prefab("Shot", typeof(Rigidbody2D)) };
+        chimera.grapeSpawn = Prefab("Grape", typeof(Rigidbody2D));
+        chimera.squawk = chimera.grapeBurp = new[] { new AudioClip("Squawk") };
+        chimera.flySpeed = 2;
+        chimera.startWait = 0.5f;
+        chimera.spawnWait = 1;
+        fight.chimera = chimera;
+        fight.playerInBossArea = area;
+        fight.doorAnim = Make("Door", ph, typeof(Animator)).GetComponent<Animator>();
+        fight.monitors = Enumerable.Range(0, 4).Select(i => Make("Monitor" + i, ph, typeof(Animator)).GetComponent<Animator>()).ToArray();
+        fight.camOnEnter = Box("BossCamera", ph, 40, 10, 1, 1, true, typeof(ChangeCameraOnEnter)).GetComponent<ChangeCameraOnEnter>();
+        fight.camOnEnter.camSetting = new CamSetting { depth = -5, camBoundry = new CamBoundry { xMin = 5, xMax = 15 } };
+        fight.scientistWorking = Make("Working", ph);
+        fight.scientistAttacked = Make("Attacked", ph);
+        Box("Spikes", ph, -4, 0.5f, 2, 1, true, typeof(DamageCollider));
+    }
+
+    static int Shots(Level level) { return level.GetComponentsInChildren<Rigidbody2D>().Count(r => r.name == "Shot(Clone)"); }
+
+    [Fact]
+    public void J26_TheChimeraFightsFromItsSpotsAndTheFourthLargeHitDefeatsIt()
+    {
+        Level level = MainScene(typeof(ChimeraFight), ChimeraLab);
+        Animator door = fight.doorAnim, anim = chimera.anim;
+        Seconds(1);
+        Assert.Empty(chimera.grapeList);
+        Assert.DoesNotContain("StartBossFight", door.triggers);
+        Walk(1, () => X > 4);
+        Assert.Contains("StartBossFight", door.triggers);
+        Assert.Equal(ChimeraFight.BossState.during, fight.bState);
+        Seconds(1);
+        Assert.Contains("fly", anim.triggers);
+        Assert.True(chimera.transform.position.x > 11);
+        Seconds(2);
+        Assert.True(Shots(level) > 0);
+        Assert.NotEmpty(chimera.grapeList);
+        Assert.All(chimera.grapeList, g => Assert.Same(level.transform, g.transform.parent));
+
+        Fire();                                   // an ordinary shot does nothing
+        Seconds(0.5f);
+        Assert.DoesNotContain("hurt", anim.triggers);
+        for (int i = 3; i >= 0; i--)
+        {
+            gun.Fire(large);                      // the boss turret's call: its script is not among the sources
+            Seconds(0.5f);
+            Assert.Contains("off", fight.monitors[i].triggers);
+            Seconds(2.7f);
+        }
+        Assert.True(chimera.defeated);
+        Assert.Contains("dive", anim.triggers);
+        Assert.True(Progress._Progress.checkpoints[2].completed);
+        Assert.Contains("EndBossFight", door.triggers);
+        Assert.False(fight.scientistWorking.activeSelf);
+        Assert.True(fight.scientistAttacked.activeSelf);
+        int shots = Shots(level);
+        Seconds(6);
+        Assert.Equal(shots, Shots(level));
+        Assert.True(chimera == null);
+    }
+
+    [Fact]
+    public void HitsDuringTheHurtCooldownDoNothingAndThePlayersDeathResetsTheFight()
+    {
+        Level level = MainScene(typeof(ChimeraFight), ChimeraLab);
+        Walk(1, () => X > 4);
+        Seconds(3);
+        GameObject grape = chimera.grapeList[0];
+        gun.Fire(large);
+        Seconds(0.5f);
+        Assert.Equal(0.4f, chimera.spawnWait);
+        gun.Fire(large);
+        Seconds(0.5f);
+        Assert.Contains("off", fight.monitors[3].triggers);
+        Assert.Empty(fight.monitors[2].triggers);
+
+        Walk(-1, () => PlayerStatic.pStat.pHealth.dead);
+        Assert.Equal("Reset", fight.doorAnim.triggers.Last());
+        Assert.True(grape == null);
+        Assert.Empty(chimera.grapeList);
+        Assert.All(fight.monitors, m => Assert.Equal("on", m.triggers.Last()));
+        Assert.Same(fight.camOnEnter.camSetting.camBoundry, Camera.main.GetComponent<CameraFollow>().cameraBounds);
+        Assert.Equal(ChimeraFight.BossState.before, fight.bState);
+        Assert.Equal(1f, chimera.spawnWait);
+
+        Seconds(2.5f);
+        Assert.False(PlayerStatic.pStat.pHealth.dead);
+        Assert.Equal("Reset", fight.doorAnim.triggers.Last());
+        Walk(1, () => X > 4);
+        Assert.Equal("StartBossFight", fight.doorAnim.triggers.Last());
+        gun.Fire(large);
+        Seconds(0.5f);
+        Assert.Equal(2, Count(fight.monitors[3], "off"));
+        Assert.Equal(0, Count(fight.monitors[2], "off"));
+    }
 }
