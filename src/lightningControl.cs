@@ -12,7 +12,7 @@ public class lightningControl : MonoBehaviour
     {
         if (type == 1)
         {
-            moldyStrawberry.GetComponent<Moldy>().Shock();
+            moldyStrawberry.GetComponent<modlyStrawberryAI>().getShocked();
         }
         
     }
