@@ -340,4 +340,171 @@ public class BossTests : Scene
         Assert.Equal(2, Count(fight.monitors[3], "off"));
         Assert.Equal(0, Count(fight.monitors[2], "off"));
     }
+
+    // ---- J27 Old Moldy ----
+    static modlyStrawberryAI old;
+    static GameObject hero;
+    static Switch[] posts;
+    static float OldX => old.transform.position.x;
+
+    static Transform OldLair(bool cleared)
+    {
+        Transform lair = null;
+        EngineLoop.Build(() =>
+        {
+            Make("Sound", null, typeof(Settings), typeof(SoundManager));
+            if (cleared) Make("GameControl", null, typeof(GameControl)).GetComponent<GameControl>().moldyCleared = true;
+            Make("Progress", null, typeof(progressStorage));
+            lair = Make("levelMoldyLair", null).transform;
+            GameObject m = Box("moldyStrawberry", lair, 0, 2, 2, 4, true, typeof(Animator), typeof(AudioSource), typeof(modlyStrawberryAI));
+            old = m.GetComponent<modlyStrawberryAI>();
+            old.startSpot = Spot(lair, 0, 2);
+            old.walkToSpot = Spot(lair, 2, 2);
+            old.speed = 2;
+            old.throwSpot = Spot(m.transform, 0, 3);
+            old.throwAt = Spot(lair, -3, 5);
+            old.strawberryThrow = Prefab("strawberry", typeof(Rigidbody2D)).GetComponent<Rigidbody2D>();
+            old.labScene = Make("Lab", lair, typeof(Animator));
+            old.lightningTurrets = Make("lightningTurrets", lair, typeof(Animator), typeof(lightningControl));
+            old.lightningTurrets.GetComponent<lightningControl>().moldyStrawberry = m;
+            old.moldClips = Enumerable.Range(0, 5).Select(i => new AudioClip("mold" + i)).ToArray();
+            Box("StartRange", lair, 1, 2, 10, 4, true, typeof(moldyStartRange)).GetComponent<moldyStartRange>().goMoldy = m;
+            Box("StompHit", m.transform, -1.5f, 2, 1, 4, true, typeof(moldyStompDamage));
+            GameObject wall = Make("Wall", lair);
+            posts = new Switch[3];
+            for (int i = 0; i < 3; i++)
+            {
+                posts[i] = Box("Switch" + i, lair, 5 + 2 * i, 0.5f, 1, 1, false, typeof(Switch)).GetComponent<Switch>();
+                posts[i].switchOff = Make("Off", posts[i].transform).transform;
+                posts[i].switchOn = Make("On", posts[i].transform).transform;
+                posts[i].switchOn.gameObject.SetActive(false);
+                posts[i].Tags = new[] { "projectile" };
+                posts[i].disableList = new[] { wall };
+                posts[i].triggerObj = old.lightningTurrets;
+                posts[i].switchClips = new[] { new AudioClip("click") };
+                Box("HitBox", posts[i].transform, 5 + 2 * i, 2, 1, 1, false, typeof(switchControl));
+            }
+            // The hero's own frame scripts (J30, J32) need the old scene's camera tables; here it only stands and is hit.
+            hero = Box("Hero", null, -8, 2, 1, 2, false, typeof(Rigidbody2D), typeof(ParticleSystem), typeof(SpriteRenderer));
+            hero.tag = "Player";
+            hero.GetComponent<Rigidbody2D>().gravityScale = 0;
+            foreach (string n in new[] { "bananaGun", "accessories_1", "cuffs", "jetpackObj", "vest", "badge" }) Make(n, hero.transform);
+            var health = hero.AddComponent<heroHealth>();
+            health.badge = hero.transform.Find("badge");
+            health.vest = hero.transform.Find("vest").gameObject;
+            health.hurtClips = new AudioClip[0];
+            var control = hero.AddComponent<BananaControl>();
+            control.JetpackInc = Make("JetpackInc", hero.transform);
+            health.enabled = control.enabled = false;
+        });
+        EngineLoop.Frame();
+        return lair;
+    }
+
+    static void Step(float x) { hero.transform.position = new Vector3(x, 2, 0); EngineLoop.Frame(); }
+
+    /// <summary>A body tagged tag flies right into target.</summary>
+    static void Throw(string tag, Transform target)
+    {
+        GameObject shot = Box("Shot", null, target.position.x - 1.2f, target.position.y, 0.4f, 0.4f, false, typeof(Rigidbody2D));
+        shot.tag = tag;
+        shot.GetComponent<Rigidbody2D>().gravityScale = 0;
+        shot.GetComponent<Rigidbody2D>().velocity = new Vector2(10, 0);
+        EngineLoop.Frames(10);
+    }
+
+    [Fact]
+    public void J27_OldMoldyWalksTossesAndDiesOfThreeSwitchShocks()
+    {
+        Transform lair = OldLair(false);
+        var anim = old.GetComponent<Animator>();
+        Animator lab = old.labScene.GetComponent<Animator>(), turrets = old.lightningTurrets.GetComponent<Animator>();
+        Seconds(0.5f);
+        Assert.Equal(0f, OldX);
+        Step(-3);
+        for (int i = 0; i < 150 && Count(anim, "Toss") == 0; i++) EngineLoop.Frame();
+        Assert.Equal(2f, OldX);
+        Seconds(1.9f);
+        Assert.Equal(2f, OldX);
+        Seconds(0.3f);
+        Assert.True(OldX < 2);
+        Assert.True(anim.GetFloat("Speed") < 0);
+        old.SendMessage("ThrowBaddie");               // an animation event of the toss
+        var berry = lair.Find("strawberry(Clone)").GetComponent<Rigidbody2D>();
+        Assert.True(berry.velocity.x < 0 && berry.velocity.y > 0);
+
+        Throw("projectile", posts[0].transform);
+        Assert.True(posts[0].switchOn.gameObject.activeSelf);
+        Assert.False(posts[0].switchOff.gameObject.activeSelf);
+        Assert.False(lair.Find("Wall").gameObject.activeSelf);
+        Assert.Contains("start", turrets.triggers);
+        Assert.Equal(2, old.hp);
+        Assert.True(old.Shocked);
+        float at = OldX;
+        Seconds(2.7f);
+        Assert.Equal(at, OldX);
+        Seconds(0.2f);
+        Assert.False(old.Shocked);
+        Assert.Contains("stop", turrets.triggers);
+        Throw("projectile", posts[1].transform);
+        Seconds(3);
+        Throw("projectile", posts[2].transform);
+        Seconds(3);
+        Assert.Equal(0, old.hp);
+        Assert.Contains("die", anim.triggers);
+        Assert.Contains("run", lab.triggers);
+        at = OldX;
+        Seconds(2);
+        Assert.Equal(at, OldX);
+    }
+
+    [Fact]
+    public void OldMoldyStompsHisStompHurtsOncePerGraceButAlwaysPushesAndLeavingStopsHim()
+    {
+        OldLair(false);
+        var rb = hero.GetComponent<Rigidbody2D>();
+        Seconds(2);                                   // past the hero's first grace window
+        Step(-3);
+        old.inStompRange = true;                      // nothing in the sources sets it for this boss: moldyStomp feeds the newer Moldy
+        EngineLoop.Frame();
+        Assert.Contains("Stomp", old.GetComponent<Animator>().triggers);
+        Assert.False(old.inStompRange);
+
+        Transform hit = old.transform.Find("StompHit");
+        Step(hit.position.x + 0.5f);
+        Assert.Equal(2, hero.GetComponent<heroHealth>().hp);
+        Assert.Equal(2.6f, rb.velocity.x, 3);
+        rb.velocity = Vector2.zero;
+        Step(-3);
+        Step(hit.position.x + 0.5f);
+        Assert.Equal(2, hero.GetComponent<heroHealth>().hp);
+        Assert.Equal(2f, rb.velocity.x, 3);
+
+        rb.velocity = Vector2.zero;
+        Step(-8);
+        float at = OldX;
+        Seconds(1);
+        Assert.Equal(at, OldX);
+    }
+
+    [Fact]
+    public void OnlyItsTagsTurnASwitchOnAndAClearedMoldyStaysDead()
+    {
+        OldLair(false);
+        Throw("Enemy", posts[0].transform);
+        Throw("projectile", posts[0].transform.Find("HitBox"));
+        Assert.False(posts[0].switchOn.gameObject.activeSelf);
+        Throw("bigProjectile", posts[0].transform.Find("HitBox"));
+        Assert.True(posts[0].switchOn.gameObject.activeSelf);
+        Assert.False(posts[0].transform.Find("HitBox").GetComponent<BoxCollider2D>().enabled);
+        Assert.Equal(2, old.hp);
+
+        EngineLoop.Reset();
+        OldLair(true);
+        Step(-3);
+        Seconds(1);
+        Assert.Equal(0f, OldX);
+        Assert.True(old.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("deadIdle"));
+        Assert.True(old.labScene.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("labGone"));
+    }
 }
