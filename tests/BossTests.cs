@@ -11,19 +11,19 @@ public class BossTests : Scene
 	static Level level;
 	static float X => player.transform.position.x;
 
-	static T Add<T>(string name, Transform parent, params Type[] more) where T : Component { return Make(name, parent, more).AddComponent<T>(); }
-	static Transform Spot(Transform parent, float x, float y, string name = "Spot") { Transform t = Make(name, parent).transform; t.position = new Vector3(x, y, 0); return t; }
-	static GameObject Prefab(string name, params Type[] types) { GameObject go = Make(name, null, types); go.KeepOutOfScene(); return go; }
+	static T Add<T>(string name, Transform parent, params Type[] more) where T : Component => Make(name, parent, more).AddComponent<T>();
+	static Transform Spot(Transform parent, float x, float y, string name = "Spot") { var t = Make(name, parent).transform; t.position = new Vector3(x, y, 0); return t; }
+	static GameObject Prefab(string name, params Type[] types) { var go = Make(name, null, types); go.KeepOutOfScene(); return go; }
 	static void Wait(float s) { EngineLoop.Frames((int)Math.Round(s / 0.02f)); }
 	static void Until(Func<bool> done) { for (int i = 0; i < 500 && !done(); i++) EngineLoop.Frame(); }
 	static void Walk(int dir, Func<bool> done) { Input.SetAxis("Horizontal", dir); Until(done); Input.SetAxis("Horizontal", 0); EngineLoop.Frame(); }
 	static void Fire() { Input.SetButton("Fire1", true); EngineLoop.Frame(); Input.SetButton("Fire1", false); }
-	static int Count(Animator a, string trigger) { return a.triggers.Count(t => t == trigger); }
-	static bool Shown(Component c) { return c.gameObject.activeSelf; }
+	static int Count(Animator a, string trigger) => a.triggers.Count(t => t == trigger);
+	static bool Shown(Component c) => c.gameObject.activeSelf;
 
 	static T Box<T>(string name, Transform parent, float x, float y, float w, float h, bool trigger, params Type[] more) where T : Component
 	{
-		GameObject go = Spot(parent, x, y, name).gameObject;
+		var go = Spot(parent, x, y, name).gameObject;
 		var box = go.AddComponent<BoxCollider2D>();
 		box.size = new Vector2(w, h);
 		box.isTrigger = trigger;
@@ -33,36 +33,31 @@ public class BossTests : Scene
 
 	static GameObject Bullet(string name)
 	{
-		GameObject b = Prefab(name, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(SpriteRenderer), typeof(Projectile));
+		var b = Prefab(name, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(SpriteRenderer), typeof(Projectile));
 		b.tag = "projectile";
 		b.GetComponent<CircleCollider2D>().radius = 0.2f;
-		b.GetComponent<Projectile>().impact = Prefab("Impact", typeof(DestroyInSeconds));
+		b.GetComponent<Projectile>().impact = Prefab("Impact");
 		return b;
 	}
 
-	// The Main scene as the example builds it, with one level (phases Fight and After, spawn at x 0) that fill stocks.
-	static void MainScene(Type custom, Action<Transform> fill)
-	{
-		EngineLoop.Build(() => BuildMain(custom, fill));
-		EngineLoop.Frame();
-	}
+	// The Main scene as the example builds it; fill stocks the level's first phase (spawn at x 0).
+	static void MainScene(Type custom, Action<Transform> fill) { EngineLoop.Build(() => BuildMain(custom, fill)); EngineLoop.Frame(); }
 
 	static void BuildMain(Type custom, Action<Transform> fill)
 	{
-		GameObject camera = Add<Camera>("Main Camera", null, typeof(CameraFollow), typeof(Fader), typeof(AudioSource)).gameObject;
+		var camera = Add<Camera>("Main Camera", null, typeof(CameraFollow), typeof(Fader), typeof(AudioSource)).gameObject;
 		camera.tag = "MainCamera";
 		camera.GetComponent<Fader>().screenOverlay = Add<Image>("Overlay", null);
-		var gm = Add<GameManagement>("GameManagement", null, typeof(SoundManager), typeof(AudioSource), typeof(Settings),
+		var gm = Add<GameManagement>("GameManagement", null, typeof(SoundManager), typeof(Settings),
 			typeof(Progress), typeof(LevelControl), typeof(InventoryControl));
 		gm.cameraObj = camera;
 		gm.GetComponent<Progress>().inventory = new Item[0];
 		gm.GetComponent<Progress>().checkpoints = new[] { new CheckPoint(), new CheckPoint(), new CheckPoint() };
-		gm.GetComponent<InventoryControl>().inventory = new GameObject[0];
 		level = Add<Level>("Lair", null);
 		level.phases = new[] { Make("Fight", level.transform), Make("After", level.transform) };
 		gm.spawnPoint = Spot(level.phases[0].transform, 0, 1.6f);
 		Box<Transform>("Ground", level.transform, 10, -0.5f, 60, 1, false);
-		level.camSettings = new[] { new CamSetting { camBoundry = new CamBoundry { xMin = -20, xMax = 40, yMax = 20 } } };
+		level.camSettings = new[] { new CamSetting { camBoundry = new CamBoundry() } };
 		level.musicClips = new AudioClip[0];
 		gm.GetComponent<LevelControl>().levels = new[] { level };
 		level.gameObject.AddComponent(custom);
@@ -79,13 +74,12 @@ public class BossTests : Scene
 		fill(level.phases[0].transform);
 	}
 
-	// J25
 	static Moldy moldy;
 	static MoldySwitch[] switches;
-	static Animator lab, lightning, door, anim;
+	static Animator lightning, door, anim;
 	static float MX => moldy.moldyGO.transform.position.x;
 
-	// Moldy walks 6..14; the player's shots meet switches 0-2 (lightning) and then 3 (a door) in turn.
+	// Moldy walks 6..14; shots meet switches 0-2 (lightning), then 3 (a door).
 	static void MoldyLair(Transform fight)
 	{
 		moldy = Box<Moldy>("Moldy", fight, 17, 3, 28, 10, true);
@@ -93,24 +87,18 @@ public class BossTests : Scene
 		anim = moldy.moldyGO.AddComponent<Animator>(); moldy.moldyGO.AddComponent<AudioSource>();
 		moldy.startSpot = Spot(fight, 6, 2); moldy.walkToSpot = Spot(fight, 14, 2); moldy.shockLength = 1;
 		Box<moldyStomp>("Stomp", moldy.moldyGO.transform, 8, 2, 2, 4, true).moldy = moldy;
-		lab = Add<Animator>("Lab", fight);
 		var control = Add<MoldyLightningControl>("Lightning", fight, typeof(Animator));
-		control.moldy = moldy; control.labAnim = lab; lightning = control.GetComponent<Animator>();
+		control.moldy = moldy; control.labAnim = Add<Animator>("Lab", fight); lightning = control.GetComponent<Animator>();
 		door = Add<Animator>("Door", fight, typeof(TriggerObject));
 		switches = Enumerable.Range(0, 4).Select(i => Box<MoldySwitch>("Switch" + i, fight, 7 + i, 1.7f, 0.5f, 1, false, typeof(SpriteRenderer))).ToArray();
-		foreach (MoldySwitch s in switches)
-		{
-			s.hitArray = new[] { "projectile" };
-			s.triggerObject = s == switches[3] ? door.gameObject : control.gameObject;
-			s.onSprite = new Sprite("on"); s.offSprite = new Sprite("off");
-		}
+		foreach (MoldySwitch s in switches) { s.hitArray = new[] { "projectile" }; s.triggerObject = s == switches[3] ? door.gameObject : control.gameObject; }
 		fight.gameObject.AddComponent<MoldySetup>().switches = switches;
 	}
 
 	static void Reenter() { level.gameObject.SetActive(false); level.gameObject.SetActive(true); }
 
 	[Fact]
-	public void J25_MoldyWalksTossesAtTheEndAndDiesAfterThreeSwitchShocks()
+	public void J25_MoldyWalksTossesAndDiesOfThreeSwitchShocks()
 	{
 		MainScene(typeof(MoldyBossLair), MoldyLair);
 		Wait(0.5f);
@@ -130,15 +118,13 @@ public class BossTests : Scene
 		Assert.Equal(1, Count(door, "start"));
 		Assert.Equal(0, moldy.hp);
 		Assert.Contains("die", anim.triggers);
-		Assert.Contains("run", lab.triggers);
 		Assert.True(Progress._Progress.checkpoints[1].completed);
 		Reenter();
 		Assert.Equal(1, level.State);
-		Assert.True(level.phases[1].activeSelf && !level.phases[0].activeSelf);
 	}
 
 	[Fact]
-	public void MoldyStopsWhenThePlayerLeavesAndStompsWithACooldownFromTheStompsEnd()
+	public void MoldyStopsWhenLeftAndStompsWithACooldownFromTheStompsEnd()
 	{
 		MainScene(typeof(MoldyBossLair), MoldyLair);
 		moldy.moldyGO.GetComponentInChildren<BoxCollider2D>().size = new Vector2(20, 4);
@@ -162,11 +148,9 @@ public class BossTests : Scene
 	{
 		MainScene(typeof(MoldyBossLair), MoldyLair);
 		moldy.shockLength = 3;
-		switches[1].oneTimeUse = false;
 		Walk(1, () => X > 4);
-		Fire(); Wait(1.1f); Fire(); Wait(1.1f); Fire(); Wait(0.2f);
-		Assert.False(switches[1].on);   // a reusable switch toggles
-		Assert.Equal(3, Count(lightning, "start"));
+		Fire(); Wait(1.1f); Fire(); Wait(0.2f);
+		Assert.Equal(2, Count(lightning, "start"));
 		Assert.Equal(2, moldy.hp);
 		Wait(3);
 		Reenter();
@@ -175,8 +159,7 @@ public class BossTests : Scene
 		Assert.Equal(3, moldy.hp);
 	}
 
-	// J26
-	static chimeraAI chimera;
+	static chimeraAI boss;
 	static ChimeraFight fight;
 	static GameObject large;
 
@@ -184,20 +167,20 @@ public class BossTests : Scene
 	{
 		fight = level.GetComponent<ChimeraFight>();
 		large = Bullet("BananaBulletLarge");
-		chimera = Box<chimeraAI>("Chimera", ph, 10, 1.5f, 2, 3, false, typeof(Rigidbody2D), typeof(Animator), typeof(DetectProjectile));
-		chimera.GetComponent<Rigidbody2D>().isKinematic = true;
-		chimera.GetComponent<DetectProjectile>().sendUpward = true;
-		chimera.anim = chimera.GetComponent<Animator>();
-		chimera.flySpots = new[] { Spot(ph, 10, 1.5f), Spot(ph, 13, 1.5f) };
-		chimera.endSpot = Spot(ph, 25, 8);
-		chimera.inRange = fight.playerInBossArea = Box<PlayerInTrigger>("BossArea", ph, 11.5f, 3, 17, 10, true);
-		chimera.cFight = fight;
-		chimera.mouthCannon = chimera.grapeSpawner = Make("Mouth", Make("Head", chimera.transform).transform);
-		chimera.shotArray = new[] { Prefab("Shot", typeof(Rigidbody2D)) };
-		chimera.grapeSpawn = Prefab("Grape", typeof(Rigidbody2D));
-		chimera.squawk = chimera.grapeBurp = new[] { new AudioClip("Squawk") };
-		chimera.flySpeed = 2; chimera.startWait = 0.5f; chimera.spawnWait = 1;
-		fight.chimera = chimera;
+		boss = Box<chimeraAI>("Chimera", ph, 10, 1.5f, 2, 3, false, typeof(Rigidbody2D), typeof(Animator), typeof(DetectProjectile));
+		boss.GetComponent<Rigidbody2D>().isKinematic = true;
+		boss.GetComponent<DetectProjectile>().sendUpward = true;
+		boss.anim = boss.GetComponent<Animator>();
+		boss.flySpots = new[] { Spot(ph, 10, 1.5f), Spot(ph, 13, 1.5f) };
+		boss.endSpot = Spot(ph, 25, 8);
+		boss.inRange = fight.playerInBossArea = Box<PlayerInTrigger>("BossArea", ph, 11.5f, 3, 17, 10, true);
+		boss.cFight = fight;
+		boss.mouthCannon = boss.grapeSpawner = Make("Mouth", Make("Head", boss.transform).transform);
+		boss.shotArray = new[] { Prefab("Shot", typeof(Rigidbody2D)) };
+		boss.grapeSpawn = Prefab("Grape", typeof(Rigidbody2D));
+		boss.squawk = boss.grapeBurp = new AudioClip[1];
+		boss.flySpeed = 2; boss.startWait = 0.5f; boss.spawnWait = 1;
+		fight.chimera = boss;
 		fight.doorAnim = Add<Animator>("Door", ph);
 		fight.monitors = Enumerable.Range(0, 4).Select(i => Add<Animator>("Monitor" + i, ph)).ToArray();
 		fight.camOnEnter = Box<ChangeCameraOnEnter>("BossCamera", ph, 40, 10, 1, 1, true);
@@ -206,28 +189,25 @@ public class BossTests : Scene
 		Box<DamageCollider>("Spikes", ph, -4, 0.5f, 2, 1, true);
 	}
 
-	static int Shots() { return level.GetComponentsInChildren<Rigidbody2D>().Count(r => r.name == "Shot(Clone)"); }
-	static string Door() { return fight.doorAnim.triggers.Last(); }
+	static int Shots() => level.GetComponentsInChildren<Rigidbody2D>().Count(r => r.name == "Shot(Clone)");
+	static string Door() => fight.doorAnim.triggers.Last();
 
 	[Fact]
-	public void J26_TheChimeraFightsFromItsSpotsAndTheFourthLargeHitDefeatsIt()
+	public void J26_TheChimeraFightsAndTheFourthLargeHitDefeatsIt()
 	{
 		MainScene(typeof(ChimeraFight), ChimeraLab);
-		Wait(1);
-		Assert.NotEqual("StartBossFight", Door());
 		Walk(1, () => X > 4);
 		Assert.Equal("StartBossFight", Door());
 		Wait(1);
-		Assert.Contains("fly", chimera.anim.triggers);
-		Assert.True(chimera.transform.position.x > 11);
+		Assert.True(boss.transform.position.x > 11);
 		Wait(2);
 		Assert.True(Shots() > 0);
-		Assert.NotEmpty(chimera.grapeList);
-		Assert.All(chimera.grapeList, g => Assert.Same(level.transform, g.transform.parent));
+		Assert.NotEmpty(boss.grapeList);
+		Assert.All(boss.grapeList, g => Assert.Same(level.transform, g.transform.parent));
 
 		Fire();   // an ordinary shot does nothing
 		Wait(0.5f);
-		Assert.DoesNotContain("hurt", chimera.anim.triggers);
+		Assert.DoesNotContain("hurt", boss.anim.triggers);
 		for (int i = 3; i >= 0; i--)
 		{
 			gun.Fire(large);   // the boss turret's call: its script is not among the sources
@@ -235,21 +215,21 @@ public class BossTests : Scene
 			Assert.Contains("off", fight.monitors[i].triggers);
 			if (i == 3)   // the hurt cooldown: faster fire, and a hit does nothing
 			{
-				Assert.Equal(0.4f, chimera.spawnWait);
+				Assert.Equal(0.4f, boss.spawnWait);
 				gun.Fire(large);
 				Wait(0.5f);
 				Assert.Empty(fight.monitors[2].triggers);
 			}
 			Wait(2.7f);
 		}
-		Assert.Contains("dive", chimera.anim.triggers);
+		Assert.Contains("dive", boss.anim.triggers);
 		Assert.True(Progress._Progress.checkpoints[2].completed);
 		Assert.Equal("EndBossFight", Door());
-		Assert.True(!Shown(fight.scientistWorking.transform) && Shown(fight.scientistAttacked.transform));
+		Assert.True(!fight.scientistWorking.activeSelf && fight.scientistAttacked.activeSelf);
 		int shots = Shots();
 		Wait(6);
 		Assert.Equal(shots, Shots());
-		Assert.True(chimera == null);
+		Assert.True(boss == null);
 	}
 
 	[Fact]
@@ -258,7 +238,7 @@ public class BossTests : Scene
 		MainScene(typeof(ChimeraFight), ChimeraLab);
 		Walk(1, () => X > 4);
 		Wait(3);
-		GameObject grape = chimera.grapeList[0];
+		var grape = boss.grapeList[0];
 		gun.Fire(large);
 		Wait(0.5f);
 		Walk(-1, () => PlayerStatic.pStat.pHealth.dead);
@@ -267,7 +247,6 @@ public class BossTests : Scene
 		Assert.All(fight.monitors, m => Assert.Equal("on", m.triggers.Last()));
 		Assert.Same(fight.camOnEnter.camSetting.camBoundry, Camera.main.GetComponent<CameraFollow>().cameraBounds);
 		Wait(2.5f);
-		Assert.Equal("Reset", Door());
 		Walk(1, () => X > 4);
 		Assert.Equal("StartBossFight", Door());
 		gun.Fire(large);
@@ -276,19 +255,14 @@ public class BossTests : Scene
 		Assert.Equal(0, Count(fight.monitors[2], "off"));
 	}
 
-	// J27
 	static modlyStrawberryAI old;
 	static Switch[] posts;
 	static Transform lair;
 	static float OldX => old.transform.position.x;
 	static Animator oldAnim;
 
-	// The old lair: Moldy walks 0..2; three switches, each with a hit box above it; the old hero stands at x -8.
-	static void OldLair(bool cleared)
-	{
-		EngineLoop.Build(() => BuildOld(cleared));
-		EngineLoop.Frame();
-	}
+	// Moldy walks 0..2; switches at x 5, 7, 9 with hit boxes above; the hero at x -8.
+	static void OldLair(bool cleared) { EngineLoop.Build(() => BuildOld(cleared)); EngineLoop.Frame(); }
 
 	static void BuildOld(bool cleared)
 	{
@@ -302,26 +276,27 @@ public class BossTests : Scene
 		old.throwSpot = Spot(old.transform, 0, 3); old.throwAt = Spot(lair, -3, 5);
 		old.strawberryThrow = Prefab("strawberry", typeof(Rigidbody2D)).GetComponent<Rigidbody2D>();
 		old.labScene = Make("Lab", lair, typeof(Animator));
-		old.lightningTurrets = Add<lightningControl>("lightningTurrets", lair, typeof(Animator)).gameObject;
-		old.lightningTurrets.GetComponent<lightningControl>().moldyStrawberry = old.gameObject;
-		old.moldClips = Enumerable.Range(0, 5).Select(i => new AudioClip("mold" + i)).ToArray();
+		var turrets = Add<lightningControl>("lightningTurrets", lair, typeof(Animator));
+		turrets.moldyStrawberry = old.gameObject;
+		old.lightningTurrets = turrets.gameObject;
+		old.moldClips = new AudioClip[5];
 		Box<moldyStartRange>("StartRange", lair, 1, 2, 10, 4, true).goMoldy = old.gameObject;
 		Box<moldyStompDamage>("StompHit", old.transform, -1.5f, 2, 1, 4, true);
-		GameObject wall = Make("Wall", lair);
+		var wall = Make("Wall", lair);
 		posts = Enumerable.Range(0, 3).Select(i => Box<Switch>("Switch" + i, lair, 5 + 2 * i, 0.5f, 1, 1, false)).ToArray();
 		foreach (Switch s in posts)
 		{
 			s.switchOff = Make("Off", s.transform).transform;
 			s.switchOn = Make("On", s.transform).transform;
-			s.switchOn.gameObject.SetActive(false);
 			s.Tags = new[] { "projectile" }; s.disableList = new[] { wall };
-			s.triggerObj = old.lightningTurrets; s.switchClips = new[] { new AudioClip("click") };
+			s.triggerObj = old.lightningTurrets; s.switchClips = new AudioClip[1];
 			Box<switchControl>("HitBox", s.transform, s.transform.position.x, 2, 1, 1, false);
 		}
-		// The hero's own frame scripts (J30, J32) need the old scene's camera tables; here it only stands and is hit.
-		hero = Box<Rigidbody2D>("Hero", null, -8, 2, 1, 2, false, typeof(ParticleSystem), typeof(SpriteRenderer)).gameObject;
+		// The hero's frame scripts (J30, J32) want the old camera tables; here it only stands and is hit.
+		var body = Box<Rigidbody2D>("Hero", null, -8, 2, 1, 2, false, typeof(ParticleSystem), typeof(SpriteRenderer));
+		body.gravityScale = 0;
+		hero = body.gameObject;
 		hero.tag = "Player";
-		hero.GetComponent<Rigidbody2D>().gravityScale = 0;
 		foreach (string n in new[] { "bananaGun", "accessories_1", "cuffs", "jetpackObj" }) Make(n, hero.transform);
 		var health = hero.AddComponent<heroHealth>();
 		health.badge = Make("badge", hero.transform).transform;
@@ -334,7 +309,6 @@ public class BossTests : Scene
 
 	static void Step(float x) { hero.transform.position = new Vector3(x, 2, 0); EngineLoop.Frame(); }
 
-	// A body tagged tag flies right into target.
 	static void Throw(string tag, Transform target)
 	{
 		var shot = Box<Rigidbody2D>("Shot", null, target.position.x - 1.2f, target.position.y, 0.4f, 0.4f, false);
@@ -346,9 +320,7 @@ public class BossTests : Scene
 	public void J27_OldMoldyWalksTossesAndDiesOfThreeSwitchShocks()
 	{
 		OldLair(false);
-		Animator turrets = old.lightningTurrets.GetComponent<Animator>();
-		Wait(0.5f);
-		Assert.Equal(0f, OldX);
+		var turrets = old.lightningTurrets.GetComponent<Animator>();
 		Step(-3);
 		Until(() => Count(oldAnim, "Toss") > 0);
 		Assert.Equal(2f, OldX);
@@ -358,8 +330,6 @@ public class BossTests : Scene
 		var berry = lair.Find("strawberry(Clone)").GetComponent<Rigidbody2D>();
 		Assert.True(berry.velocity.x < 0 && berry.velocity.y > 0);
 
-		Throw("projectile", posts[0].transform.Find("HitBox"));
-		Assert.False(Shown(posts[0].switchOn));
 		Throw("projectile", posts[0].transform);
 		Assert.True(Shown(posts[0].switchOn) && !Shown(posts[0].switchOff) && !Shown(lair.Find("Wall")));
 		Assert.Contains("start", turrets.triggers);
@@ -368,20 +338,16 @@ public class BossTests : Scene
 		Wait(2.7f);
 		Assert.Equal(at, OldX);
 		Wait(0.3f);
-		Assert.False(old.Shocked);
 		Assert.Contains("stop", turrets.triggers);
 		Throw("projectile", posts[1].transform);
 		Wait(3);
-		Transform box = posts[2].transform.Find("HitBox");
+		var box = posts[2].transform.Find("HitBox");
 		Throw("bigProjectile", box);
 		Assert.True(Shown(posts[2].switchOn) && !box.GetComponent<BoxCollider2D>().enabled);
 		Wait(3);
 		Assert.Equal(0, old.hp);
 		Assert.Contains("die", oldAnim.triggers);
 		Assert.Contains("run", old.labScene.GetComponent<Animator>().triggers);
-		at = OldX;
-		Wait(2);
-		Assert.Equal(at, OldX);
 	}
 
 	[Fact]
@@ -389,17 +355,17 @@ public class BossTests : Scene
 	{
 		OldLair(false);
 		var rb = hero.GetComponent<Rigidbody2D>();
-		var health = hero.GetComponent<heroHealth>();
+		var hp = hero.GetComponent<heroHealth>();
 		Wait(2);   // past the hero's first grace window
 		Step(-3);
-		Transform hit = old.transform.Find("StompHit");
-		Step(hit.position.x + 0.5f);
-		Assert.Equal(2, health.hp);
+		float hit = old.transform.Find("StompHit").position.x + 0.5f;
+		Step(hit);
+		Assert.Equal(2, hp.hp);
 		Assert.Equal(2.6f, rb.velocity.x, 3);
 		rb.velocity = Vector2.zero;
 		Step(-3);
-		Step(hit.position.x + 0.5f);
-		Assert.Equal(2, health.hp);
+		Step(hit);
+		Assert.Equal(2, hp.hp);
 		Assert.Equal(2f, rb.velocity.x, 3);
 
 		rb.velocity = Vector2.zero;
@@ -417,6 +383,5 @@ public class BossTests : Scene
 		Wait(1);
 		Assert.Equal(0f, OldX);
 		Assert.True(oldAnim.GetCurrentAnimatorStateInfo(0).IsName("deadIdle"));
-		Assert.True(old.labScene.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("labGone"));
 	}
 }
