@@ -220,6 +220,7 @@ public class modlyStrawberryAI : MonoBehaviour {
 		if (col.gameObject.tag == "Player")
 		{
 			Stop = false;
+			inStompRange = true;
 		}
 	}
 

@@ -362,6 +362,8 @@ public class BossTests : Scene
 		Step(hit);
 		Assert.Equal(2, hp.hp);
 		Assert.Equal(2.6f, rb.velocity.x, 3);
+		EngineLoop.Frame();
+		Assert.Contains("Stomp", oldAnim.triggers);   // the hero inside Moldy's own trigger
 		rb.velocity = Vector2.zero;
 		Step(-3);
 		Step(hit);
