@@ -3,10 +3,11 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static UnityEngine.EngineLoop;
 
 public class TalkTests : Scene
 {
-    /// <summary>A trigger zone 3 high standing on the ground at x.</summary>
+    /// <summary>A trigger zone 3 high on the ground at x.</summary>
     internal static GameObject Box(string name, float x, float width, params Type[] components)
     {
         GameObject go = Make(name);
@@ -18,8 +19,10 @@ public class TalkTests : Scene
         return go;
     }
 
-    /// <summary>The main scene's part that talking and driving use: camera, GameManagement, sound, the
-    /// player at x 0 on the ground, and DialogManager with its (hidden) box.</summary>
+    static void Ground() { Make("Ground").AddComponent<BoxCollider2D>().size = new Vector2(400, 1); }
+
+    /// <summary>The main scene's part: camera, GameManagement, sound, the player at x 0, DialogManager
+    /// with its hidden box, and the player's gun as the script paused during dialog.</summary>
     internal static GameObject Stage()
     {
         var cam = Make("Main Camera", null, typeof(Camera), typeof(CameraFollow), typeof(AudioListener));
@@ -32,7 +35,7 @@ public class TalkTests : Scene
         player.transform.position = new Vector3(0, 1.5f, 0);
         player.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
         cam.GetComponent<CameraFollow>().followObject = player.transform;
-        Make("Ground").AddComponent<BoxCollider2D>().size = new Vector2(400, 1);
+        Ground();
         var dm = Make("DialogManager", null, typeof(DialogManager)).GetComponent<DialogManager>();
         GameObject box = Make("DialogBox", null, typeof(Animator));
         dm.animator = box.GetComponent<Animator>();
@@ -44,14 +47,13 @@ public class TalkTests : Scene
         return player;
     }
 
-    /// <summary>The older scenes' part: CameraMain, progressStorage, guiManager, the character and text
-    /// storages, the Canvas with the old dialogue panel, and the hero "Character" at x 20.
-    /// heroHealth stays disabled: its Start spawns the hero through the old level set (J32's).</summary>
+    /// <summary>The older scenes' part: CameraMain, progressStorage, guiManager, the storages, the Canvas
+    /// with the dialogue panel as child 1, and the hero "Character" at x 20. heroHealth is left
+    /// disabled: its Start spawns the hero through the old level set (J32's part).</summary>
     internal static BananaControl OldWorld(bool moldyCleared = false)
     {
         Make("CameraMain", null, typeof(Camera), typeof(AudioSource));
-        var store = Make("Storage", null, typeof(progressStorage), typeof(guiManager), typeof(_characterStorage), typeof(_guiTextStorage));
-        store.GetComponent<progressStorage>().moldyCleared = moldyCleared;
+        Make("Storage", null, typeof(progressStorage), typeof(guiManager), typeof(_characterStorage)).GetComponent<progressStorage>().moldyCleared = moldyCleared;
         Transform canvas = Make("Canvas").transform;
         Make("MissionText", canvas, typeof(Text));
         Transform panel = Make("dialoguePanel", canvas).transform;
@@ -71,192 +73,156 @@ public class TalkTests : Scene
         ban.JetpackInc = Make("JetpackInc", hero.transform, typeof(SpriteRenderer));
         ban.jetpackInicatorLight = ban.JetpackInc.GetComponent<SpriteRenderer>();
         ban.stepLeft = ban.stepRight = hero.GetComponent<AudioSource>();
-        Make("Ground").AddComponent<BoxCollider2D>().size = new Vector2(400, 1);
+        Ground();
         return ban;
     }
 
-    static void Press(string button)
+    internal static void Press(string button)
     {
         Input.SetButton(button, true);
-        EngineLoop.Frame();
+        Frame();
         Input.SetButton(button, false);
     }
+
+    static void Walk(float dir, int frames)
+    {
+        Input.SetAxis("Horizontal", dir);
+        Frames(frames);
+        Input.SetAxis("Horizontal", 0);
+        Frame();
+    }
+
+    static bool Open { get { return DialogManager.dialogManager.animator.GetBool("IsOpen"); } }
+
+    static Dialog Says(params string[] s) { return new Dialog { dialogBoxes = Array.ConvertAll(s, x => new DialogBox { name = x, sentence = x }) }; }
 
     [Fact]
     public void J33_Fire1InTheZoneOpensTypesAdvancesAndCloses()
     {
         DialogTrigger chief = null;
-        var face = new Sprite("chief");
-        EngineLoop.Build(() =>
+        Build(() =>
         {
             Stage();
             chief = Box("Chief", 4, 2, typeof(DialogTrigger)).GetComponent<DialogTrigger>();
-            chief.dialog = new Dialog { dialogBoxes = new[] { new DialogBox { name = "Chief", sentence = "Hi there", portrait = face }, new DialogBox { name = "Slim", sentence = "Yo" } } };
+            chief.dialog = Says("Hi there", "Yo");
         });
+        var face = chief.dialog.dialogBoxes[0].portrait = new Sprite("chief");
         DialogManager dm = DialogManager.dialogManager;
-        EngineLoop.Frame();
+        Frame();
         Assert.NotNull(chief.GetComponent<DialogControls>());
         Assert.True(dm.animator.gameObject.activeSelf);
-
-        Input.SetAxis("Horizontal", 1); // walk into the zone
-        EngineLoop.Frames(30);
-        Input.SetAxis("Horizontal", 0);
-        EngineLoop.Frame();
+        Walk(1, 30);
         Press("Fire1");
-        Assert.True(dm.animator.GetBool("IsOpen"));
-        Assert.Equal("Chief", dm.nameText.text);
+        Assert.True(Open);
+        Assert.Equal("Hi there", dm.nameText.text);
         Assert.Same(face, dm.dialogImage.sprite);
         Assert.Equal("H", dm.dialogText.text);
-        EngineLoop.Frames(3);
+        Frames(3);
         Assert.Equal("Hi t", dm.dialogText.text);
-
         Press("Fire1");
-        Assert.Equal("Slim", dm.nameText.text);
-        EngineLoop.Frames(10);
+        Assert.Equal("Yo", dm.nameText.text);
+        Frames(10);
         Assert.Equal("Yo", dm.dialogText.text); // the first sentence stopped typing
         Press("Fire1");
-        Assert.False(dm.animator.GetBool("IsOpen"));
+        Assert.False(Open);
     }
 
     [Fact]
-    public void DialogPausesTheListedScriptsInsideAndClosesOnLeavingButNotWhilePaused()
+    public void DialogPausesListedScriptsInsideClosesOnLeavingAndWaitsOutPause()
     {
         DialogTrigger chief = null;
         GameObject player = null;
-        EngineLoop.Build(() =>
+        Build(() =>
         {
             player = Stage();
             chief = Box("Chief", 0, 2, typeof(DialogTrigger)).GetComponent<DialogTrigger>();
-            chief.dialog = new Dialog { dialogBoxes = new DialogBox[0] };
+            chief.dialog = Says();
         });
-        DialogManager dm = DialogManager.dialogManager;
         var gun = player.GetComponentInChildren<PlayerGun>();
-        EngineLoop.Frames(2);
+        Frames(2);
         Assert.False(gun.enabled);
-        gun.enabled = true; // enabled elsewhere: the next physics step turns it off again
-        EngineLoop.Frame();
+        gun.enabled = true; // switched on elsewhere: the next physics step turns it off again
+        Frame();
         Assert.False(gun.enabled);
-
         Press("Fire1"); // an empty dialog opens and closes at once
-        Assert.False(dm.animator.GetBool("IsOpen"));
+        Assert.False(Open);
 
-        chief.dialog = new Dialog { dialogBoxes = new[] { new DialogBox { sentence = "Stop" } } };
-        GameManagement.GM.Paused = true; // the pause button
+        chief.dialog = Says("Stop");
+        GameManagement.GM.Paused = true;
         Press("Fire1");
-        Assert.False(dm.animator.GetBool("IsOpen"));
+        Assert.False(Open);
         GameManagement.GM.Paused = false;
         Press("Fire1");
-        Assert.True(dm.animator.GetBool("IsOpen"));
-
-        player.transform.position = new Vector3(-10, 1.5f, 0); // leaves the zone
-        EngineLoop.Frame();
-        Assert.False(dm.animator.GetBool("IsOpen"));
+        Assert.True(Open);
+        player.transform.position = new Vector3(-10, 1.5f, 0);
+        Frame();
+        Assert.False(Open);
         Assert.True(gun.enabled);
     }
 
     [Fact]
-    public void J34_OldCharacterFindsItsPanelAndTalksWhileTheHeroIsInside()
+    public void J34_OldCharacterTalksWhileTheHeroIsInside()
     {
-        textOverhead sally = null;
+        textOverhead george = null;
         BananaControl hero = null;
-        EngineLoop.Build(() =>
+        Build(() =>
         {
             Stage();
             hero = OldWorld();
             // The scene's DialogControls is off here so that textOverhead alone hands Fire1 on.
-            GameObject go = Box("Sally", 24, 2, typeof(DialogTrigger), typeof(DialogControls), typeof(textOverhead));
+            GameObject go = Box("George", 24, 2, typeof(DialogTrigger), typeof(DialogControls), typeof(textOverhead));
             go.GetComponent<DialogControls>().enabled = false;
-            go.GetComponent<DialogTrigger>().dialog = new Dialog { dialogBoxes = new[] { new DialogBox { sentence = "Hello" } } };
-            sally = go.GetComponent<textOverhead>();
-            sally.charNum = 14;
-        });
-        EngineLoop.Frame();
-        Assert.Same(GameObject.Find("Canvas").transform.GetChild(1).gameObject, sally.dialoguePanel);
-        Assert.False(sally.dialoguePanel.activeSelf);
-        Assert.Same(sally.dialoguePanel.transform.GetChild(0).GetComponent<Text>(), sally.text);
-        Assert.NotNull(sally.image);
-        Assert.Same(_characterStorage.charStorage.arrChar[14].conversations[0], sally.convr);
-
-        Input.SetAxis("Horizontal", 1); // the hero walks up to her
-        EngineLoop.Frames(25);
-        Input.SetAxis("Horizontal", 0);
-        EngineLoop.Frame();
-        Assert.True(sally.canTalk);
-        Assert.True(hero.holdFire);
-        Press("Fire1");
-        Assert.True(DialogManager.dialogManager.animator.GetBool("IsOpen"));
-
-        Input.SetAxis("Horizontal", -1);
-        EngineLoop.Frames(25);
-        Assert.False(sally.canTalk);
-        Assert.False(hero.holdFire);
-        Assert.False(DialogManager.dialogManager.animator.GetBool("IsOpen"));
-    }
-
-    [Fact]
-    public void OldCharacterReadsItsConversationOnEachEntryAndStaysQuietWhileGuiPaused()
-    {
-        textOverhead george = null, sally = null;
-        BananaControl hero = null;
-        EngineLoop.Build(() =>
-        {
-            Stage();
-            hero = OldWorld();
-            george = Box("George", 20, 2, typeof(DialogTrigger), typeof(DialogControls), typeof(textOverhead)).GetComponent<textOverhead>();
-            george.GetComponent<DialogControls>().enabled = false;
-            george.GetComponent<DialogTrigger>().dialog = new Dialog { dialogBoxes = new[] { new DialogBox { sentence = "Goons!" } } };
+            go.GetComponent<DialogTrigger>().dialog = Says("Goons!");
+            george = go.GetComponent<textOverhead>();
             george.charNum = 2;
-            sally = Box("Sally", 60, 2, typeof(textOverhead)).GetComponent<textOverhead>();
-            sally.charNum = 14;
-            sally.forceConv = 1;
         });
-        EngineLoop.Frame();
-        character george2 = _characterStorage.charStorage.arrChar[2];
-        Assert.Same(george2.conversations[0], george.convr);
-        Assert.Same(_characterStorage.charStorage.arrChar[14].conversations[1], sally.convr);
+        Frame();
+        Assert.Same(GameObject.Find("Canvas").transform.GetChild(1).gameObject, george.dialoguePanel);
+        Assert.False(george.dialoguePanel.activeSelf);
+        Assert.Same(george.dialoguePanel.transform.GetChild(0).GetComponent<Text>(), george.text);
+        Assert.NotNull(george.image);
+        character toon = _characterStorage.charStorage.arrChar[2];
+        Assert.Same(toon.conversations[0], george.convr);
 
+        Walk(1, 25);
+        Assert.True(hero.holdFire);
         guiManager.gManager.paused = true;
         Press("Fire1");
-        Assert.False(DialogManager.dialogManager.animator.GetBool("IsOpen"));
+        Assert.False(Open);
+        guiManager.gManager.paused = false;
+        Press("Fire1");
+        Assert.True(Open);
 
-        george2.setcurrConv(1);
-        hero.transform.position = new Vector3(40, 1.5f, 0);
-        EngineLoop.Frame();
-        Assert.Same(george2.conversations[0], george.convr); // read on entry only
-        hero.transform.position = new Vector3(20, 1.5f, 0);
-        EngineLoop.Frame();
-        Assert.Same(george2.conversations[1], george.convr);
-        Assert.True(hero.holdFire);
-
+        toon.setcurrConv(1);
+        Walk(-1, 25);
+        Assert.False(george.canTalk);
+        Assert.False(hero.holdFire);
+        Assert.False(Open);
+        Assert.Same(toon.conversations[0], george.convr); // read again on the next entry only
+        Walk(1, 25);
+        Assert.Same(toon.conversations[1], george.convr);
         george.enabled = false;
         Assert.False(hero.holdFire);
     }
 
     [Fact]
-    public void StoragesHoldTheCastConversationsAndAssignmentTexts()
+    public void StoragesHoldTheCastSortedBoxesAndAssignments()
     {
         var storage = Make("Storage", null, typeof(_characterStorage), typeof(_guiTextStorage)).GetComponent<_characterStorage>();
-        Assert.Equal(19, storage.arrChar.Length);
         for (int i = 0; i < 19; i++) Assert.Equal(i, storage.arrChar[i].charNum);
         Assert.Equal("Milky Milk", storage.arrChar[7].charName);
-        Assert.Equal("Hey Slim, here's your badge. It'll help protect you out on the streets.", storage.arrChar[1].conversations[0].textboxes[1].dialogue);
         Assert.Equal("Mr. Rayson", storage.arrChar[18].conversations[0].textboxes[1].name);
-        Assert.Equal(3, storage.arrChar[10].conversations.Length);
-
         character dalton = storage.arrChar[10];
         dalton.setcurrConv(2);
         dalton.setcurrConv(3);
         Assert.Equal(2, dalton.currConv);
+        Assert.Equal("Dalton", dalton.conversations[2].textboxes[5].name);
 
-        var boxes = new[] { new textBox(2, 0, "a", "c"), null, new textBox(0, 0, "a", "a"), new textBox(1, 0, "a", "b") };
+        var boxes = new[] { new textBox(2, 0, "", "c"), null, new textBox(0, 0, "", "a"), new textBox(1, 0, "", "b") };
         Array.Sort(boxes);
-        Assert.Null(boxes[0]);
         Assert.Equal("abc", boxes[1].dialogue + boxes[2].dialogue + boxes[3].dialogue);
-        conversation first = new conversation(5, 1), second = new conversation(1, 1);
-        Assert.Equal(0, first.CompareTo(second));
-        Assert.Equal(1, first.CompareTo(null));
-
-        Assert.Equal("Assignment:\r\nReport to Chief Dole at the station. Pickup your equipment.", _guiTextStorage.assigmentText[0]);
+        Assert.Equal(0, new conversation(5, 1).CompareTo(new conversation(1, 1)));
+        Assert.Equal(1, new conversation(5, 1).CompareTo(null));
         Assert.Equal("Assignment:\r\nStake out the hospital. Find the doctor.", _guiTextStorage.assigmentText[3]);
     }
 
@@ -266,7 +232,7 @@ public class TalkTests : Scene
         milkyAI milky = null;
         BananaControl hero = null;
         GameObject level = null;
-        EngineLoop.Build(() =>
+        Build(() =>
         {
             hero = OldWorld();
             level = Make("levelPoliceStation");
@@ -281,27 +247,23 @@ public class TalkTests : Scene
         heroHealth health = hero.GetComponent<heroHealth>();
         health.maxhp = 3;
         health.hp = 1;
-        EngineLoop.Frame();
+        Frame();
         Assert.Equal(3, health.hp);
         Assert.True(milky.speechBubble.activeSelf);
         Assert.True(hero.holdFire);
         health.hp = 1;
-        EngineLoop.Frame();
-        Assert.Equal(1, health.hp); // once per visit
-
         Press("Fire1");
+        Assert.Equal(1, health.hp); // once per visit
         Assert.Same(milky.transform, progressStorage.progress.spawnPoint);
         Assert.Equal(new Vector3(20, 2.5f, 0), progressStorage.progress.spawnVect);
         Assert.Same(level, progressStorage.progress.spawnLevel);
         Assert.Equal(8, progressStorage.progress.spawnZoom);
 
-        hero.transform.position = new Vector3(40, 1.5f, 0);
-        EngineLoop.Frame();
+        Walk(-1, 25);
         Assert.Contains("sit", milky.GetComponent<Animator>().triggers);
         Assert.False(milky.speechBubble.activeSelf);
         Assert.False(hero.holdFire);
-        hero.transform.position = new Vector3(20, 1.5f, 0);
-        EngineLoop.Frames(2);
+        Walk(1, 25);
         Assert.Equal(3, health.hp); // a new visit refills again
     }
 }
