@@ -14,7 +14,7 @@ public class SpawnDropper : MonoBehaviour {
         // Reseeds Unity's global Random, which also affects every other script that draws from it.
         Random.InitState(System.DateTime.Today.Millisecond);
         nextObject = dropArray[Random.Range(0, dropArray.Length)] as GameObject;
-        sprite = dropArray[Random.Range(0, dropArray.Length)].GetComponent<SpriteRenderer>();
+        sprite = nextObject.GetComponent<SpriteRenderer>();
         StartCoroutine("Spawn");
     }
 
