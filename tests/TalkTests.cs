@@ -7,71 +7,76 @@ using static UnityEngine.EngineLoop;
 
 public class TalkTests : Scene
 {
+    /// <summary>A new object "name" with the other components first, then T.</summary>
+    internal static T New<T>(string name, Transform parent = null, params Type[] others) where T : Component
+    {
+        return Make(name, parent, others).AddComponent<T>();
+    }
+
     /// <summary>A trigger zone 3 high on the ground at x.</summary>
     internal static GameObject Box(string name, float x, float width, params Type[] components)
     {
-        GameObject go = Make(name);
-        go.transform.position = new Vector3(x, 1.5f, 0);
-        var box = go.AddComponent<BoxCollider2D>();
+        var box = New<BoxCollider2D>(name);
+        box.transform.position = new Vector3(x, 1.5f, 0);
         box.size = new Vector2(width, 3);
         box.isTrigger = true;
-        foreach (Type t in components) go.AddComponent(t);
-        return go;
+        foreach (Type t in components) box.gameObject.AddComponent(t);
+        return box.gameObject;
     }
 
-    static void Ground() { Make("Ground").AddComponent<BoxCollider2D>().size = new Vector2(400, 1); }
+    internal static void Ground() { New<BoxCollider2D>("Ground").size = new Vector2(400, 1); }
 
-    /// <summary>The main scene's part: camera, GameManagement, sound, the player at x 0, DialogManager
-    /// with its hidden box, and the player's gun as the script paused during dialog.</summary>
+    /// <summary>The main scene's part: camera, GameManagement, sound, the player at x 0, DialogManager with
+    /// its hidden box, and the player's gun as the script dialog pauses.</summary>
     internal static GameObject Stage()
     {
-        var cam = Make("Main Camera", null, typeof(Camera), typeof(CameraFollow), typeof(AudioListener));
+        var cam = New<CameraFollow>("Main Camera", null, typeof(Camera), typeof(AudioListener));
         cam.tag = "MainCamera";
-        var gm = Make("GameManagement", null, typeof(GameManagement), typeof(Settings), typeof(SoundManager)).GetComponent<GameManagement>();
-        gm.cameraObj = cam;
+        var gm = New<GameManagement>("GameManagement", null, typeof(Settings), typeof(SoundManager));
+        gm.cameraObj = cam.gameObject;
         gm.PauseMenu = Make("PauseMenu");
         GameObject player = Make("Player", null, typeof(PlayerStatic), typeof(PlayerHealth), typeof(PlayerMovement), typeof(InputReader), typeof(Rigidbody2D));
         player.tag = "Player";
         player.transform.position = new Vector3(0, 1.5f, 0);
         player.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
-        cam.GetComponent<CameraFollow>().followObject = player.transform;
+        cam.followObject = player.transform;
         Ground();
-        var dm = Make("DialogManager", null, typeof(DialogManager)).GetComponent<DialogManager>();
-        GameObject box = Make("DialogBox", null, typeof(Animator));
-        dm.animator = box.GetComponent<Animator>();
-        dm.dialogImage = Make("Portrait", box.transform, typeof(Image)).GetComponent<Image>();
-        dm.nameText = Make("Name", box.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
-        dm.dialogText = Make("Sentence", box.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
-        dm.disableOnDialog = new MonoBehaviour[] { Make("Gun", player.transform, typeof(PlayerGun)).GetComponent<PlayerGun>() };
-        box.SetActive(false);
+        var dm = New<DialogManager>("DialogManager");
+        dm.animator = New<Animator>("DialogBox");
+        Transform box = dm.animator.transform;
+        dm.dialogImage = New<Image>("Portrait", box);
+        dm.nameText = New<TextMeshProUGUI>("Name", box);
+        dm.dialogText = New<TextMeshProUGUI>("Sentence", box);
+        dm.disableOnDialog = new MonoBehaviour[] { New<PlayerGun>("Gun", player.transform) };
+        box.gameObject.SetActive(false);
         return player;
     }
 
-    /// <summary>The older scenes' part: CameraMain, progressStorage, guiManager, the storages, the Canvas
-    /// with the dialogue panel as child 1, and the hero "Character" at x 20. heroHealth is left
-    /// disabled: its Start spawns the hero through the old level set (J32's part).</summary>
+    /// <summary>The older scenes' part: CameraMain, progressStorage, guiManager, _characterStorage, the Canvas
+    /// with the dialogue panel as child 1, and the hero "Character" at x 20. Its heroHealth stays disabled:
+    /// that Start spawns the hero through the old level set (J32's part).</summary>
     internal static BananaControl OldWorld(bool moldyCleared = false)
     {
         Make("CameraMain", null, typeof(Camera), typeof(AudioSource));
-        Make("Storage", null, typeof(progressStorage), typeof(guiManager), typeof(_characterStorage)).GetComponent<progressStorage>().moldyCleared = moldyCleared;
+        New<progressStorage>("Storage", null, typeof(guiManager), typeof(_characterStorage)).moldyCleared = moldyCleared;
         Transform canvas = Make("Canvas").transform;
         Make("MissionText", canvas, typeof(Text));
         Transform panel = Make("dialoguePanel", canvas).transform;
         Make("dialogueText", panel, typeof(Text));
         Make("dialogueImage", panel, typeof(Image));
-        GameObject hero = Make("Character", null, typeof(Rigidbody2D), typeof(Animator), typeof(SpriteRenderer), typeof(AudioSource));
+        var health = New<heroHealth>("Character", null, typeof(Rigidbody2D), typeof(Animator), typeof(SpriteRenderer), typeof(AudioSource));
+        Transform hero = health.transform;
         hero.tag = "Player";
-        hero.transform.position = new Vector3(20, 1.5f, 0);
-        hero.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
-        foreach (string part in new[] { "bananaGun", "accessories_1", "cuffs", "jetpackObj", "badge", "vest", "feet" }) Make(part, hero.transform);
-        var health = hero.AddComponent<heroHealth>();
-        health.badge = hero.transform.Find("badge");
-        health.vest = hero.transform.Find("vest").gameObject;
+        hero.position = new Vector3(20, 1.5f, 0);
+        hero.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
+        foreach (string part in new[] { "bananaGun", "accessories_1", "cuffs", "jetpackObj", "badge", "vest", "feet" }) Make(part, hero);
+        health.badge = hero.Find("badge");
+        health.vest = hero.Find("vest").gameObject;
         health.enabled = false;
-        var ban = hero.AddComponent<BananaControl>();
-        ban.groundCheck = ban.groundCheck2 = hero.transform.Find("feet");
-        ban.JetpackInc = Make("JetpackInc", hero.transform, typeof(SpriteRenderer));
-        ban.jetpackInicatorLight = ban.JetpackInc.GetComponent<SpriteRenderer>();
+        var ban = hero.gameObject.AddComponent<BananaControl>();
+        ban.groundCheck = ban.groundCheck2 = hero.Find("feet");
+        ban.jetpackInicatorLight = New<SpriteRenderer>("JetpackInc", hero);
+        ban.JetpackInc = ban.jetpackInicatorLight.gameObject;
         ban.stepLeft = ban.stepRight = hero.GetComponent<AudioSource>();
         Ground();
         return ban;
@@ -84,13 +89,13 @@ public class TalkTests : Scene
         Input.SetButton(button, false);
     }
 
-    static void Walk(float dir, int frames)
+    internal static void Axis(string name, float value, int frames)
     {
-        Input.SetAxis("Horizontal", dir);
+        Input.SetAxis(name, value);
         Frames(frames);
-        Input.SetAxis("Horizontal", 0);
-        Frame();
     }
+
+    static void Walk(float dir) { Axis("Horizontal", dir, 25); Axis("Horizontal", 0, 1); }
 
     static bool Open { get { return DialogManager.dialogManager.animator.GetBool("IsOpen"); } }
 
@@ -100,18 +105,14 @@ public class TalkTests : Scene
     public void J33_Fire1InTheZoneOpensTypesAdvancesAndCloses()
     {
         DialogTrigger chief = null;
-        Build(() =>
-        {
-            Stage();
-            chief = Box("Chief", 4, 2, typeof(DialogTrigger)).GetComponent<DialogTrigger>();
-            chief.dialog = Says("Hi there", "Yo");
-        });
+        Build(() => { Stage(); chief = Box("Chief", 4, 2, typeof(DialogTrigger)).GetComponent<DialogTrigger>(); });
+        chief.dialog = Says("Hi there", "Yo");
         var face = chief.dialog.dialogBoxes[0].portrait = new Sprite("chief");
         DialogManager dm = DialogManager.dialogManager;
         Frame();
         Assert.NotNull(chief.GetComponent<DialogControls>());
         Assert.True(dm.animator.gameObject.activeSelf);
-        Walk(1, 30);
+        Walk(1);
         Press("Fire1");
         Assert.True(Open);
         Assert.Equal("Hi there", dm.nameText.text);
@@ -132,12 +133,8 @@ public class TalkTests : Scene
     {
         DialogTrigger chief = null;
         GameObject player = null;
-        Build(() =>
-        {
-            player = Stage();
-            chief = Box("Chief", 0, 2, typeof(DialogTrigger)).GetComponent<DialogTrigger>();
-            chief.dialog = Says();
-        });
+        Build(() => { player = Stage(); chief = Box("Chief", 0, 2, typeof(DialogTrigger)).GetComponent<DialogTrigger>(); });
+        chief.dialog = Says();
         var gun = player.GetComponentInChildren<PlayerGun>();
         Frames(2);
         Assert.False(gun.enabled);
@@ -146,7 +143,6 @@ public class TalkTests : Scene
         Assert.False(gun.enabled);
         Press("Fire1"); // an empty dialog opens and closes at once
         Assert.False(Open);
-
         chief.dialog = Says("Stop");
         GameManagement.GM.Paused = true;
         Press("Fire1");
@@ -163,28 +159,27 @@ public class TalkTests : Scene
     [Fact]
     public void J34_OldCharacterTalksWhileTheHeroIsInside()
     {
-        textOverhead george = null;
+        GameObject george = null;
         BananaControl hero = null;
         Build(() =>
         {
             Stage();
             hero = OldWorld();
-            // The scene's DialogControls is off here so that textOverhead alone hands Fire1 on.
-            GameObject go = Box("George", 24, 2, typeof(DialogTrigger), typeof(DialogControls), typeof(textOverhead));
-            go.GetComponent<DialogControls>().enabled = false;
-            go.GetComponent<DialogTrigger>().dialog = Says("Goons!");
-            george = go.GetComponent<textOverhead>();
-            george.charNum = 2;
+            george = Box("George", 24, 2, typeof(DialogTrigger), typeof(DialogControls), typeof(textOverhead));
+            george.GetComponent<DialogControls>().enabled = false; // so that textOverhead alone hands Fire1 on
+            george.GetComponent<textOverhead>().charNum = 2;
         });
+        george.GetComponent<DialogTrigger>().dialog = Says("Goons!");
+        var talk = george.GetComponent<textOverhead>();
         Frame();
-        Assert.Same(GameObject.Find("Canvas").transform.GetChild(1).gameObject, george.dialoguePanel);
-        Assert.False(george.dialoguePanel.activeSelf);
-        Assert.Same(george.dialoguePanel.transform.GetChild(0).GetComponent<Text>(), george.text);
-        Assert.NotNull(george.image);
+        Assert.Same(GameObject.Find("Canvas").transform.GetChild(1).gameObject, talk.dialoguePanel);
+        Assert.False(talk.dialoguePanel.activeSelf);
+        Assert.Same(talk.dialoguePanel.transform.GetChild(0).GetComponent<Text>(), talk.text);
+        Assert.NotNull(talk.image);
         character toon = _characterStorage.charStorage.arrChar[2];
-        Assert.Same(toon.conversations[0], george.convr);
+        Assert.Same(toon.conversations[0], talk.convr);
 
-        Walk(1, 25);
+        Walk(1);
         Assert.True(hero.holdFire);
         guiManager.gManager.paused = true;
         Press("Fire1");
@@ -194,21 +189,24 @@ public class TalkTests : Scene
         Assert.True(Open);
 
         toon.setcurrConv(1);
-        Walk(-1, 25);
-        Assert.False(george.canTalk);
+        Walk(-1);
+        Assert.False(talk.canTalk || hero.holdFire || Open);
+        Assert.Same(toon.conversations[0], talk.convr); // read again on the next entry only
+        Walk(1);
+        Assert.Same(toon.conversations[1], talk.convr);
+        talk.enabled = false;
         Assert.False(hero.holdFire);
-        Assert.False(Open);
-        Assert.Same(toon.conversations[0], george.convr); // read again on the next entry only
-        Walk(1, 25);
-        Assert.Same(toon.conversations[1], george.convr);
-        george.enabled = false;
-        Assert.False(hero.holdFire);
+        talk.forceConv = 1;
+        toon.setcurrConv(0);
+        Walk(-1);
+        Walk(1);
+        Assert.Same(toon.conversations[1], talk.convr);
     }
 
     [Fact]
     public void StoragesHoldTheCastSortedBoxesAndAssignments()
     {
-        var storage = Make("Storage", null, typeof(_characterStorage), typeof(_guiTextStorage)).GetComponent<_characterStorage>();
+        var storage = New<_characterStorage>("Storage", null, typeof(_guiTextStorage));
         for (int i = 0; i < 19; i++) Assert.Equal(i, storage.arrChar[i].charNum);
         Assert.Equal("Milky Milk", storage.arrChar[7].charName);
         Assert.Equal("Mr. Rayson", storage.arrChar[18].conversations[0].textboxes[1].name);
@@ -217,7 +215,6 @@ public class TalkTests : Scene
         dalton.setcurrConv(3);
         Assert.Equal(2, dalton.currConv);
         Assert.Equal("Dalton", dalton.conversations[2].textboxes[5].name);
-
         var boxes = new[] { new textBox(2, 0, "", "c"), null, new textBox(0, 0, "", "a"), new textBox(1, 0, "", "b") };
         Array.Sort(boxes);
         Assert.Equal("abc", boxes[1].dialogue + boxes[2].dialogue + boxes[3].dialogue);
@@ -236,11 +233,10 @@ public class TalkTests : Scene
         {
             hero = OldWorld();
             level = Make("levelPoliceStation");
-            GameObject go = Box("Milky", 20, 2, typeof(Animator));
-            go.transform.parent = level.transform;
-            milky = go.AddComponent<milkyAI>();
-            milky.talkRange = Make("TalkRange", go.transform, typeof(Animator));
-            milky.speechBubble = Make("Bubble", go.transform);
+            milky = Box("Milky", 20, 2, typeof(Animator)).AddComponent<milkyAI>();
+            milky.transform.parent = level.transform;
+            milky.talkRange = Make("TalkRange", milky.transform, typeof(Animator));
+            milky.speechBubble = Make("Bubble", milky.transform);
             milky.spawnLevel = level;
             GameObject.Find("CameraMain").GetComponent<Camera>().orthographicSize = 8;
         });
@@ -249,21 +245,19 @@ public class TalkTests : Scene
         health.hp = 1;
         Frame();
         Assert.Equal(3, health.hp);
-        Assert.True(milky.speechBubble.activeSelf);
-        Assert.True(hero.holdFire);
+        Assert.True(milky.speechBubble.activeSelf && hero.holdFire);
         health.hp = 1;
         Press("Fire1");
         Assert.Equal(1, health.hp); // once per visit
-        Assert.Same(milky.transform, progressStorage.progress.spawnPoint);
-        Assert.Equal(new Vector3(20, 2.5f, 0), progressStorage.progress.spawnVect);
-        Assert.Same(level, progressStorage.progress.spawnLevel);
-        Assert.Equal(8, progressStorage.progress.spawnZoom);
-
-        Walk(-1, 25);
+        progressStorage p = progressStorage.progress;
+        Assert.Same(milky.transform, p.spawnPoint);
+        Assert.Equal(new Vector3(20, 2.5f, 0), p.spawnVect);
+        Assert.Same(level, p.spawnLevel);
+        Assert.Equal(8, p.spawnZoom);
+        Walk(-1);
         Assert.Contains("sit", milky.GetComponent<Animator>().triggers);
-        Assert.False(milky.speechBubble.activeSelf);
-        Assert.False(hero.holdFire);
-        Walk(1, 25);
+        Assert.False(milky.speechBubble.activeSelf || hero.holdFire);
+        Walk(1);
         Assert.Equal(3, health.hp); // a new visit refills again
     }
 }

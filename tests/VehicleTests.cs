@@ -3,13 +3,14 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TalkTests;
 using static UnityEngine.EngineLoop;
 
 public class VehicleTests : Scene
 {
     static Car CarAt(float x)
     {
-        GameObject go = TalkTests.Box("Car", x, 3, typeof(Rigidbody2D), typeof(Animator), typeof(AudioSource), typeof(AudioListener), typeof(SpriteFlipper), typeof(CarSound), typeof(CarAnimation), typeof(Car));
+        GameObject go = Box("Car", x, 3, typeof(Rigidbody2D), typeof(Animator), typeof(AudioSource), typeof(AudioListener), typeof(SpriteFlipper), typeof(CarSound), typeof(CarAnimation), typeof(Car));
         go.tag = "Car";
         go.GetComponent<AudioListener>().enabled = false;
         go.GetComponent<SpriteFlipper>().player = false;
@@ -20,18 +21,12 @@ public class VehicleTests : Scene
         sound.turnClip = new AudioClip("turn");
         var car = go.GetComponent<Car>();
         car.indicator = Make("Indicator", go.transform);
-        car.driverSprite = Make("Driver", go.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
-        car.noParking = Make("NoParking", go.transform, typeof(SpriteRenderer), typeof(SpriteFlipper)).GetComponent<SpriteRenderer>();
+        car.driverSprite = New<SpriteRenderer>("Driver", go.transform);
+        car.noParking = New<SpriteRenderer>("NoParking", go.transform, typeof(SpriteFlipper));
         car.noParking.GetComponent<SpriteFlipper>().player = false;
         car.driverSprite.enabled = car.noParking.enabled = false;
         GameObject.Find("GameManagement").GetComponent<GameManagement>().car = car;
         return car;
-    }
-
-    static void Axis(string name, float value, int frames)
-    {
-        Input.SetAxis(name, value);
-        Frames(frames);
     }
 
     [Fact]
@@ -39,10 +34,11 @@ public class VehicleTests : Scene
     {
         Car car = null;
         GameObject player = null;
-        Build(() => { player = TalkTests.Stage(); car = CarAt(2.5f); });
+        Build(() => { player = Stage(); car = CarAt(2.5f); });
         var follow = GameObject.Find("Main Camera").GetComponent<CameraFollow>();
         var body = car.GetComponent<Rigidbody2D>();
         var aud = car.GetComponent<AudioSource>();
+        var solid = car.GetComponent<Collider2D>();
         Frame();
         Assert.False(car.indicator.activeSelf);
         Axis("Horizontal", 1, 20); // walks up to the car
@@ -53,7 +49,7 @@ public class VehicleTests : Scene
         Assert.False(player.activeSelf);
         Assert.Same(car.transform, follow.followObject);
         Assert.True(car.driverSprite.enabled && car.GetComponent<AudioListener>().enabled);
-        Assert.False(body.isKinematic || car.GetComponent<Collider2D>().isTrigger);
+        Assert.False(body.isKinematic || solid.isTrigger);
         Axis("Vertical", 1, 70);
         Assert.True(car.driver); // up does nothing during the 1.5 s cooldown
 
@@ -70,11 +66,10 @@ public class VehicleTests : Scene
         Assert.Equal("idle", aud.clip.name);
 
         Axis("Vertical", 1, 2);
-        Assert.True(player.activeSelf);
+        Assert.True(player.activeSelf && body.isKinematic && solid.isTrigger);
         Assert.Equal(car.transform.position.x, player.transform.position.x, 3);
         Assert.Equal(1, PlayerStatic.pStat.pHealth.hp);
         Assert.Same(player.transform, follow.followObject);
-        Assert.True(body.isKinematic && car.GetComponent<Collider2D>().isTrigger);
         Assert.False(car.GetComponent<AudioListener>().enabled);
         Axis("Vertical", 1, 10);
         Assert.False(car.driver); // the player's door cooldown
@@ -86,9 +81,9 @@ public class VehicleTests : Scene
         Car car = null;
         Build(() =>
         {
-            TalkTests.Stage();
+            Stage();
             car = CarAt(0);
-            var door = TalkTests.Box("Door", 10, 4, typeof(DoorIndicator)).GetComponent<DoorIndicator>();
+            var door = Box("Door", 10, 4, typeof(DoorIndicator)).GetComponent<DoorIndicator>();
             door.indicator = Make("Arrow", door.transform, typeof(SpriteRenderer));
             door.spawnPoint = Make("Spawn", Make("Phase", Make("Level2").transform).transform).transform;
         });
@@ -97,11 +92,9 @@ public class VehicleTests : Scene
         Axis("Horizontal", 1, 50);
         Axis("Horizontal", 0, 1);
         Axis("Vertical", 1, 40);
-        Assert.True(car.driver);
-        Assert.True(car.noParking.enabled);
+        Assert.True(car.driver && car.noParking.enabled);
         Axis("Horizontal", 1, 35);
-        Assert.False(car.driver);
-        Assert.False(car.noParking.enabled);
+        Assert.False(car.driver || car.noParking.enabled);
     }
 
     [Fact]
@@ -110,31 +103,31 @@ public class VehicleTests : Scene
         Car car = null;
         Build(() =>
         {
-            TalkTests.Stage();
-            GameObject.Find("Main Camera").AddComponent<Fader>().screenOverlay = Make("Overlay", null, typeof(Image)).GetComponent<Image>();
-            Make("Progress", null, typeof(Progress)).GetComponent<Progress>().checkpoints = new[] { new CheckPoint(), new CheckPoint { completed = true }, new CheckPoint() };
+            Stage();
+            GameObject.Find("Main Camera").AddComponent<Fader>().screenOverlay = New<Image>("Overlay");
+            New<Progress>("Progress").checkpoints = new[] { new CheckPoint(), new CheckPoint { completed = true }, new CheckPoint() };
             car = CarAt(0);
             car.carSpawnPoints = new[] { Make("CarSpawn").transform };
             car.carSpawnPoints[0].position = new Vector3(50, 2, 0);
             car.gameObject.SetActive(false);
-            GameObject patch = Make("ThePatch");
-            var level = patch.AddComponent<Level>();
+            var level = New<Level>("ThePatch");
             level.camSettings = new[] { new CamSetting { camBoundry = new CamBoundry() } };
-            level.phases = new[] { Make("Phase0", patch.transform), Make("Phase1", patch.transform) };
-            patch.AddComponent<ThePatch>();
+            level.phases = new[] { Make("Phase0", level.transform), Make("Phase1", level.transform) };
+            level.gameObject.AddComponent<ThePatch>();
         });
         Assert.True(car.gameObject.activeSelf);
         Assert.Equal(new Vector3(50, 2, 0), car.transform.position);
     }
 
-    static vehicleScript CarSpot(BananaControl hero)
+    static vehicleScript CarSpot(bool moldyCleared)
     {
-        var spot = TalkTests.Box("CarSpot", 20, 3, typeof(vehicleScript)).GetComponent<vehicleScript>();
+        BananaControl hero = OldWorld(moldyCleared);
+        var spot = Box("CarSpot", 20, 3, typeof(vehicleScript)).GetComponent<vehicleScript>();
         spot.hero = hero.gameObject;
         spot.indicator = Make("Indicator", spot.transform);
         spot.BackgroundCar = Make("ParkedCar");
-        spot.PoliceCar = Make("PoliceCar", null, typeof(Rigidbody2D), typeof(Animator), typeof(AudioSource));
-        spot.PoliceCar.AddComponent<BoxCollider2D>().size = new Vector2(3, 1);
+        spot.PoliceCar = New<BoxCollider2D>("PoliceCar", null, typeof(Rigidbody2D), typeof(Animator), typeof(AudioSource)).gameObject;
+        spot.PoliceCar.GetComponent<BoxCollider2D>().size = new Vector2(3, 1);
         spot.carClips = new[] { new AudioClip("idle"), new AudioClip("drive"), new AudioClip("turn") };
         return spot;
     }
@@ -150,26 +143,24 @@ public class VehicleTests : Scene
     public void J36_HeroSwapsForThePoliceCarDrivesAndGetsOut()
     {
         vehicleScript spot = null;
-        BananaControl hero = null;
-        Build(() => { hero = TalkTests.OldWorld(true); spot = CarSpot(hero); });
-        GameObject police = spot.PoliceCar;
+        Build(() => spot = CarSpot(true));
+        GameObject police = spot.PoliceCar, hero = spot.hero;
         Frames(50);
         Assert.False(spot.indicator.activeSelf); // the hero's door wait
         Frames(60);
         Assert.True(spot.indicator.activeSelf);
         GetIn();
-        Assert.False(hero.gameObject.activeSelf || spot.BackgroundCar.activeSelf || spot.indicator.activeSelf);
+        Assert.False(hero.activeSelf || spot.BackgroundCar.activeSelf || spot.indicator.activeSelf);
         Assert.True(police.activeSelf);
         Assert.Equal(20, police.transform.position.x);
-
         Axis("Horizontal", 1, 20);
         Assert.Equal(18, police.GetComponent<Rigidbody2D>().velocity.x);
         Assert.Equal("drive", police.GetComponent<AudioSource>().clip.name);
         Assert.Equal("turn", GameObject.Find("One shot audio").GetComponent<AudioSource>().clip.name);
         Axis("Horizontal", 0, 1);
         Assert.Equal("idle", police.GetComponent<AudioSource>().clip.name);
-        TalkTests.Press("Jump");
-        Assert.True(hero.gameObject.activeSelf && spot.BackgroundCar.activeSelf);
+        Press("Jump");
+        Assert.True(hero.activeSelf && spot.BackgroundCar.activeSelf);
         Assert.False(police.activeSelf);
         Assert.Equal(police.transform.position, hero.transform.position);
         Assert.Equal(police.transform.position, spot.transform.position);
@@ -179,17 +170,15 @@ public class VehicleTests : Scene
     public void OldCarWaitsForMoldyAndAWreckGivesTheHeroBack()
     {
         vehicleScript spot = null;
-        BananaControl hero = null;
-        Build(() => { hero = TalkTests.OldWorld(); spot = CarSpot(hero); });
+        Build(() => spot = CarSpot(false));
         Assert.False(spot.gameObject.activeSelf);
-
         Reset();
-        Build(() => { hero = TalkTests.OldWorld(true); spot = CarSpot(hero); });
+        Build(() => spot = CarSpot(true));
         Frames(110);
         GetIn();
         UnityEngine.Object.Destroy(spot.PoliceCar);
         Frames(2);
-        Assert.True(hero.gameObject.activeSelf && spot.BackgroundCar.activeSelf);
+        Assert.True(spot.hero.activeSelf && spot.BackgroundCar.activeSelf);
         Assert.False(spot.inCar);
     }
 
@@ -200,19 +189,19 @@ public class VehicleTests : Scene
         SpriteRenderer preview = null;
         Build(() =>
         {
-            var rocks = new GameObject[4];
+            dropper = New<SpawnDropper>("Dropper");
+            dropper.transform.position = new Vector3(5, 10, 0);
+            dropper.dropArray = new GameObject[4];
             for (int i = 0; i < 4; i++)
             {
-                rocks[i] = Make("Rock" + i, null, typeof(SpriteRenderer), typeof(BoxCollider2D));
-                rocks[i].GetComponent<SpriteRenderer>().sprite = new Sprite("rock" + i);
-                rocks[i].KeepOutOfScene();
+                var rock = New<SpriteRenderer>("Rock" + i, null, typeof(BoxCollider2D));
+                rock.sprite = new Sprite("rock" + i);
+                rock.gameObject.KeepOutOfScene();
+                dropper.dropArray[i] = rock.gameObject;
             }
-            dropper = Make("Dropper", null, typeof(SpawnDropper)).GetComponent<SpawnDropper>();
-            dropper.transform.position = new Vector3(5, 10, 0);
-            dropper.dropArray = rocks;
             dropper.minTimeBetweenSpawns = 0.2f;
             dropper.maxTimeBetweenSpawns = 0.4f;
-            var show = Make("Preview", null, typeof(ShowNextSpawn), typeof(SpriteRenderer)).GetComponent<ShowNextSpawn>();
+            var show = New<ShowNextSpawn>("Preview", null, typeof(SpriteRenderer));
             show.sDropper = dropper;
             preview = show.sprite = show.GetComponent<SpriteRenderer>();
         });
@@ -222,8 +211,7 @@ public class VehicleTests : Scene
         Frames(8);
         Assert.Empty(Physics2D.OverlapPointAll(new Vector2(5, 10)));
         Frames(12);
-        Collider2D[] dropped = Physics2D.OverlapPointAll(new Vector2(5, 10));
-        Assert.Equal(next.name + "(Clone)", Assert.Single(dropped).name);
+        Assert.Equal(next.name + "(Clone)", Assert.Single(Physics2D.OverlapPointAll(new Vector2(5, 10))).name);
         Frame();
         Assert.Same(dropper.nextObject.GetComponent<SpriteRenderer>().sprite, preview.sprite);
         Frames(40);
@@ -237,12 +225,11 @@ public class VehicleTests : Scene
         ParticleSystem puff = null;
         Build(() =>
         {
-            GameObject enemy = Make("Punk");
-            enemy.KeepOutOfScene();
-            spawner = Make("Spawner", null, typeof(baddieSpawner)).GetComponent<baddieSpawner>();
-            spawner.enemy = enemy;
+            spawner = New<baddieSpawner>("Spawner");
+            spawner.enemy = Make("Punk");
+            spawner.enemy.KeepOutOfScene();
             spawner.spawnDelay = 1;
-            puff = Make("Puff", spawner.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+            puff = New<ParticleSystem>("Puff", spawner.transform);
         });
         Frame();
         for (int n = 0; n < 3; n++)
@@ -254,5 +241,136 @@ public class VehicleTests : Scene
         }
         Assert.Null(spawner.transform.Find("Punk(Clone)"));
         Assert.Equal(2, puff.playCount);
+    }
+
+    [Fact]
+    public void J38_SmallBehavioursDoTheirPart()
+    {
+        GameObject timed = null, fall = null, level = null;
+        Rotator rock = null;
+        ShadowControl bird = null;
+        ExampleWheelController wheel = null;
+        indicatorArrow sign = null;
+        Build(() =>
+        {
+            Make("Sound", null, typeof(Settings), typeof(SoundManager));
+            Ground();
+            timed = New<DestroyInSeconds>("Impact").gameObject;
+            timed.GetComponent<DestroyInSeconds>().destroyAfterTime = 0.5f;
+            fall = New<DestroyOnStart>("Fall").gameObject;
+            level = Make("Level");
+            New<objectCleaner>("Leftover", level.transform);
+            rock = New<Rotator>("Rock", null, typeof(Rigidbody2D));
+            rock.tumble = 90;
+            rock.GetComponent<Rigidbody2D>().gravityScale = 0;
+            New<ambulance>("Ambulance", null, typeof(Animator)).moving = true;
+            New<ParticleEffect>("Sparks", null, typeof(ParticleSystem));
+            New<Flapping>("Bat").flap = new[] { new AudioClip("up"), new AudioClip("down") };
+            wheel = New<ExampleWheelController>("Wheel", null, typeof(Rigidbody), typeof(SpriteRenderer));
+            wheel.acceleration = 4;
+            wheel.motionVectorRenderer = wheel.GetComponent<SpriteRenderer>();
+            bird = New<ShadowControl>("Bird");
+            bird.transform.position = new Vector3(-30, 4.5f, 0);
+            bird.rayLength = 10;
+            bird.layerMask = 1;
+            bird.shadowSpriteObject = Make("Shadow");
+            sign = Box("Sign", 30, 2, typeof(Animator), typeof(indicatorArrow), typeof(test)).GetComponent<indicatorArrow>();
+            sign.arrow = Make("Arrow", sign.transform);
+            sign.arrow.SetActive(false);
+            New<BoxCollider2D>("Crate", null, typeof(Rigidbody2D)).transform.position = new Vector3(30, 1.5f, 0);
+        });
+        Input.SetButton("up", true);
+        var log = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try { Frames(5); } finally { Console.SetOut(console); }
+        Assert.Contains("Untagged", log.ToString()); // test logs what stays in its trigger
+        Assert.False(sign.arrow.activeSelf); // nor player nor car
+        Assert.Equal(9, rock.transform.rotation.eulerAngles.z, 3);
+        Assert.True(GameObject.Find("Ambulance").GetComponent<Animator>().GetBool("moving"));
+        Assert.Equal(0.2f, wheel.motionVectorRenderer.material.floats[Shader.PropertyToID("_MotionAmount")], 4);
+        Transform shadow = bird.shadowSpriteObject.transform;
+        Assert.Equal(new Vector3(-30, 0.5f, 0), shadow.position);
+        Assert.Equal(2.95f / 4, shadow.localScale.x, 4);
+        Input.SetButton("up", false);
+        Input.SetButton("down", true);
+        bird.transform.position = new Vector3(-30, 1.2f, 0);
+        Frame();
+        Assert.Equal(0.16f, wheel.motionVectorRenderer.material.floats[Shader.PropertyToID("_MotionAmount")], 4);
+        Assert.Equal(2.95f, shadow.localScale.x, 4);
+
+        GameObject.Find("Sparks").SendMessage("TakeDamage", 1); // as a hit sends it
+        Assert.Equal(1, GameObject.Find("Sparks").GetComponent<ParticleSystem>().playCount);
+        GameObject.Find("Bat").GetComponent<Flapping>().Flap(1); // the animation event
+        Assert.Equal("down", GameObject.Find("TempAudio").GetComponent<AudioSource>().clip.name);
+        Assert.True(timed && fall);
+        Frames(21);
+        Assert.False(timed);
+        Frames(10);
+        Assert.False(fall);
+        level.SetActive(false); // the level is switched off
+        Frame();
+        Assert.Equal(0, level.transform.childCount);
+    }
+
+    [Fact]
+    public void ArrowShowsWhileTheCarIsInside()
+    {
+        indicatorArrow sign = null;
+        GameObject car = null;
+        Build(() =>
+        {
+            sign = Box("Sign", 0, 2, typeof(Animator), typeof(indicatorArrow)).GetComponent<indicatorArrow>();
+            sign.arrow = Make("Arrow", sign.transform);
+            sign.arrow.SetActive(false);
+            car = New<BoxCollider2D>("Car", null, typeof(Rigidbody2D)).gameObject;
+            car.tag = "Car";
+            car.transform.position = new Vector3(0, 1.5f, 0);
+            car.GetComponent<Rigidbody2D>().gravityScale = 0;
+        });
+        Frame();
+        Assert.True(sign.arrow.activeSelf && sign.GetComponent<Animator>().enabled);
+        car.transform.position = new Vector3(10, 1.5f, 0);
+        Frame();
+        Assert.False(sign.arrow.activeSelf || sign.GetComponent<Animator>().enabled);
+    }
+
+    [Fact]
+    public void WeakWallFallsOnlyToLargeShotsAndCratesDisappearOnImpact()
+    {
+        DisappearOnCollide crate = null;
+        GameObject wall = null;
+        Build(() =>
+        {
+            Make("Sound", null, typeof(Settings), typeof(SoundManager));
+            Ground();
+            crate = New<DisappearOnCollide>("Crate", null, typeof(Rigidbody2D), typeof(BoxCollider2D));
+            crate.transform.position = new Vector3(-20, 1, 0);
+            crate.aClip = new[] { new AudioClip("crash") };
+            crate.explode = Make("Boom");
+            crate.explode.KeepOutOfScene();
+            crate.disappearInSeconds = 0.5f;
+            wall = New<WeakWall>("Wall", null, typeof(BoxCollider2D)).gameObject;
+            wall.transform.position = new Vector3(10, 3, 0);
+        });
+        Frame();
+        Assert.Equal("crash", GameObject.Find("TempAudio").GetComponent<AudioSource>().clip.name);
+        Assert.NotNull(GameObject.Find("Boom(Clone)"));
+        Assert.True(crate.GetComponent<Collider2D>().isTrigger);
+        foreach (string shot in new[] { "BananaBullet(Clone)", "BananaBulletLarge(Clone)" })
+        {
+            Assert.Null(wall.GetComponent<Rigidbody2D>());
+            var body = New<Rigidbody2D>(shot, null, typeof(CircleCollider2D));
+            body.tag = "projectile";
+            body.transform.position = new Vector3(8, 3, 0);
+            body.gravityScale = 0;
+            body.velocity = new Vector2(20, 0);
+            Frames(5);
+            UnityEngine.Object.Destroy(body.gameObject);
+            Frame();
+        }
+        Assert.True(wall.GetComponent<Rigidbody2D>().velocity.x > 0);
+        Frames(100);
+        Assert.False(wall || crate);
     }
 }
