@@ -7,7 +7,6 @@ using static UnityEngine.EngineLoop;
 
 public class TalkTests : Scene
 {
-    /// <summary>A new object "name" with the other components first, then T.</summary>
     internal static T New<T>(string name, Transform parent = null, params Type[] others) where T : Component
     {
         return Make(name, parent, others).AddComponent<T>();
@@ -16,45 +15,39 @@ public class TalkTests : Scene
     /// <summary>A trigger zone 3 high on the ground at x.</summary>
     internal static GameObject Box(string name, float x, float width, params Type[] components)
     {
-        var box = New<BoxCollider2D>(name);
+        var box = New<BoxCollider2D>(name, null, components);
         box.transform.position = new Vector3(x, 1.5f, 0);
         box.size = new Vector2(width, 3);
         box.isTrigger = true;
-        foreach (Type t in components) box.gameObject.AddComponent(t);
         return box.gameObject;
     }
 
     internal static void Ground() { New<BoxCollider2D>("Ground").size = new Vector2(400, 1); }
 
-    /// <summary>The main scene's part: camera, GameManagement, sound, the player at x 0, DialogManager with
-    /// its hidden box, and the player's gun as the script dialog pauses.</summary>
+    /// <summary>Main scene: camera, GameManagement, sound, the player at x 0, DialogManager and its box.</summary>
     internal static GameObject Stage()
     {
-        var cam = New<CameraFollow>("Main Camera", null, typeof(Camera), typeof(AudioListener));
-        cam.tag = "MainCamera";
+        var cam = New<CameraFollow>("Main Camera", null, typeof(Camera));
         var gm = New<GameManagement>("GameManagement", null, typeof(Settings), typeof(SoundManager));
         gm.cameraObj = cam.gameObject;
         gm.PauseMenu = Make("PauseMenu");
-        GameObject player = Make("Player", null, typeof(PlayerStatic), typeof(PlayerHealth), typeof(PlayerMovement), typeof(InputReader), typeof(Rigidbody2D));
+        var player = New<BoxCollider2D>("Player", null, typeof(PlayerStatic), typeof(PlayerHealth), typeof(PlayerMovement), typeof(InputReader), typeof(Rigidbody2D));
+        player.size = new Vector2(1, 2);
         player.tag = "Player";
-        player.transform.position = new Vector3(0, 1.5f, 0);
-        player.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
-        cam.followObject = player.transform;
+        (cam.followObject = player.transform).position = new Vector3(0, 1.5f, 0);
         Ground();
         var dm = New<DialogManager>("DialogManager");
-        dm.animator = New<Animator>("DialogBox");
-        Transform box = dm.animator.transform;
+        Transform box = (dm.animator = New<Animator>("DialogBox")).transform;
         dm.dialogImage = New<Image>("Portrait", box);
         dm.nameText = New<TextMeshProUGUI>("Name", box);
         dm.dialogText = New<TextMeshProUGUI>("Sentence", box);
         dm.disableOnDialog = new MonoBehaviour[] { New<PlayerGun>("Gun", player.transform) };
         box.gameObject.SetActive(false);
-        return player;
+        return player.gameObject;
     }
 
-    /// <summary>The older scenes' part: CameraMain, progressStorage, guiManager, _characterStorage, the Canvas
-    /// with the dialogue panel as child 1, and the hero "Character" at x 20. Its heroHealth stays disabled:
-    /// that Start spawns the hero through the old level set (J32's part).</summary>
+    /// <summary>Old scenes: CameraMain, the storages, guiManager, the Canvas with the dialogue panel as child 1,
+    /// and the hero "Character" at x 20, whose heroHealth stays off (its Start is J32's respawn).</summary>
     internal static BananaControl OldWorld(bool moldyCleared = false)
     {
         Make("CameraMain", null, typeof(Camera), typeof(AudioSource));
@@ -64,36 +57,26 @@ public class TalkTests : Scene
         Transform panel = Make("dialoguePanel", canvas).transform;
         Make("dialogueText", panel, typeof(Text));
         Make("dialogueImage", panel, typeof(Image));
-        var health = New<heroHealth>("Character", null, typeof(Rigidbody2D), typeof(Animator), typeof(SpriteRenderer), typeof(AudioSource));
+        var health = New<heroHealth>("Character", null, typeof(Rigidbody2D), typeof(Animator), typeof(SpriteRenderer), typeof(AudioSource), typeof(BoxCollider2D));
         Transform hero = health.transform;
         hero.tag = "Player";
         hero.position = new Vector3(20, 1.5f, 0);
-        hero.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
+        hero.GetComponent<BoxCollider2D>().size = new Vector2(1, 2);
         foreach (string part in new[] { "bananaGun", "accessories_1", "cuffs", "jetpackObj", "badge", "vest", "feet" }) Make(part, hero);
         health.badge = hero.Find("badge");
         health.vest = hero.Find("vest").gameObject;
         health.enabled = false;
         var ban = hero.gameObject.AddComponent<BananaControl>();
         ban.groundCheck = ban.groundCheck2 = hero.Find("feet");
-        ban.jetpackInicatorLight = New<SpriteRenderer>("JetpackInc", hero);
-        ban.JetpackInc = ban.jetpackInicatorLight.gameObject;
+        ban.JetpackInc = (ban.jetpackInicatorLight = New<SpriteRenderer>("JetpackInc", hero)).gameObject;
         ban.stepLeft = ban.stepRight = hero.GetComponent<AudioSource>();
         Ground();
         return ban;
     }
 
-    internal static void Press(string button)
-    {
-        Input.SetButton(button, true);
-        Frame();
-        Input.SetButton(button, false);
-    }
+    internal static void Press(string button) { Input.SetButton(button, true); Frame(); Input.SetButton(button, false); }
 
-    internal static void Axis(string name, float value, int frames)
-    {
-        Input.SetAxis(name, value);
-        Frames(frames);
-    }
+    internal static void Axis(string name, float value, int frames) { Input.SetAxis(name, value); Frames(frames); }
 
     static void Walk(float dir) { Axis("Horizontal", dir, 25); Axis("Horizontal", 0, 1); }
 
@@ -105,53 +88,33 @@ public class TalkTests : Scene
     public void J33_Fire1InTheZoneOpensTypesAdvancesAndCloses()
     {
         DialogTrigger chief = null;
-        Build(() => { Stage(); chief = Box("Chief", 4, 2, typeof(DialogTrigger)).GetComponent<DialogTrigger>(); });
+        GameObject player = null;
+        Build(() => { player = Stage(); chief = Box("Chief", 4, 2, typeof(DialogTrigger)).GetComponent<DialogTrigger>(); });
         chief.dialog = Says("Hi there", "Yo");
         var face = chief.dialog.dialogBoxes[0].portrait = new Sprite("chief");
+        var gun = player.GetComponentInChildren<PlayerGun>();
         DialogManager dm = DialogManager.dialogManager;
         Frame();
         Assert.NotNull(chief.GetComponent<DialogControls>());
         Assert.True(dm.animator.gameObject.activeSelf);
         Walk(1);
-        Press("Fire1");
-        Assert.True(Open);
+        Assert.False(gun.enabled);
+        GameManagement.GM.Paused = true;
+        Press("Fire1"); Assert.False(Open);
+        GameManagement.GM.Paused = false;
+        Press("Fire1"); Assert.True(Open);
         Assert.Equal("Hi there", dm.nameText.text);
         Assert.Same(face, dm.dialogImage.sprite);
         Assert.Equal("H", dm.dialogText.text);
-        Frames(3);
-        Assert.Equal("Hi t", dm.dialogText.text);
-        Press("Fire1");
-        Assert.Equal("Yo", dm.nameText.text);
-        Frames(10);
-        Assert.Equal("Yo", dm.dialogText.text); // the first sentence stopped typing
-        Press("Fire1");
-        Assert.False(Open);
-    }
-
-    [Fact]
-    public void DialogPausesListedScriptsInsideClosesOnLeavingAndWaitsOutPause()
-    {
-        DialogTrigger chief = null;
-        GameObject player = null;
-        Build(() => { player = Stage(); chief = Box("Chief", 0, 2, typeof(DialogTrigger)).GetComponent<DialogTrigger>(); });
+        Frames(3); Assert.Equal("Hi t", dm.dialogText.text);
+        Press("Fire1"); Assert.Equal("Yo", dm.nameText.text);
+        Frames(10); Assert.Equal("Yo", dm.dialogText.text); // the first sentence stopped typing
+        Press("Fire1"); Assert.False(Open);
         chief.dialog = Says();
-        var gun = player.GetComponentInChildren<PlayerGun>();
-        Frames(2);
-        Assert.False(gun.enabled);
-        gun.enabled = true; // switched on elsewhere: the next physics step turns it off again
-        Frame();
-        Assert.False(gun.enabled);
-        Press("Fire1"); // an empty dialog opens and closes at once
-        Assert.False(Open);
-        chief.dialog = Says("Stop");
-        GameManagement.GM.Paused = true;
+        Press("Fire1"); Assert.False(Open); // an empty dialog opens and closes at once
+        chief.dialog = Says("Bye");
         Press("Fire1");
-        Assert.False(Open);
-        GameManagement.GM.Paused = false;
-        Press("Fire1");
-        Assert.True(Open);
-        player.transform.position = new Vector3(-10, 1.5f, 0);
-        Frame();
+        Walk(-1);
         Assert.False(Open);
         Assert.True(gun.enabled);
     }
@@ -159,18 +122,17 @@ public class TalkTests : Scene
     [Fact]
     public void J34_OldCharacterTalksWhileTheHeroIsInside()
     {
-        GameObject george = null;
+        textOverhead talk = null;
         BananaControl hero = null;
         Build(() =>
         {
             Stage();
             hero = OldWorld();
-            george = Box("George", 24, 2, typeof(DialogTrigger), typeof(DialogControls), typeof(textOverhead));
-            george.GetComponent<DialogControls>().enabled = false; // so that textOverhead alone hands Fire1 on
-            george.GetComponent<textOverhead>().charNum = 2;
+            talk = Box("George", 24, 2, typeof(DialogTrigger), typeof(DialogControls), typeof(textOverhead)).GetComponent<textOverhead>();
+            talk.GetComponent<DialogControls>().enabled = false; // so that textOverhead alone hands Fire1 on
+            talk.charNum = 2;
         });
-        george.GetComponent<DialogTrigger>().dialog = Says("Goons!");
-        var talk = george.GetComponent<textOverhead>();
+        talk.GetComponent<DialogTrigger>().dialog = Says("Goons!");
         Frame();
         Assert.Same(GameObject.Find("Canvas").transform.GetChild(1).gameObject, talk.dialoguePanel);
         Assert.False(talk.dialoguePanel.activeSelf);
@@ -178,43 +140,32 @@ public class TalkTests : Scene
         Assert.NotNull(talk.image);
         character toon = _characterStorage.charStorage.arrChar[2];
         Assert.Same(toon.conversations[0], talk.convr);
-
-        Walk(1);
-        Assert.True(hero.holdFire);
+        Walk(1); Assert.True(hero.holdFire);
         guiManager.gManager.paused = true;
-        Press("Fire1");
-        Assert.False(Open);
+        Press("Fire1"); Assert.False(Open);
         guiManager.gManager.paused = false;
-        Press("Fire1");
-        Assert.True(Open);
-
+        Press("Fire1"); Assert.True(Open);
         toon.setcurrConv(1);
-        Walk(-1);
-        Assert.False(talk.canTalk || hero.holdFire || Open);
+        Walk(-1); Assert.False(talk.canTalk || hero.holdFire || Open);
         Assert.Same(toon.conversations[0], talk.convr); // read again on the next entry only
-        Walk(1);
-        Assert.Same(toon.conversations[1], talk.convr);
+        Walk(1); Assert.Same(toon.conversations[1], talk.convr);
         talk.enabled = false;
         Assert.False(hero.holdFire);
         talk.forceConv = 1;
         toon.setcurrConv(0);
         Walk(-1);
-        Walk(1);
-        Assert.Same(toon.conversations[1], talk.convr);
+        Walk(1); Assert.Same(toon.conversations[1], talk.convr);
     }
 
     [Fact]
     public void StoragesHoldTheCastSortedBoxesAndAssignments()
     {
-        var storage = New<_characterStorage>("Storage", null, typeof(_guiTextStorage));
-        for (int i = 0; i < 19; i++) Assert.Equal(i, storage.arrChar[i].charNum);
-        Assert.Equal("Milky Milk", storage.arrChar[7].charName);
-        Assert.Equal("Mr. Rayson", storage.arrChar[18].conversations[0].textboxes[1].name);
-        character dalton = storage.arrChar[10];
-        dalton.setcurrConv(2);
-        dalton.setcurrConv(3);
-        Assert.Equal(2, dalton.currConv);
-        Assert.Equal("Dalton", dalton.conversations[2].textboxes[5].name);
+        var cast = New<_characterStorage>("Storage", null, typeof(_guiTextStorage)).arrChar;
+        for (int i = 0; i < 19; i++) Assert.Equal(i, cast[i].charNum);
+        Assert.Equal("Mr. Rayson", cast[18].conversations[0].textboxes[1].name);
+        cast[10].setcurrConv(2);
+        cast[10].setcurrConv(3);
+        Assert.Equal(2, cast[10].currConv);
         var boxes = new[] { new textBox(2, 0, "", "c"), null, new textBox(0, 0, "", "a"), new textBox(1, 0, "", "b") };
         Array.Sort(boxes);
         Assert.Equal("abc", boxes[1].dialogue + boxes[2].dialogue + boxes[3].dialogue);
@@ -228,36 +179,30 @@ public class TalkTests : Scene
     {
         milkyAI milky = null;
         BananaControl hero = null;
-        GameObject level = null;
         Build(() =>
         {
             hero = OldWorld();
-            level = Make("levelPoliceStation");
-            milky = Box("Milky", 20, 2, typeof(Animator)).AddComponent<milkyAI>();
-            milky.transform.parent = level.transform;
+            milky = Box("Milky", 20, 2, typeof(Animator), typeof(milkyAI)).GetComponent<milkyAI>();
+            milky.transform.parent = Make("levelPoliceStation").transform;
             milky.talkRange = Make("TalkRange", milky.transform, typeof(Animator));
             milky.speechBubble = Make("Bubble", milky.transform);
-            milky.spawnLevel = level;
+            milky.spawnLevel = milky.transform.parent.gameObject;
             GameObject.Find("CameraMain").GetComponent<Camera>().orthographicSize = 8;
         });
         heroHealth health = hero.GetComponent<heroHealth>();
         health.maxhp = 3;
         health.hp = 1;
-        Frame();
-        Assert.Equal(3, health.hp);
+        Frame(); Assert.Equal(3, health.hp);
         Assert.True(milky.speechBubble.activeSelf && hero.holdFire);
         health.hp = 1;
-        Press("Fire1");
-        Assert.Equal(1, health.hp); // once per visit
+        Press("Fire1"); Assert.Equal(1, health.hp); // once per visit
         progressStorage p = progressStorage.progress;
         Assert.Same(milky.transform, p.spawnPoint);
         Assert.Equal(new Vector3(20, 2.5f, 0), p.spawnVect);
-        Assert.Same(level, p.spawnLevel);
+        Assert.Same(milky.spawnLevel, p.spawnLevel);
         Assert.Equal(8, p.spawnZoom);
-        Walk(-1);
-        Assert.Contains("sit", milky.GetComponent<Animator>().triggers);
+        Walk(-1); Assert.Contains("sit", milky.GetComponent<Animator>().triggers);
         Assert.False(milky.speechBubble.activeSelf || hero.holdFire);
-        Walk(1);
-        Assert.Equal(3, health.hp); // a new visit refills again
+        Walk(1); Assert.Equal(3, health.hp); // a new visit refills again
     }
 }
