@@ -56,7 +56,8 @@ public class VehicleTests : Scene
 		Assert.Equal("turn", Clip("TempAudio"));
 		Axis("Horizontal", 0, 1); Assert.Equal("idle", Clip("Car"));
 		Axis("Vertical", 1, 5); Assert.True(car.driver && car.noParking.enabled); // over the door
-		Axis("Horizontal", -1, 15); Assert.True(player.activeSelf && body.isKinematic && box.isTrigger);
+		Axis("Horizontal", -1, 15); // off the door with up still held
+		Assert.True(player.activeSelf && body.isKinematic && box.isTrigger);
 		Assert.False(car.noParking.enabled || car.GetComponent<AudioListener>().enabled);
 		Assert.InRange(player.transform.position.x - car.transform.position.x, -0.1f, 0);
 		Assert.Equal(1, PlayerStatic.pStat.pHealth.hp);
