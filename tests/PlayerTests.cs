@@ -164,4 +164,132 @@ public class PlayerTests : Scene
         EngineLoop.Frame();
         Assert.True(check.grounded && check.landed);
     }
+
+    // ---- J14 platforms ----
+
+    /// <summary>A kinematic ground-layer platform driven between two points by the given mover.</summary>
+    static GameObject Platform(Type mover, Vector2 from, Vector2 to, float speed)
+    {
+        GameObject platform = Box("Platform", null, from, new Vector2(3, 1), false, typeof(Rigidbody2D));
+        platform.layer = GroundLayer;
+        platform.GetComponent<Rigidbody2D>().isKinematic = true;
+        dynamic m = Make(mover.Name, null, mover).GetComponent(mover);
+        m.platform = platform;
+        m.speed = speed;
+        m.startPoint = Make("Start", null).transform;
+        m.startPoint.position = from;
+        m.endPoint = Make("End", null).transform;
+        m.endPoint.position = to;
+        return platform;
+    }
+
+    [Fact]
+    public void J14_AGroundedPlayerRidesAMovingPlatform()
+    {
+        GameObject platform = null;
+        World(() => platform = Platform(typeof(movingPlatform), new Vector2(-10, 5), new Vector2(-2, 5), 2));
+        player.transform.position = new Vector3(-10, 7, 0);
+        EngineLoop.Frames(5);
+        float offset = X - platform.transform.position.x;
+        EngineLoop.Frames(100);
+        Assert.True(platform.transform.position.x > -8);
+        Assert.Equal(offset, X - platform.transform.position.x, 1);
+        Assert.True(player.GetComponent<DualGroundCheck>().grounded);
+    }
+
+    [Fact]
+    public void PlatformsGoBackAndForthSlowerNearTheEndsFlippingWhereSet()
+    {
+        GameObject a = null, b = null;
+        World(() =>
+        {
+            a = Platform(typeof(movingPlatform), new Vector2(0, 10), new Vector2(4, 10), 2);
+            GameObject.Find("movingPlatform").GetComponent<movingPlatform>().flipOnTurn = true;
+            b = Platform(typeof(MovingPlatform2), new Vector2(0, 20), new Vector2(4, 20), 2);
+        });
+        var steps = new List<float>();
+        float maxA = 0, maxB = 0;
+        for (int i = 0; i < 260; i++)
+        {
+            float x = a.transform.position.x;
+            EngineLoop.Frame();
+            steps.Add(Math.Abs(a.transform.position.x - x));
+            maxA = Math.Max(maxA, a.transform.position.x);
+            maxB = Math.Max(maxB, b.transform.position.x);
+        }
+        Assert.Equal(0.04f, steps.Max(), 3);
+        Assert.Contains(steps, s => s > 0 && s < 0.014f);
+        Assert.True(maxA > 3.95f && maxB > 3.95f);
+        Assert.True(a.transform.position.x < maxA - 0.5f && b.transform.position.x < maxB - 0.5f);
+        Assert.Equal(-1, a.transform.localScale.x);
+        Assert.Equal(1, b.transform.localScale.x);
+    }
+
+    (ElevatorController, GameObject, GameObject) Elevator()
+    {
+        ElevatorController lift = null;
+        GameObject platform = null, light = null;
+        World(() =>
+        {
+            platform = Platform(typeof(ElevatorController), new Vector2(20, 10), new Vector2(20, 2), 2);
+            lift = GameObject.Find("ElevatorController").GetComponent<ElevatorController>();
+            platform.transform.position = new Vector3(20, 6, 0);
+            lift.playerDetect = Box("Area", null, new Vector2(4, 1.5f), new Vector2(2, 3), true, typeof(areaIndicator)).GetComponent<areaIndicator>();
+            lift.playerDetect.indicator = light = Make("Light", null);
+        });
+        return (lift, platform, light);
+    }
+
+    [Fact]
+    public void ElevatorMovesWithUpOrDownOnlyWhileThePlayerIsInItsArea()
+    {
+        var (lift, platform, light) = Elevator();
+        float Py() => platform.transform.position.y;
+        Input.SetAxis("Vertical", 1);
+        EngineLoop.Frames(10);
+        Assert.Equal(6, Py(), 3);
+        Assert.False(light.activeSelf);
+        Input.SetAxis("Vertical", 0);
+        WalkUntil(1, () => X > 3.5f);
+        Input.SetAxis("Vertical", 1);
+        EngineLoop.Frames(25);
+        Assert.True(light.activeSelf);
+        Assert.Equal(7, Py(), 1);
+        Input.SetAxis("Vertical", -1);
+        EngineLoop.Frames(50);
+        Assert.Equal(5, Py(), 1);
+        lift.reverseCtrl = true;
+        EngineLoop.Frames(25);
+        Assert.Equal(6, Py(), 1);
+    }
+
+    [Fact]
+    public void ElevatorSnapsBackWhenThePlayerLeavesAndReturnsToItsFirstPositionOnEnable()
+    {
+        var (lift, platform, _) = Elevator();
+        WalkUntil(1, () => X > 3.5f);
+        Input.SetAxis("Vertical", -1);
+        EngineLoop.Frames(50);
+        lift.snapBack = true;
+        WalkUntil(1, () => X > 7);
+        EngineLoop.Frames(200);
+        Assert.Equal(new Vector3(20, 10, 0), platform.transform.position);
+        lift.resetStartPos = true;
+        lift.enabled = false;
+        lift.enabled = true;
+        Assert.Equal(new Vector3(20, 6, 0), platform.transform.position);
+    }
+
+    [Fact]
+    public void PlatformStickerCarriesThePlayerAsAChildAndLetsGoOnExit()
+    {
+        GameObject sticker = null;
+        World(() => sticker = Box("Sticker", null, new Vector2(4, 1.5f), new Vector2(2, 3), true, typeof(platformSticker)));
+        WalkUntil(1, () => player.transform.parent != null);
+        Assert.Same(sticker.transform, player.transform.parent);
+        Assert.True(body.isKinematic);
+        WalkUntil(1, () => player.transform.parent == null);
+        Assert.False(body.isKinematic);
+        Assert.True(X > 5);
+    }
 }
