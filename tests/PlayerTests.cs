@@ -292,4 +292,152 @@ public class PlayerTests : Scene
         Assert.False(body.isKinematic);
         Assert.True(X > 5);
     }
+
+    // ---- J15 jetpack ----
+
+    Jetpack Pack()
+    {
+        Jetpack pack = null;
+        World(() =>
+        {
+            GameObject go = Make("Jetpack", player.transform, typeof(Animator), typeof(Jetpack));
+            pack = go.GetComponent<Jetpack>();
+            pack.greenIndicator = Make("Green", go.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            pack.redIndicator = Make("Red", go.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            Box("Spikes", null, new Vector2(-20, 10), new Vector2(2, 2), true, typeof(DamageCollider));
+        });
+        return pack;
+    }
+
+    [Fact]
+    public void J15_OneJetpackBlastPerAirborneStretch()
+    {
+        Jetpack pack = Pack();
+        Assert.True(pack.greenIndicator.enabled && !pack.redIndicator.enabled);
+        Input.SetButton("Jump", true);
+        EngineLoop.Frames(10);
+        Input.SetButton("Jump", false);
+        EngineLoop.Frames(2);
+        Input.SetButton("Jump", true);
+        EngineLoop.Frames(2);
+        Assert.True(body.velocity.y > 19);
+        Assert.Contains("blast", pack.GetComponent<Animator>().triggers);
+        Assert.True(!pack.greenIndicator.enabled && pack.redIndicator.enabled);
+        Input.SetButton("Jump", false);
+        EngineLoop.Frame();
+        Input.SetButton("Jump", true);
+        EngineLoop.Frames(2);
+        Assert.True(body.velocity.y < 0);
+        Assert.Single(pack.GetComponent<Animator>().triggers);
+        while (!player.GetComponent<DualGroundCheck>().grounded) EngineLoop.Frame();
+        Assert.True(pack.greenIndicator.enabled && !pack.redIndicator.enabled);
+    }
+
+    [Fact]
+    public void JetpackDoesNothingWhileDead()
+    {
+        Jetpack pack = Pack();
+        player.transform.position = new Vector3(-20, 10, 0);
+        EngineLoop.Frame();
+        Assert.True(health.dead);
+        Input.SetButton("Jump", true);
+        EngineLoop.Frames(2);
+        Assert.Equal(0, body.velocity.y);
+        Assert.Empty(pack.GetComponent<Animator>().triggers);
+    }
+
+    // ---- J16 player gun ----
+
+    PlayerGun Gun(Action extra = null)
+    {
+        PlayerGun gun = null;
+        World(() =>
+        {
+            gun = Make("Gun", player.transform, typeof(ParticleSystem), typeof(PlayerGun)).GetComponent<PlayerGun>();
+            gun.transform.localPosition = new Vector3(0.8f, 0.2f, 0);
+            GameObject impact = Make("Impact", null, typeof(SpriteRenderer), typeof(Impact));
+            impact.GetComponent<Impact>().impactClips = new[] { new AudioClip("splat") };
+            impact.KeepOutOfScene();
+            GameObject bullet = Make("Bullet", null, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Projectile));
+            bullet.tag = "projectile";
+            bullet.GetComponent<CircleCollider2D>().radius = 0.2f;
+            bullet.GetComponent<Projectile>().impact = impact;
+            Make("Sprite", bullet.transform, typeof(SpriteRenderer));
+            bullet.KeepOutOfScene();
+            gun.bullets = bullet;
+            extra?.Invoke();
+        });
+        return gun;
+    }
+
+    [Fact]
+    public void J16_FireShootsTheWayThePlayerFacesAndTheShotLeavesAFadingImpact()
+    {
+        GameObject wall = null;
+        Gun(() => wall = Box("Wall", null, new Vector2(5, 3), new Vector2(1, 6), false));
+        Press("Fire1");
+        GameObject shot = GameObject.Find("Bullet(Clone)");
+        EngineLoop.Frame();
+        Assert.Equal(20, shot.GetComponent<Rigidbody2D>().velocity.x);
+        Assert.Same(levels[0].transform, shot.transform.parent);
+        Assert.Contains("Shoot", anim.triggers);
+        EngineLoop.Frames(20);
+        Assert.False(shot);
+        GameObject impact = GameObject.Find("Impact(Clone)");
+        Assert.Same(wall.transform, impact.transform.parent);
+        Assert.Contains(Sounds(), c => c.name == "splat");
+        EngineLoop.Frames(50);
+        Assert.InRange(impact.GetComponent<SpriteRenderer>().color.a, 0.5f, 0.9f);
+        EngineLoop.Frames(200);
+        Assert.False(impact);
+    }
+
+    [Fact]
+    public void ShotFacingLeftGoesLeftAndItsImpactOnAProjectileStaysUnparented()
+    {
+        Gun(() => Box("Shell", null, new Vector2(-5, 3), new Vector2(1, 6), false).tag = "projectile");
+        Input.SetAxis("Horizontal", -1);
+        EngineLoop.Frames(2);
+        Input.SetAxis("Horizontal", 0);
+        Press("Fire1");
+        GameObject shot = GameObject.Find("Bullet(Clone)");
+        EngineLoop.Frame();
+        Assert.Equal(-20, shot.GetComponent<Rigidbody2D>().velocity.x);
+        Assert.Equal(-1, shot.transform.localScale.x);
+        EngineLoop.Frames(20);
+        Assert.Null(GameObject.Find("Impact(Clone)").transform.parent);
+    }
+
+    [Fact]
+    public void APressDuringCooldownFiresWhenItEndsAndNothingFiresWhilePaused()
+    {
+        var shots = Gun().GetComponent<ParticleSystem>();
+        Press("Fire1");
+        EngineLoop.Frames(10);
+        Press("Fire1");
+        EngineLoop.Frames(10);
+        Assert.Equal(1, shots.playCount);
+        EngineLoop.Frames(35);
+        Assert.Equal(2, shots.playCount);
+        EngineLoop.Frames(60);
+        gm.Paused = true;
+        Press("Fire1");
+        EngineLoop.Frames(5);
+        Assert.Equal(2, shots.playCount);
+    }
+
+    [Fact]
+    public void AShotThatHitsNothingIsGoneAfterFiveSeconds()
+    {
+        Gun(() => Box("Ledge", null, new Vector2(0, 49.5f), new Vector2(1, 1), false).layer = GroundLayer);
+        player.transform.position = new Vector3(0, 51.5f, 0);
+        EngineLoop.Frames(3);
+        Press("Fire1");
+        GameObject shot = GameObject.Find("Bullet(Clone)");
+        EngineLoop.Frames(245);
+        Assert.True(shot);
+        Assert.True(shot.transform.position.y < 40);
+        EngineLoop.Frames(10);
+        Assert.False(shot);
+    }
 }
