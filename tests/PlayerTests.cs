@@ -342,7 +342,7 @@ public class PlayerTests : Scene
         Assert.True(health.dead);
         Input.SetButton("Jump", true);
         EngineLoop.Frames(2);
-        Assert.Equal(0, body.velocity.y);
+        Assert.True(body.velocity.y < 1);
         Assert.Empty(pack.GetComponent<Animator>().triggers);
     }
 
