@@ -218,7 +218,8 @@ static class Program
         follow.followObject = player.transform;
         GameObject gun = Make("Gun", player.transform, typeof(ParticleSystem), typeof(PlayerGun));
         gun.transform.localPosition = new Vector3(0.8f, 0.2f, 0);
-        GameObject impact = Make("Impact", null, typeof(SpriteRenderer), typeof(DestroyInSeconds));
+        GameObject impact = Make("Impact", null, typeof(SpriteRenderer), typeof(Impact));
+        impact.GetComponent<Impact>().impactClips = new[] { new AudioClip("Splat", 0.3f) };
         impact.KeepOutOfScene();
         GameObject bullet = Make("Bullet", null, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Projectile));
         bullet.tag = "projectile";
@@ -236,7 +237,9 @@ static class Program
         Transform phase1 = level1.GetChild(0);
         Box("Spikes", phase1, new Vector2(-8, 0.5f), new Vector2(2, 1), true, typeof(DamageCollider));
         Box("Pickup", phase1, new Vector2(4, 1.5f), new Vector2(1, 1), true, typeof(Pickup)).GetComponent<Pickup>().itemIndex = 1;
-        Box("MilkBot", phase1, new Vector2(8, 1.5f), new Vector2(2, 3), true, typeof(Animator), typeof(MilkBot));
+        var milkBot = Box("MilkBot", phase1, new Vector2(8, 1.5f), new Vector2(2, 3), true, typeof(Animator), typeof(MilkBot)).GetComponent<MilkBot>();
+        milkBot.refillClip = new AudioClip("Refill");
+        milkBot.saveClip = new AudioClip("Saved");
         var chief = Box("Chief", phase1, new Vector2(13, 1.5f), new Vector2(3, 3), true, typeof(DialogTrigger)).GetComponent<DialogTrigger>();
         chief.dialog = new Dialog
         {
