@@ -56,8 +56,8 @@ public class PoliceStation: MonoBehaviour
             cheifText.forceConv = 1;
             Roger.SetActive(false);
             Marty.SetActive(false);
-            Sally.GetComponentInChildren<textOverhead>().forceConv = 1;
             Sally.SetActive(true);
+            Sally.GetComponentInChildren<textOverhead>().forceConv = 1;
             // The vest pickup appears only after Moldy is cleared and until it is taken.
             vest.SetActive(!progressStorage.progress.vest);
         }
