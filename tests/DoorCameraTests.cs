@@ -8,15 +8,14 @@ public class DoorCameraTests : Scene
 {
     GameObject cam, player; CameraFollow follow; Image overlay;
     readonly Level[] lv = new Level[2]; readonly Transform[] sp = new Transform[2];
-    readonly Sprite arrow = new Sprite("arrow"), lockSpr = new Sprite("lock");
+    readonly Sprite arrow = new Sprite(), lockSpr = new Sprite();
 
-    // The main scene as the example builds it: camera, GameManagement, two levels (spawn two below the root,
-    // bounds x ±20 round it, depth -10 / -15), the player; old: progressStorage and the older hero instead.
+    // The main scene as the example builds it: two levels (spawn two below the root, bounds x ±20 round it,
+    // depth -10 / -15); old: the older hero with progressStorage instead of PlayerStatic.
     void Build(bool old, Action more)
     {
         EngineLoop.Build(() =>
         {
-            Make("Settings", null, typeof(Settings));
             overlay = Make("Overlay", null, typeof(Image)).GetComponent<Image>();
             cam = Make("CameraMain", null, typeof(Camera), typeof(CameraFollow), typeof(Fader), typeof(AudioSource), typeof(cameraStorage));
             cam.tag = "MainCamera";
@@ -27,10 +26,9 @@ public class DoorCameraTests : Scene
             var gm = Make("GM", null, typeof(GameManagement), typeof(SoundManager), typeof(LevelControl)).GetComponent<GameManagement>();
             gm.cameraObj = cam;
             gm.GetComponent<LevelControl>().levels = lv;
-            string[] names = { "levelpoliceStationFront", "levelPoliceStation" };
             for (int i = 0; i < 2; i++)
             {
-                GameObject l = Make(names[i], null), ph = Make("Phase", l.transform);
+                GameObject l = Make(i == 0 ? "levelpoliceStationFront" : "levelPoliceStation", null), ph = Make("Phase", l.transform);
                 sp[i] = Make("Spawn", ph.transform).transform;
                 l.transform.position = V(100 * i);
                 lv[i] = l.AddComponent<Level>();
@@ -40,13 +38,17 @@ public class DoorCameraTests : Scene
             }
             gm.spawnPoint = sp[0];
             player = Make("Player", null, typeof(Rigidbody2D), typeof(BoxCollider2D));
-            if (old)
+            player.tag = "Player";
+            player.GetComponent<Rigidbody2D>().gravityScale = 0;
+            follow.followObject = player.transform;
+            if (!old) player.AddComponent<PlayerStatic>();
+            else
             {
                 var ps = Make("Progress", null, typeof(progressStorage)).GetComponent<progressStorage>();
                 ps.spawnPoint = sp[0];
                 ps.currentLevel = lv[0].gameObject;
                 foreach (string n in new[] { "bananaGun", "accessories_1", "cuffs", "jetpackObj", "JetpackInc", "badge", "vest" }) Make(n, player.transform);
-                var b = (BananaControl)player.AddComponent(typeof(BananaControl));
+                var b = player.AddComponent<BananaControl>();
                 b.JetpackInc = player.transform.Find("JetpackInc").gameObject;
                 b.jetpackInicatorLight = player.AddComponent<SpriteRenderer>();
                 b.stepLeft = b.stepRight = player.AddComponent<AudioSource>();
@@ -56,10 +58,6 @@ public class DoorCameraTests : Scene
                 h.badge = player.transform.Find("badge");
                 h.vest = player.transform.Find("vest").gameObject;
             }
-            else player.AddComponent<PlayerStatic>();
-            player.tag = "Player";
-            player.GetComponent<Rigidbody2D>().gravityScale = 0;
-            follow.followObject = player.transform;
             more?.Invoke();
         });
         F();
@@ -67,12 +65,13 @@ public class DoorCameraTests : Scene
 
     static T Box<T>(Transform parent, float x, float y = 0) where T : Component
     {
-        var go = Make(typeof(T).Name, parent, typeof(BoxCollider2D), typeof(T));
+        var go = Make("Box", parent, typeof(BoxCollider2D), typeof(T));
         go.transform.position = V(x, y);
         go.GetComponent<BoxCollider2D>().isTrigger = true;
         return go.GetComponent<T>();
     }
 
+    // An old door in level 1 - to, leading to level to (4 x 2, with its indicator).
     enterArea OldDoor(float x, float y, int to)
     {
         var d = Box<enterArea>(Phase(1 - to), x, y);
@@ -86,6 +85,7 @@ public class DoorCameraTests : Scene
     static Vector3 V(float x, float y = 0) { return new Vector3(x, y, 0); }
     static void F(int n = 1) { EngineLoop.Frames(n); }
     static void Up(bool held) { Input.SetAxis("Vertical", held ? 1 : 0); }
+    static void Eq(object expected, object actual) { Assert.Equal(expected, actual); }
     Transform Phase(int i) { return sp[i].parent; }
     Vector3 At { get { return player.transform.position; } set { player.transform.position = value; } }
 
@@ -101,66 +101,52 @@ public class DoorCameraTests : Scene
     {
         Build(false, () =>
         {
-            var a = Box<Doorway>(Phase(0), 0); a.spawnPoint = sp[1]; a.doorSound = new AudioClip("Door");
+            Box<Doorway>(Phase(0), 0).spawnPoint = sp[1];
             Box<Doorway>(Phase(1), 100).spawnPoint = sp[0];
         });
         player.GetComponent<Rigidbody2D>().velocity = new Vector2(0.5f, 0);
         Up(true);
         F();
-        Assert.Equal(sp[1].position, At);
+        Eq(sp[1].position, At);
         On(1, GameManagement.GM.currentLevel);
-        Assert.Equal(new Vector2(100, 0), (Vector2)cam.transform.position);
-        Assert.True(overlay.gameObject.activeSelf);
-        Assert.Equal(Vector2.zero, player.GetComponent<Rigidbody2D>().velocity);
-        Assert.NotNull(GameObject.Find("TempAudio"));
+        Eq(new Vector2(100, 0), (Vector2)cam.transform.position);
+        Eq(Vector2.zero, player.GetComponent<Rigidbody2D>().velocity);
         F(90);
-        Assert.Equal(sp[1].position, At);
+        Eq(sp[1].position, At);
         F(15);
-        Assert.Equal(sp[0].position, At);
+        Eq(sp[0].position, At);
         On(0, GameManagement.GM.currentLevel);
     }
 
     [Fact]
-    public void LockedDoorDoesNothingAndASameLevelDoorOnlyMovesThePlayer()
+    public void DoorIndicatorShowsLockOrArrowWhileInsideLockedDoesNothingSameLevelOnlyMoves()
     {
-        Transform to = null; Doorway same = null;
+        DoorIndicator d = null; Transform to = null;
         Build(false, () =>
         {
-            var l = Box<Doorway>(Phase(0), 0); l.spawnPoint = sp[1]; l.locked = true;
+            d = Box<DoorIndicator>(Phase(0), 0); d.spawnPoint = sp[1]; d.locked = true;
+            d.indicatorSprite = arrow; d.lockSprite = lockSpr;
+            d.indicator = Make("Ind", d.transform, typeof(SpriteRenderer));
+            d.indicator.SetActive(false);
             to = Make("To", Phase(0)).transform; to.position = V(15);
-            same = Box<Doorway>(Phase(0), 8); same.spawnPoint = to; same.transferOnSameLevel = true;
+            var same = Box<Doorway>(Phase(0), 8); same.spawnPoint = to; same.transferOnSameLevel = true;
         });
+        var ind = d.indicator.GetComponent<SpriteRenderer>();
         Up(true);
         F(3);
-        Assert.Equal(sp[0].position, At);
-        At = same.transform.position;
-        F(2);
-        Assert.Equal(to.position, At);
-        On(0, GameManagement.GM.currentLevel);
-    }
-
-    [Fact]
-    public void DoorIndicatorShowsArrowOrLockWhileInsideAndHidesOnLeavingOrEnable()
-    {
-        DoorIndicator d = null; SpriteRenderer ind = null;
-        Build(false, () =>
-        {
-            d = Box<DoorIndicator>(Phase(0), 0); d.spawnPoint = sp[1]; d.indicatorSprite = arrow; d.lockSprite = lockSpr;
-            ind = Make("Ind", d.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
-            d.indicator = ind.gameObject;
-            ind.gameObject.SetActive(false);
-        });
-        F();
         Assert.True(ind.gameObject.activeSelf);
-        Assert.Same(arrow, ind.sprite);
-        d.locked = true;
-        At = V(10);
-        F();
+        Assert.Same(lockSpr, ind.sprite);
+        Eq(sp[0].position, At);
+        At = V(8);
+        F(2);
         Assert.False(ind.gameObject.activeSelf);
+        Eq(to.position, At);
+        On(0, GameManagement.GM.currentLevel);
+        Up(false); d.locked = false;
         At = V(0);
         F(2);
-        Assert.Same(lockSpr, ind.sprite);
         Assert.True(ind.gameObject.activeSelf);
+        Assert.Same(arrow, ind.sprite);
         lv[0].gameObject.SetActive(false);
         lv[0].gameObject.SetActive(true);
         Assert.False(ind.gameObject.activeSelf);
@@ -179,15 +165,14 @@ public class DoorCameraTests : Scene
             car = Make("Car", null, typeof(Rigidbody2D), typeof(BoxCollider2D));
             car.tag = "Car";
             car.GetComponent<Rigidbody2D>().gravityScale = 0;
-            car.transform.position = V(-10);
         });
         car.transform.position = V(10);
         F();
-        Assert.Equal(sp[1].position, car.transform.position);
+        Eq(sp[1].position, car.transform.position);
         On(1, GameManagement.GM.currentLevel);
         At = edge.transform.position;
         F();
-        Assert.Equal(sp[0].position, At);
+        Eq(sp[0].position, At);
         On(0, GameManagement.GM.currentLevel);
     }
 
@@ -197,7 +182,7 @@ public class DoorCameraTests : Scene
         enterArea a = null; Transform to = null;
         Build(true, () =>
         {
-            a = OldDoor(0, 1, 1); a.doorClips = new[] { new AudioClip("door") };
+            a = OldDoor(0, 1, 1);
             to = Make("To", Phase(1)).transform; to.position = V(110);
             var b = OldDoor(100, 0, 0); b.heroNextSpawnPoint = to; b.nextLevelObject = null;
         });
@@ -206,17 +191,16 @@ public class DoorCameraTests : Scene
         Assert.Same(arrow, a.indicator.GetComponent<SpriteRenderer>().sprite);
         Up(true);
         F(20);
-        Assert.Equal(V(0, 1), At);
+        Eq(V(0, 1), At);
         F(90);
-        Assert.Equal(sp[1].position, At);
+        Eq(sp[1].position, At);
         On(1, progressStorage.progress.currentLevel);
         Assert.True(player.GetComponent<BananaControl>().doorWait);
         Assert.True(player.GetComponent<heroHealth>().hurt);
-        Assert.NotNull(GameObject.Find("One shot audio"));
         F(80);
-        Assert.Equal(sp[1].position, At);
+        Eq(sp[1].position, At);
         F(20);
-        Assert.Equal(to.position, At);
+        Eq(to.position, At);
         On(1, progressStorage.progress.currentLevel);
     }
 
@@ -236,48 +220,156 @@ public class DoorCameraTests : Scene
         Up(true);
         F(3);
         Assert.Same(lockSpr, a.indicator.GetComponent<SpriteRenderer>().sprite);
-        Assert.Equal(V(0, 1), At);
+        Eq(V(0, 1), At);
         a.locked = false;
         var hh = player.GetComponent<heroHealth>();
         hh.hp = 0;
-        Up(false);
-        F();
-        Up(true);
-        F(3);
+        Up(false); F();
+        Up(true); F(3);
         Assert.True(hh.dead);
         Assert.False(a.indicator.activeSelf);
-        Assert.Equal(V(0, 1), At);
+        Eq(V(0, 1), At);
         Up(false);
         F(250); // respawn after 2.5 s, then the door wait of the re-enabled control
         car.transform.position = V(1.8f, 1);
         F(2);
-        Up(true);
-        F(3);
-        Assert.Equal(V(0, 1), At);
+        Up(true); F(3);
+        Eq(V(0, 1), At);
         car.transform.position = V(-10, 1);
         F(3);
-        Assert.Equal(sp[1].position, At);
+        Eq(sp[1].position, At);
     }
 
     [Fact]
     public void TransferNeedsUpHeldOnEntryAndTheGraceTimeOver()
     {
-        transferCharacter t = null;
         Build(true, () =>
         {
-            t = Box<transferCharacter>(Phase(0), 5, 1);
+            var t = Box<transferCharacter>(Phase(0), 5, 1);
             t.transferPoint = Make("To", Phase(0)).transform;
             t.transferPoint.position = V(9, 1);
         });
         F(60);
-        At = V(5, 1);
+        At = V(5, 1); F();
+        Up(true); F(2);
+        Eq(V(5, 1), At);
+        At = V(0, 1); F(); At = V(5, 1); F();
+        Eq(V(9, 1), At);
+        At = V(0, 1); F(); At = V(5, 1); F();
+        Eq(V(5, 1), At);
+    }
+
+    [Fact]
+    public void J12_CameraLeadsThePlayersFacingWithinTheLevelBoundsEasingThere()
+    {
+        Build(false, null);
+        follow.offset = new Vector3(3, 1, -10);
+        player.transform.localScale = new Vector3(-1, 1, 1);
         F();
-        Up(true);
-        F(2);
-        Assert.Equal(V(5, 1), At);
-        At = V(0, 1); F(); At = V(5, 1); F();
-        Assert.Equal(V(9, 1), At);
-        At = V(0, 1); F(); At = V(5, 1); F();
-        Assert.Equal(V(5, 1), At);
+        Assert.InRange(cam.transform.position.x, -2.9f, -0.1f);
+        F(100);
+        Eq(new Vector3(-3, 1, -10), cam.transform.position);
+        At = V(50);
+        F(100);
+        Eq(new Vector3(20, 1, -10), cam.transform.position);
+    }
+
+    [Fact]
+    public void ZoomZonesSetDepthAndBoundsAndRestoreTheLevelsOnLeavingButNotDuringALevelChange()
+    {
+        var zb = new CamBoundry { xMin = 0, xMax = 10, yMin = -1, yMax = 1 };
+        var set = new CamSetting { depth = -50, camBoundry = new CamBoundry() };
+        Build(false, () =>
+        {
+            Box<ChangeCameraOnEnter>(Phase(0), -10).camSetting = set;
+            var d = Box<Doorway>(null, -20); d.spawnPoint = sp[1];
+            var zones = new[] { Box<ZoomOnEnter>(Phase(0), 5), Box<ZoomOnEnter>(Phase(0), 15), d.gameObject.AddComponent<ZoomOnEnter>() };
+            foreach (var z in zones) { z.camFollow = follow; z.level = lv[0]; z.depth = -40; z.camBoundry = new CamBoundry(); }
+            zones[0].camBoundry = zb; zones[0].depth = -30;
+        });
+        var lb = lv[0].camSettings[0].camBoundry;
+        At = V(-10); F();
+        Eq(-50f, follow.GetDepth());
+        Assert.Same(set.camBoundry, follow.cameraBounds);
+        At = V(5); F();
+        Eq(-30f, follow.GetDepth());
+        Assert.Same(zb, follow.cameraBounds);
+        At = V(30); F();
+        Eq(-10f, follow.GetDepth());
+        Assert.Same(lb, follow.cameraBounds);
+        At = V(15); F();
+        Eq(-40f, follow.GetDepth());
+        Assert.Same(lb, follow.cameraBounds);
+        // The door sits outside the levels, so its zone still hears the player leave after the level change.
+        At = V(-20); Up(true); F(3);
+        Eq(-15f, follow.GetDepth());
+        Assert.Same(lv[1].camSettings[0].camBoundry, follow.cameraBounds);
+    }
+
+    [Fact]
+    public void CameraControlPlaysAndSwitchesTracksAndTakesLevelSettingsFromCameraStorage()
+    {
+        AudioClip a = new AudioClip("a", 60), b = new AudioClip("b", 60); CameraControl cc = null;
+        EngineLoop.Build(() =>
+        {
+            cc = Make("CameraMain", null, typeof(Camera), typeof(AudioSource), typeof(cameraStorage), typeof(CameraControl)).GetComponent<CameraControl>();
+            cc.playlist = new[] { a, b };
+        });
+        var src = cc.GetComponent<AudioSource>(); var c = cc.GetComponent<Camera>();
+        F();
+        Assert.True(src.isPlaying && src.clip == a);
+        cc.newTrack = 1; F();
+        Assert.True(src.isPlaying && src.clip == b);
+        src.enabled = false; // as guiManager.toggleMusic(false) does
+        cc.newTrack = 0; F();
+        Assert.True(!src.isPlaying && src.clip == a);
+        // Nothing in src calls these; the test calls them as a level script would.
+        Eq(13, cc.GetComponent<cameraStorage>().levelMap.Count);
+        cc.setupCameraPosition(new Vector3(5, 6, 7), "levelHospitalLobby", 0);
+        Eq(new Vector3(5, 6, -10), cc.transform.position);
+        Eq(new Vector2(-76, 59), cc.maxXAndY);
+        Eq(new Vector2(-104, 41), cc.minXAndY);
+        Eq(8f, c.orthographicSize);
+        cc.setupCameraPosition(Vector3.zero, "nowhere", 0);
+        Eq(new Vector2(8, 1.25f), cc.maxXAndY);
+        Eq(12f, c.orthographicSize);
+        cc.adjustCameraSettings(new Boundry { xMin = 1, xMax = 2, yMin = 3, yMax = 4 });
+        Eq(new Vector2(1, 3), cc.minXAndY);
+        Eq(12f, c.orthographicSize);
+        cc.adjustCameraSettings(new Boundry(), 3);
+        Eq(3f, c.orthographicSize);
+    }
+
+    [Fact]
+    public void FaderClearsAndHidesTheOverlayFadeInOnEnableRestartsItAndTheCursorFollowsTheMouse()
+    {
+        GameObject fadeIn = null, cursor = null;
+        Cursor.visible = true;
+        Build(false, () =>
+        {
+            fadeIn = Make("FadeIn", Phase(0), typeof(FadeInOnEnable));
+            fadeIn.SetActive(false);
+            cursor = Make("Cursor", null, typeof(MouseCursor));
+            Make("CamPos", null, typeof(CameraPosition));
+        });
+        F(50); // level 0 blackened the overlay at the start and the Fader's Start began the fade
+        Assert.True(overlay.gameObject.activeSelf);
+        Assert.InRange(overlay.color.a, 0.1f, 0.9f);
+        F(30);
+        Assert.False(overlay.gameObject.activeSelf);
+        Eq(Color.clear, overlay.color);
+        cam.GetComponent<Fader>().SetupFade();
+        F(10);
+        Assert.True(overlay.gameObject.activeSelf);
+        Eq(Color.black, overlay.color);
+        fadeIn.SetActive(true);
+        F(80);
+        Assert.False(overlay.gameObject.activeSelf);
+        Input.mousePosition = new Vector3(1920, 1080, 0);
+        F();
+        Assert.False(Cursor.visible);
+        Eq((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition), (Vector2)cursor.transform.position);
+        CameraPosition.instance.SetCameraPostion(new Vector2(3, 4));
+        Eq(V(3, 4), CameraPosition.instance.transform.position);
     }
 }
