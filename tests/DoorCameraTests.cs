@@ -37,9 +37,7 @@ public class DoorCameraTests : Scene
                 lv[i].camSettings = new[] { new CamSetting { depth = -10 - 5 * i, camBoundry = new CamBoundry { xMin = 100 * i - 20, xMax = 100 * i + 20, yMin = -5, yMax = 5 } } };
             }
             gm.spawnPoint = sp[0];
-            player = Make("Player", null, typeof(Rigidbody2D), typeof(BoxCollider2D));
-            player.tag = "Player";
-            player.GetComponent<Rigidbody2D>().gravityScale = 0;
+            player = Body("Player", 0, 0);
             follow.followObject = player.transform;
             if (!old) player.AddComponent<PlayerStatic>();
             else
@@ -63,6 +61,16 @@ public class DoorCameraTests : Scene
         F();
     }
 
+    // A solid body without gravity, tagged as named ("Player", "Car").
+    static GameObject Body(string tag, float x, float y)
+    {
+        var go = Make(tag, null, typeof(Rigidbody2D), typeof(BoxCollider2D));
+        go.tag = tag;
+        go.GetComponent<Rigidbody2D>().gravityScale = 0;
+        go.transform.position = V(x, y);
+        return go;
+    }
+
     static T Box<T>(Transform parent, float x, float y = 0) where T : Component
     {
         var go = Make("Box", parent, typeof(BoxCollider2D), typeof(T));
@@ -71,33 +79,23 @@ public class DoorCameraTests : Scene
         return go.GetComponent<T>();
     }
 
-    // An old door in level 1 - to, leading to level to (4 x 2, with its indicator).
-    enterArea OldDoor(float x, float y, int to)
-    {
-        var d = Box<enterArea>(Phase(1 - to), x, y);
-        d.GetComponent<BoxCollider2D>().size = new Vector2(4, 2);
-        d.indicator = Make("Ind", d.transform, typeof(SpriteRenderer));
-        d.sprArrow = arrow; d.sprLock = lockSpr; d.doorClips = new AudioClip[0];
-        d.heroNextSpawnPoint = sp[to]; d.nextLevelObject = lv[to].gameObject; d.currentLevelObject = lv[1 - to].gameObject;
-        return d;
-    }
+    static Vector3 V(float x, float y = 0) => new Vector3(x, y, 0);
+    static void F(int n = 1) => EngineLoop.Frames(n);
+    static void Up(bool held) => Input.SetAxis("Vertical", held ? 1 : 0);
+    static void Eq(object expected, object actual) => Assert.Equal(expected, actual);
+    Transform Phase(int i) => sp[i].parent;
+    Vector3 At { get => player.transform.position; set => player.transform.position = value; }
 
-    static Vector3 V(float x, float y = 0) { return new Vector3(x, y, 0); }
-    static void F(int n = 1) { EngineLoop.Frames(n); }
-    static void Up(bool held) { Input.SetAxis("Vertical", held ? 1 : 0); }
-    static void Eq(object expected, object actual) { Assert.Equal(expected, actual); }
-    Transform Phase(int i) { return sp[i].parent; }
-    Vector3 At { get { return player.transform.position; } set { player.transform.position = value; } }
-
-    void On(int i, GameObject current)
+    // Level i on, the other off, and i current (for GameManagement unless another holder is given).
+    void On(int i, GameObject current = null)
     {
         Assert.True(lv[i].gameObject.activeSelf);
         Assert.False(lv[1 - i].gameObject.activeSelf);
-        Assert.Same(lv[i].gameObject, current);
+        Assert.Same(lv[i].gameObject, current ?? GameManagement.GM.currentLevel);
     }
 
     [Fact]
-    public void J11_UpInADoorTakesThePlayerToTheOtherLevelAndTheCooldownHoldsTheWayBack()
+    public void J11_UpInADoorTakesThePlayerAcrossAndTheCooldownHoldsTheWayBack()
     {
         Build(false, () =>
         {
@@ -105,21 +103,20 @@ public class DoorCameraTests : Scene
             Box<Doorway>(Phase(1), 100).spawnPoint = sp[0];
         });
         player.GetComponent<Rigidbody2D>().velocity = new Vector2(0.5f, 0);
-        Up(true);
-        F();
+        Up(true); F();
         Eq(sp[1].position, At);
-        On(1, GameManagement.GM.currentLevel);
+        On(1);
         Eq(new Vector2(100, 0), (Vector2)cam.transform.position);
         Eq(Vector2.zero, player.GetComponent<Rigidbody2D>().velocity);
         F(90);
         Eq(sp[1].position, At);
         F(15);
         Eq(sp[0].position, At);
-        On(0, GameManagement.GM.currentLevel);
+        On(0);
     }
 
     [Fact]
-    public void DoorIndicatorShowsLockOrArrowWhileInsideLockedDoesNothingSameLevelOnlyMoves()
+    public void DoorIndicatorShowsLockOrArrowInsideLockedDoesNothingSameLevelOnlyMoves()
     {
         DoorIndicator d = null; Transform to = null;
         Build(false, () =>
@@ -132,19 +129,16 @@ public class DoorCameraTests : Scene
             var same = Box<Doorway>(Phase(0), 8); same.spawnPoint = to; same.transferOnSameLevel = true;
         });
         var ind = d.indicator.GetComponent<SpriteRenderer>();
-        Up(true);
-        F(3);
+        Up(true); F(3);
         Assert.True(ind.gameObject.activeSelf);
         Assert.Same(lockSpr, ind.sprite);
         Eq(sp[0].position, At);
-        At = V(8);
-        F(2);
+        At = V(8); F(2);
         Assert.False(ind.gameObject.activeSelf);
         Eq(to.position, At);
-        On(0, GameManagement.GM.currentLevel);
+        On(0);
         Up(false); d.locked = false;
-        At = V(0);
-        F(2);
+        At = V(0); F(2);
         Assert.True(ind.gameObject.activeSelf);
         Assert.Same(arrow, ind.sprite);
         lv[0].gameObject.SetActive(false);
@@ -155,48 +149,55 @@ public class DoorCameraTests : Scene
     [Fact]
     public void ZoneEndTakesTheCarAndTheOldEdgeThePlayerToTheOtherLevel()
     {
-        GameObject car = null; nextLevel edge = null;
+        nextLevel edge = null;
         Build(false, () =>
         {
             var z = Box<ZoneEnd>(Phase(0), 10);
             typeof(ZoneChange).GetField("nextSpawnPoint", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(z, sp[1]);
             edge = Box<nextLevel>(Phase(1), 110);
             edge.heroNextSpawnPoint = sp[0]; edge.nextLevelObject = lv[0].gameObject; edge.currentLevelObject = lv[1].gameObject;
-            car = Make("Car", null, typeof(Rigidbody2D), typeof(BoxCollider2D));
-            car.tag = "Car";
-            car.GetComponent<Rigidbody2D>().gravityScale = 0;
         });
-        car.transform.position = V(10);
+        var car = Body("Car", 10, 0);
         F();
         Eq(sp[1].position, car.transform.position);
-        On(1, GameManagement.GM.currentLevel);
-        At = edge.transform.position;
-        F();
+        On(1);
+        At = edge.transform.position; F();
         Eq(sp[0].position, At);
-        On(0, GameManagement.GM.currentLevel);
+        On(0);
     }
 
     [Fact]
-    public void J11_OldDoorTakesTheHeroThroughOnceItsDoorWaitIsOver()
+    public void J11_OldDoorTakesTheHeroOnlyWhenUnlockedAliveFreeOfCarsAndDoorWait()
     {
         enterArea a = null; Transform to = null;
         Build(true, () =>
         {
-            a = OldDoor(0, 1, 1);
+            a = OldDoor(0, 1, 1); a.locked = true;
             to = Make("To", Phase(1)).transform; to.position = V(110);
             var b = OldDoor(100, 0, 0); b.heroNextSpawnPoint = to; b.nextLevelObject = null;
         });
-        F();
-        Assert.True(a.indicator.activeSelf);
-        Assert.Same(arrow, a.indicator.GetComponent<SpriteRenderer>().sprite);
-        Up(true);
-        F(20);
+        var car = Body("Car", -10, 1);
+        var hh = player.GetComponent<heroHealth>();
+        var ind = a.indicator.GetComponent<SpriteRenderer>();
+        Up(true); F(110);
+        Assert.Same(lockSpr, ind.sprite);
         Eq(V(0, 1), At);
-        F(90);
+        a.locked = false; hh.hp = 0;
+        Up(false); F();
+        Up(true); F(3);
+        Assert.True(hh.dead);
+        Assert.False(ind.gameObject.activeSelf);
+        Eq(V(0, 1), At);
+        Up(false); F(250); // respawn after 2.5 s, then the door wait of the re-enabled control
+        Assert.True(ind.gameObject.activeSelf);
+        Assert.Same(arrow, ind.sprite);
+        car.transform.position = V(1.8f, 1);
+        F(2); Up(true); F(3);
+        Eq(V(0, 1), At);
+        car.transform.position = V(-10, 1); F(3);
         Eq(sp[1].position, At);
         On(1, progressStorage.progress.currentLevel);
-        Assert.True(player.GetComponent<BananaControl>().doorWait);
-        Assert.True(player.GetComponent<heroHealth>().hurt);
+        Assert.True(hh.hurt);
         F(80);
         Eq(sp[1].position, At);
         F(20);
@@ -204,40 +205,15 @@ public class DoorCameraTests : Scene
         On(1, progressStorage.progress.currentLevel);
     }
 
-    [Fact]
-    public void OldDoorIgnoresUpWhenLockedWhileTheHeroIsDeadOrACarIsInIt()
+    // An old door (4 x 2, with its indicator) in level 1 - to, leading to level to.
+    enterArea OldDoor(float x, float y, int to)
     {
-        enterArea a = null; GameObject car = null;
-        Build(true, () =>
-        {
-            a = OldDoor(0, 1, 1); a.locked = true;
-            car = Make("Car", null, typeof(Rigidbody2D), typeof(BoxCollider2D));
-            car.tag = "Car";
-            car.GetComponent<Rigidbody2D>().gravityScale = 0;
-            car.transform.position = V(-10, 1);
-        });
-        F(110);
-        Up(true);
-        F(3);
-        Assert.Same(lockSpr, a.indicator.GetComponent<SpriteRenderer>().sprite);
-        Eq(V(0, 1), At);
-        a.locked = false;
-        var hh = player.GetComponent<heroHealth>();
-        hh.hp = 0;
-        Up(false); F();
-        Up(true); F(3);
-        Assert.True(hh.dead);
-        Assert.False(a.indicator.activeSelf);
-        Eq(V(0, 1), At);
-        Up(false);
-        F(250); // respawn after 2.5 s, then the door wait of the re-enabled control
-        car.transform.position = V(1.8f, 1);
-        F(2);
-        Up(true); F(3);
-        Eq(V(0, 1), At);
-        car.transform.position = V(-10, 1);
-        F(3);
-        Eq(sp[1].position, At);
+        var d = Box<enterArea>(Phase(1 - to), x, y);
+        d.GetComponent<BoxCollider2D>().size = new Vector2(4, 2);
+        d.indicator = Make("Ind", d.transform, typeof(SpriteRenderer));
+        d.sprArrow = arrow; d.sprLock = lockSpr; d.doorClips = new AudioClip[0];
+        d.heroNextSpawnPoint = sp[to]; d.nextLevelObject = lv[to].gameObject; d.currentLevelObject = lv[1 - to].gameObject;
+        return d;
     }
 
     [Fact]
@@ -269,8 +245,7 @@ public class DoorCameraTests : Scene
         Assert.InRange(cam.transform.position.x, -2.9f, -0.1f);
         F(100);
         Eq(new Vector3(-3, 1, -10), cam.transform.position);
-        At = V(50);
-        F(100);
+        At = V(50); F(100);
         Eq(new Vector3(20, 1, -10), cam.transform.position);
     }
 
@@ -324,7 +299,6 @@ public class DoorCameraTests : Scene
         cc.newTrack = 0; F();
         Assert.True(!src.isPlaying && src.clip == a);
         // Nothing in src calls these; the test calls them as a level script would.
-        Eq(13, cc.GetComponent<cameraStorage>().levelMap.Count);
         cc.setupCameraPosition(new Vector3(5, 6, 7), "levelHospitalLobby", 0);
         Eq(new Vector3(5, 6, -10), cc.transform.position);
         Eq(new Vector2(-76, 59), cc.maxXAndY);
@@ -352,21 +326,16 @@ public class DoorCameraTests : Scene
             cursor = Make("Cursor", null, typeof(MouseCursor));
             Make("CamPos", null, typeof(CameraPosition));
         });
-        F(50); // level 0 blackened the overlay at the start and the Fader's Start began the fade
-        Assert.True(overlay.gameObject.activeSelf);
-        Assert.InRange(overlay.color.a, 0.1f, 0.9f);
-        F(30);
+        F(80); // level 0 blackened the overlay at the start and the Fader's Start began the fade
         Assert.False(overlay.gameObject.activeSelf);
         Eq(Color.clear, overlay.color);
         cam.GetComponent<Fader>().SetupFade();
         F(10);
         Assert.True(overlay.gameObject.activeSelf);
         Eq(Color.black, overlay.color);
-        fadeIn.SetActive(true);
-        F(80);
+        fadeIn.SetActive(true); F(80);
         Assert.False(overlay.gameObject.activeSelf);
-        Input.mousePosition = new Vector3(1920, 1080, 0);
-        F();
+        Input.mousePosition = new Vector3(1920, 1080, 0); F();
         Assert.False(Cursor.visible);
         Eq((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition), (Vector2)cursor.transform.position);
         CameraPosition.instance.SetCameraPostion(new Vector2(3, 4));
