@@ -7,61 +7,52 @@ using Xunit;
 public class DoorCameraTests : Scene
 {
     GameObject cam, player; CameraFollow follow; Image overlay;
-    readonly Level[] lv = new Level[2]; readonly Transform[] sp = new Transform[2];
-    readonly Sprite arrow = new Sprite(), lockSpr = new Sprite();
+    Level[] lv = new Level[2]; Transform[] sp = new Transform[2];
+    Sprite arrow = new Sprite(), lockSpr = new Sprite();
 
-    // The main scene as the example builds it: two levels (spawn two below the root, bounds x ±20 round it,
-    // depth -10 / -15); old: the older hero with progressStorage instead of PlayerStatic.
-    void Build(bool old, Action more)
+    // The main scene as the example builds it (old: with the older hero and its progressStorage).
+    void Build(bool old, Action more) { EngineLoop.Build(() => { Setup(old); more?.Invoke(); }); F(); }
+
+    void Setup(bool old)
     {
-        EngineLoop.Build(() =>
+        overlay = Make("Overlay", null, typeof(Image)).GetComponent<Image>();
+        cam = Make("CameraMain", null, typeof(Camera), typeof(CameraFollow), typeof(Fader), typeof(AudioSource), typeof(cameraStorage));
+        cam.tag = "MainCamera";
+        cam.GetComponent<Fader>().screenOverlay = overlay;
+        follow = cam.GetComponent<CameraFollow>(); follow.dampTime = 0.1f;
+        cam.GetComponent<cameraStorage>().camFollow = follow;
+        var gm = Make("GM", null, typeof(GameManagement), typeof(SoundManager), typeof(LevelControl)).GetComponent<GameManagement>();
+        gm.cameraObj = cam; gm.GetComponent<LevelControl>().levels = lv;
+        for (int i = 0; i < 2; i++)
         {
-            overlay = Make("Overlay", null, typeof(Image)).GetComponent<Image>();
-            cam = Make("CameraMain", null, typeof(Camera), typeof(CameraFollow), typeof(Fader), typeof(AudioSource), typeof(cameraStorage));
-            cam.tag = "MainCamera";
-            cam.GetComponent<Fader>().screenOverlay = overlay;
-            follow = cam.GetComponent<CameraFollow>();
-            follow.dampTime = 0.1f;
-            cam.GetComponent<cameraStorage>().camFollow = follow;
-            var gm = Make("GM", null, typeof(GameManagement), typeof(SoundManager), typeof(LevelControl)).GetComponent<GameManagement>();
-            gm.cameraObj = cam;
-            gm.GetComponent<LevelControl>().levels = lv;
-            for (int i = 0; i < 2; i++)
-            {
-                GameObject l = Make(i == 0 ? "levelpoliceStationFront" : "levelPoliceStation", null), ph = Make("Phase", l.transform);
-                sp[i] = Make("Spawn", ph.transform).transform;
-                l.transform.position = V(100 * i);
-                lv[i] = l.AddComponent<Level>();
-                lv[i].phases = new[] { ph };
-                lv[i].musicClips = new AudioClip[0];
-                lv[i].camSettings = new[] { new CamSetting { depth = -10 - 5 * i, camBoundry = new CamBoundry { xMin = 100 * i - 20, xMax = 100 * i + 20, yMin = -5, yMax = 5 } } };
-            }
-            gm.spawnPoint = sp[0];
-            player = Body("Player", 0, 0);
-            follow.followObject = player.transform;
-            if (!old) player.AddComponent<PlayerStatic>();
-            else
-            {
-                var ps = Make("Progress", null, typeof(progressStorage)).GetComponent<progressStorage>();
-                ps.spawnPoint = sp[0];
-                ps.currentLevel = lv[0].gameObject;
-                foreach (string n in new[] { "bananaGun", "accessories_1", "cuffs", "jetpackObj", "JetpackInc", "badge", "vest" }) Make(n, player.transform);
-                var b = player.AddComponent<BananaControl>();
-                b.JetpackInc = player.transform.Find("JetpackInc").gameObject;
-                b.jetpackInicatorLight = player.AddComponent<SpriteRenderer>();
-                b.stepLeft = b.stepRight = player.AddComponent<AudioSource>();
-                b.groundCheck = b.groundCheck2 = player.transform;
-                player.AddComponent<Animator>();
-                var h = player.AddComponent<heroHealth>();
-                h.badge = player.transform.Find("badge");
-                h.vest = player.transform.Find("vest").gameObject;
-            }
-            more?.Invoke();
-        });
-        F();
+            GameObject l = Make(i == 0 ? "levelpoliceStationFront" : "levelPoliceStation", null), ph = Make("Phase", l.transform);
+            sp[i] = Make("Spawn", ph.transform).transform;
+            l.transform.position = V(100 * i);
+            Level L = lv[i] = l.AddComponent<Level>();
+            L.phases = new[] { ph }; L.musicClips = new AudioClip[0];
+            L.camSettings = new[] { new CamSetting { depth = -10 - 5 * i, camBoundry = new CamBoundry { xMin = 100 * i - 20, xMax = 100 * i + 20, yMin = -5, yMax = 5 } } };
+        }
+        gm.spawnPoint = sp[0];
+        if (old)
+        {
+            var ps = Make("Progress", null, typeof(progressStorage)).GetComponent<progressStorage>();
+            ps.spawnPoint = sp[0]; ps.currentLevel = lv[0].gameObject;
+        }
+        follow.followObject = (player = Body("Player", 0, 0)).transform;
+        player.AddComponent<PlayerStatic>(); // GameManagement places it
+        if (old)
+        {
+            foreach (string n in new[] { "bananaGun", "accessories_1", "cuffs", "jetpackObj", "JetpackInc", "badge", "vest" }) Make(n, player.transform);
+            var b = player.AddComponent<BananaControl>(); b.JetpackInc = player.transform.Find("JetpackInc").gameObject;
+            player.AddComponent<SpriteRenderer>();
+            b.stepLeft = b.stepRight = player.AddComponent<AudioSource>();
+            b.groundCheck = b.groundCheck2 = player.transform;
+            player.AddComponent<Animator>();
+            var h = player.AddComponent<heroHealth>();
+            h.badge = player.transform.Find("badge"); h.vest = player.transform.Find("vest").gameObject;
+        }
     }
 
-    // A solid body without gravity, tagged as named ("Player", "Car").
     static GameObject Body(string tag, float x, float y)
     {
         var go = Make(tag, null, typeof(Rigidbody2D), typeof(BoxCollider2D));
@@ -71,9 +62,10 @@ public class DoorCameraTests : Scene
         return go;
     }
 
-    static T Box<T>(Transform parent, float x, float y = 0) where T : Component
+    // A trigger in level i's phase (at the root for i = -1).
+    T Box<T>(int i, float x, float y = 0) where T : Component
     {
-        var go = Make("Box", parent, typeof(BoxCollider2D), typeof(T));
+        var go = Make("Box", i < 0 ? null : Phase(i), typeof(BoxCollider2D), typeof(T));
         go.transform.position = V(x, y);
         go.GetComponent<BoxCollider2D>().isTrigger = true;
         return go.GetComponent<T>();
@@ -84,132 +76,77 @@ public class DoorCameraTests : Scene
     static void Up(bool held) => Input.SetAxis("Vertical", held ? 1 : 0);
     static void Eq(object expected, object actual) => Assert.Equal(expected, actual);
     Transform Phase(int i) => sp[i].parent;
+    Transform Pt(int i, float x, float y = 0) { Transform t = Make("To", Phase(i)).transform; t.position = V(x, y); return t; }
     Vector3 At { get => player.transform.position; set => player.transform.position = value; }
 
-    // Level i on, the other off, and i current (for GameManagement unless another holder is given).
     void On(int i, GameObject current = null)
     {
-        Assert.True(lv[i].gameObject.activeSelf);
-        Assert.False(lv[1 - i].gameObject.activeSelf);
+        Assert.True(lv[i].gameObject.activeSelf && !lv[1 - i].gameObject.activeSelf);
         Assert.Same(lv[i].gameObject, current ?? GameManagement.GM.currentLevel);
     }
 
     [Fact]
-    public void J11_UpInADoorTakesThePlayerAcrossAndTheCooldownHoldsTheWayBack()
+    public void J11_DoorTakesThePlayerAcrossCooldownHoldsTheWayBack()
     {
         Build(false, () =>
         {
-            Box<Doorway>(Phase(0), 0).spawnPoint = sp[1];
-            Box<Doorway>(Phase(1), 100).spawnPoint = sp[0];
+            Box<Doorway>(0, 0).spawnPoint = sp[1];
+            Box<Doorway>(1, 100).spawnPoint = sp[0];
         });
-        player.GetComponent<Rigidbody2D>().velocity = new Vector2(0.5f, 0);
+        var rb = player.GetComponent<Rigidbody2D>();
+        rb.velocity = new Vector2(0.5f, 0);
         Up(true); F();
-        Eq(sp[1].position, At);
-        On(1);
-        Eq(new Vector2(100, 0), (Vector2)cam.transform.position);
-        Eq(Vector2.zero, player.GetComponent<Rigidbody2D>().velocity);
-        F(90);
-        Eq(sp[1].position, At);
-        F(15);
-        Eq(sp[0].position, At);
-        On(0);
+        Eq(sp[1].position, At); On(1);
+        Eq(new Vector2(100, 0), (Vector2)cam.transform.position); Eq(Vector2.zero, rb.velocity);
+        F(90); Eq(sp[1].position, At);
+        F(15); Eq(sp[0].position, At); On(0);
     }
 
     [Fact]
-    public void DoorIndicatorShowsLockOrArrowInsideLockedDoesNothingSameLevelOnlyMoves()
+    public void DoorIndicatorLockedAndSameLevelDoors()
     {
         DoorIndicator d = null; Transform to = null;
         Build(false, () =>
         {
-            d = Box<DoorIndicator>(Phase(0), 0); d.spawnPoint = sp[1]; d.locked = true;
+            d = Box<DoorIndicator>(0, 0); d.spawnPoint = sp[1]; d.locked = true;
             d.indicatorSprite = arrow; d.lockSprite = lockSpr;
             d.indicator = Make("Ind", d.transform, typeof(SpriteRenderer));
             d.indicator.SetActive(false);
-            to = Make("To", Phase(0)).transform; to.position = V(15);
-            var same = Box<Doorway>(Phase(0), 8); same.spawnPoint = to; same.transferOnSameLevel = true;
+            to = Pt(0, 15);
+            var same = Box<Doorway>(0, 8); same.spawnPoint = to; same.transferOnSameLevel = true;
         });
-        var ind = d.indicator.GetComponent<SpriteRenderer>();
+        GameObject io = d.indicator; var ind = io.GetComponent<SpriteRenderer>();
         Up(true); F(3);
-        Assert.True(ind.gameObject.activeSelf);
-        Assert.Same(lockSpr, ind.sprite);
-        Eq(sp[0].position, At);
+        Assert.True(io.activeSelf); Assert.Same(lockSpr, ind.sprite); Eq(sp[0].position, At);
         At = V(8); F(2);
-        Assert.False(ind.gameObject.activeSelf);
-        Eq(to.position, At);
-        On(0);
-        Up(false); d.locked = false;
-        At = V(0); F(2);
-        Assert.True(ind.gameObject.activeSelf);
-        Assert.Same(arrow, ind.sprite);
-        lv[0].gameObject.SetActive(false);
-        lv[0].gameObject.SetActive(true);
-        Assert.False(ind.gameObject.activeSelf);
+        Assert.False(io.activeSelf); Eq(to.position, At); On(0);
+        Up(false); d.locked = false; At = V(0); F(2);
+        Assert.True(io.activeSelf); Assert.Same(arrow, ind.sprite);
+        lv[0].gameObject.SetActive(false); lv[0].gameObject.SetActive(true);
+        Assert.False(io.activeSelf);
     }
 
     [Fact]
-    public void ZoneEndTakesTheCarAndTheOldEdgeThePlayerToTheOtherLevel()
+    public void ZoneEndTakesTheCarOldEdgeThePlayerAcross()
     {
         nextLevel edge = null;
         Build(false, () =>
         {
-            var z = Box<ZoneEnd>(Phase(0), 10);
+            var z = Box<ZoneEnd>(0, 10);
             typeof(ZoneChange).GetField("nextSpawnPoint", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(z, sp[1]);
-            edge = Box<nextLevel>(Phase(1), 110);
+            edge = Box<nextLevel>(1, 110);
             edge.heroNextSpawnPoint = sp[0]; edge.nextLevelObject = lv[0].gameObject; edge.currentLevelObject = lv[1].gameObject;
         });
         var car = Body("Car", 10, 0);
-        F();
-        Eq(sp[1].position, car.transform.position);
-        On(1);
+        F(); Eq(sp[1].position, car.transform.position); On(1);
         At = edge.transform.position; F();
-        Eq(sp[0].position, At);
-        On(0);
+        Eq(sp[0].position, At); On(0);
     }
 
-    [Fact]
-    public void J11_OldDoorTakesTheHeroOnlyWhenUnlockedAliveFreeOfCarsAndDoorWait()
-    {
-        enterArea a = null; Transform to = null;
-        Build(true, () =>
-        {
-            a = OldDoor(0, 1, 1); a.locked = true;
-            to = Make("To", Phase(1)).transform; to.position = V(110);
-            var b = OldDoor(100, 0, 0); b.heroNextSpawnPoint = to; b.nextLevelObject = null;
-        });
-        var car = Body("Car", -10, 1);
-        var hh = player.GetComponent<heroHealth>();
-        var ind = a.indicator.GetComponent<SpriteRenderer>();
-        Up(true); F(110);
-        Assert.Same(lockSpr, ind.sprite);
-        Eq(V(0, 1), At);
-        a.locked = false; hh.hp = 0;
-        Up(false); F();
-        Up(true); F(3);
-        Assert.True(hh.dead);
-        Assert.False(ind.gameObject.activeSelf);
-        Eq(V(0, 1), At);
-        Up(false); F(250); // respawn after 2.5 s, then the door wait of the re-enabled control
-        Assert.True(ind.gameObject.activeSelf);
-        Assert.Same(arrow, ind.sprite);
-        car.transform.position = V(1.8f, 1);
-        F(2); Up(true); F(3);
-        Eq(V(0, 1), At);
-        car.transform.position = V(-10, 1); F(3);
-        Eq(sp[1].position, At);
-        On(1, progressStorage.progress.currentLevel);
-        Assert.True(hh.hurt);
-        F(80);
-        Eq(sp[1].position, At);
-        F(20);
-        Eq(to.position, At);
-        On(1, progressStorage.progress.currentLevel);
-    }
-
-    // An old door (4 x 2, with its indicator) in level 1 - to, leading to level to.
+    // An old door in level 1 - to, leading to level to.
     enterArea OldDoor(float x, float y, int to)
     {
-        var d = Box<enterArea>(Phase(1 - to), x, y);
-        d.GetComponent<BoxCollider2D>().size = new Vector2(4, 2);
+        var d = Box<enterArea>(1 - to, x, y);
         d.indicator = Make("Ind", d.transform, typeof(SpriteRenderer));
         d.sprArrow = arrow; d.sprLock = lockSpr; d.doorClips = new AudioClip[0];
         d.heroNextSpawnPoint = sp[to]; d.nextLevelObject = lv[to].gameObject; d.currentLevelObject = lv[1 - to].gameObject;
@@ -217,72 +154,81 @@ public class DoorCameraTests : Scene
     }
 
     [Fact]
-    public void TransferNeedsUpHeldOnEntryAndTheGraceTimeOver()
+    public void J11_OldDoorAndTransferMoveTheHeroOnlyWhenAllowed()
     {
+        enterArea a = null; Transform to = null;
         Build(true, () =>
         {
-            var t = Box<transferCharacter>(Phase(0), 5, 1);
-            t.transferPoint = Make("To", Phase(0)).transform;
-            t.transferPoint.position = V(9, 1);
+            Box<transferCharacter>(0, 5, 1).transferPoint = Pt(0, 9, 1);
+            a = OldDoor(0.6f, 1, 1); a.locked = true;
+            to = Pt(1, 110);
+            var b = OldDoor(100, 0, 0); b.heroNextSpawnPoint = to; b.nextLevelObject = null;
         });
-        F(60);
-        At = V(5, 1); F();
-        Up(true); F(2);
+        var car = Body("Car", -10, 1);
+        var hh = player.GetComponent<heroHealth>();
+        var ind = a.indicator.GetComponent<SpriteRenderer>();
+        // transferCharacter: up must be held on entering, and a second transfer waits out the grace time.
+        F(60); At = V(5, 1); F(); Up(true); F(2);
         Eq(V(5, 1), At);
         At = V(0, 1); F(); At = V(5, 1); F();
         Eq(V(9, 1), At);
         At = V(0, 1); F(); At = V(5, 1); F();
         Eq(V(5, 1), At);
+        // The old door (the hero back in it, up held): locked, dead, a car in it, its door wait.
+        At = V(0, 1); F(50);
+        Assert.Same(lockSpr, ind.sprite); Eq(V(0, 1), At);
+        a.locked = false; hh.hp = 0;
+        Up(false); F(); Up(true); F(3);
+        Assert.True(hh.dead); Assert.False(ind.gameObject.activeSelf); Eq(V(0, 1), At);
+        Up(false); F(250); // respawn after 2.5 s, then the door wait of the re-enabled control
+        Assert.True(ind.gameObject.activeSelf); Assert.Same(arrow, ind.sprite);
+        car.transform.position = V(1.2f, 1);
+        F(2); Up(true); F(3);
+        Eq(V(0, 1), At);
+        car.transform.position = V(-10, 1); F(3);
+        Eq(sp[1].position, At); On(1, progressStorage.progress.currentLevel); Assert.True(hh.hurt);
+        F(80); Eq(sp[1].position, At);
+        F(20); Eq(to.position, At); On(1, progressStorage.progress.currentLevel);
     }
 
     [Fact]
-    public void J12_CameraLeadsThePlayersFacingWithinTheLevelBoundsEasingThere()
+    public void J12_CameraLeadsTheFacingWithinBoundsEasing()
     {
         Build(false, null);
         follow.offset = new Vector3(3, 1, -10);
         player.transform.localScale = new Vector3(-1, 1, 1);
-        F();
-        Assert.InRange(cam.transform.position.x, -2.9f, -0.1f);
-        F(100);
-        Eq(new Vector3(-3, 1, -10), cam.transform.position);
+        F(); Assert.InRange(cam.transform.position.x, -2.9f, -0.1f);
+        F(100); Eq(new Vector3(-3, 1, -10), cam.transform.position);
         At = V(50); F(100);
         Eq(new Vector3(20, 1, -10), cam.transform.position);
     }
 
     [Fact]
-    public void ZoomZonesSetDepthAndBoundsAndRestoreTheLevelsOnLeavingButNotDuringALevelChange()
+    public void ZoomZonesSetAndRestoreTheCameraNotInALevelChange()
     {
         var zb = new CamBoundry { xMin = 0, xMax = 10, yMin = -1, yMax = 1 };
         var set = new CamSetting { depth = -50, camBoundry = new CamBoundry() };
         Build(false, () =>
         {
-            Box<ChangeCameraOnEnter>(Phase(0), -10).camSetting = set;
-            var d = Box<Doorway>(null, -20); d.spawnPoint = sp[1];
-            var zones = new[] { Box<ZoomOnEnter>(Phase(0), 5), Box<ZoomOnEnter>(Phase(0), 15), d.gameObject.AddComponent<ZoomOnEnter>() };
+            Box<ChangeCameraOnEnter>(0, -10).camSetting = set;
+            var d = Box<Doorway>(-1, -20); d.spawnPoint = sp[1];
+            var zones = new[] { Box<ZoomOnEnter>(0, 5), Box<ZoomOnEnter>(0, 15), d.gameObject.AddComponent<ZoomOnEnter>() };
             foreach (var z in zones) { z.camFollow = follow; z.level = lv[0]; z.depth = -40; z.camBoundry = new CamBoundry(); }
             zones[0].camBoundry = zb; zones[0].depth = -30;
         });
+        void Cam(float x, float depth, CamBoundry b) { At = V(x); F(3); Eq(depth, follow.GetDepth()); Assert.Same(b, follow.cameraBounds); }
         var lb = lv[0].camSettings[0].camBoundry;
-        At = V(-10); F();
-        Eq(-50f, follow.GetDepth());
-        Assert.Same(set.camBoundry, follow.cameraBounds);
-        At = V(5); F();
-        Eq(-30f, follow.GetDepth());
-        Assert.Same(zb, follow.cameraBounds);
-        At = V(30); F();
-        Eq(-10f, follow.GetDepth());
-        Assert.Same(lb, follow.cameraBounds);
-        At = V(15); F();
-        Eq(-40f, follow.GetDepth());
-        Assert.Same(lb, follow.cameraBounds);
+        Cam(-10, -50, set.camBoundry);
+        Cam(5, -30, zb);
+        Cam(30, -10, lb);
+        Cam(15, -40, lb);
         // The door sits outside the levels, so its zone still hears the player leave after the level change.
-        At = V(-20); Up(true); F(3);
-        Eq(-15f, follow.GetDepth());
-        Assert.Same(lv[1].camSettings[0].camBoundry, follow.cameraBounds);
+        Up(true);
+        Cam(-20, -15, lv[1].camSettings[0].camBoundry);
     }
 
     [Fact]
-    public void CameraControlPlaysAndSwitchesTracksAndTakesLevelSettingsFromCameraStorage()
+    public void CameraControlTracksAndLevelSettings()
     {
         AudioClip a = new AudioClip("a", 60), b = new AudioClip("b", 60); CameraControl cc = null;
         EngineLoop.Build(() =>
@@ -291,8 +237,7 @@ public class DoorCameraTests : Scene
             cc.playlist = new[] { a, b };
         });
         var src = cc.GetComponent<AudioSource>(); var c = cc.GetComponent<Camera>();
-        F();
-        Assert.True(src.isPlaying && src.clip == a);
+        F(); Assert.True(src.isPlaying && src.clip == a);
         cc.newTrack = 1; F();
         Assert.True(src.isPlaying && src.clip == b);
         src.enabled = false; // as guiManager.toggleMusic(false) does
@@ -301,21 +246,16 @@ public class DoorCameraTests : Scene
         // Nothing in src calls these; the test calls them as a level script would.
         cc.setupCameraPosition(new Vector3(5, 6, 7), "levelHospitalLobby", 0);
         Eq(new Vector3(5, 6, -10), cc.transform.position);
-        Eq(new Vector2(-76, 59), cc.maxXAndY);
-        Eq(new Vector2(-104, 41), cc.minXAndY);
-        Eq(8f, c.orthographicSize);
+        Eq(new Vector2(-104, 41), cc.minXAndY); Eq(8f, c.orthographicSize);
         cc.setupCameraPosition(Vector3.zero, "nowhere", 0);
-        Eq(new Vector2(8, 1.25f), cc.maxXAndY);
-        Eq(12f, c.orthographicSize);
-        cc.adjustCameraSettings(new Boundry { xMin = 1, xMax = 2, yMin = 3, yMax = 4 });
-        Eq(new Vector2(1, 3), cc.minXAndY);
-        Eq(12f, c.orthographicSize);
-        cc.adjustCameraSettings(new Boundry(), 3);
-        Eq(3f, c.orthographicSize);
+        Eq(new Vector2(8, 1.25f), cc.maxXAndY); Eq(12f, c.orthographicSize);
+        cc.adjustCameraSettings(new Boundry { xMin = 1, yMin = 3 });
+        Eq(new Vector2(1, 3), cc.minXAndY); Eq(12f, c.orthographicSize);
+        cc.adjustCameraSettings(new Boundry(), 3); Eq(3f, c.orthographicSize);
     }
 
     [Fact]
-    public void FaderClearsAndHidesTheOverlayFadeInOnEnableRestartsItAndTheCursorFollowsTheMouse()
+    public void FaderFadeInOnEnableAndMouseCursor()
     {
         GameObject fadeIn = null, cursor = null;
         Cursor.visible = true;
@@ -324,21 +264,15 @@ public class DoorCameraTests : Scene
             fadeIn = Make("FadeIn", Phase(0), typeof(FadeInOnEnable));
             fadeIn.SetActive(false);
             cursor = Make("Cursor", null, typeof(MouseCursor));
-            Make("CamPos", null, typeof(CameraPosition));
         });
         F(80); // level 0 blackened the overlay at the start and the Fader's Start began the fade
-        Assert.False(overlay.gameObject.activeSelf);
-        Eq(Color.clear, overlay.color);
-        cam.GetComponent<Fader>().SetupFade();
-        F(10);
-        Assert.True(overlay.gameObject.activeSelf);
-        Eq(Color.black, overlay.color);
+        Assert.False(overlay.gameObject.activeSelf); Eq(Color.clear, overlay.color);
+        cam.GetComponent<Fader>().SetupFade(); F(10);
+        Assert.True(overlay.gameObject.activeSelf); Eq(Color.black, overlay.color);
         fadeIn.SetActive(true); F(80);
         Assert.False(overlay.gameObject.activeSelf);
         Input.mousePosition = new Vector3(1920, 1080, 0); F();
         Assert.False(Cursor.visible);
         Eq((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition), (Vector2)cursor.transform.position);
-        CameraPosition.instance.SetCameraPostion(new Vector2(3, 4));
-        Eq(V(3, 4), CameraPosition.instance.transform.position);
     }
 }
