@@ -10,15 +10,14 @@ public class DoorCameraTests : Scene
     Level[] lv = new Level[2]; Transform[] sp = new Transform[2];
     Sprite arrow = new Sprite(), lockSpr = new Sprite();
 
-    // The main scene as the example builds it (old: with the older hero and its progressStorage).
+    // The example's main scene; old: with the older hero.
     void Build(bool old, Action more) { EngineLoop.Build(() => { Setup(old); more?.Invoke(); }); F(); }
 
     void Setup(bool old)
     {
-        overlay = Make("Overlay", null, typeof(Image)).GetComponent<Image>();
         cam = Make("CameraMain", null, typeof(Camera), typeof(CameraFollow), typeof(Fader), typeof(AudioSource), typeof(cameraStorage));
         cam.tag = "MainCamera";
-        cam.GetComponent<Fader>().screenOverlay = overlay;
+        cam.GetComponent<Fader>().screenOverlay = overlay = Make("Overlay", null, typeof(Image)).GetComponent<Image>();
         follow = cam.GetComponent<CameraFollow>(); follow.dampTime = 0.1f;
         cam.GetComponent<cameraStorage>().camFollow = follow;
         var gm = Make("GM", null, typeof(GameManagement), typeof(SoundManager), typeof(LevelControl)).GetComponent<GameManagement>();
@@ -33,36 +32,31 @@ public class DoorCameraTests : Scene
             L.camSettings = new[] { new CamSetting { depth = -10 - 5 * i, camBoundry = new CamBoundry { xMin = 100 * i - 20, xMax = 100 * i + 20, yMin = -5, yMax = 5 } } };
         }
         gm.spawnPoint = sp[0];
+        player = Body("Player", 0, 0, typeof(PlayerStatic), typeof(SpriteRenderer), typeof(Animator), typeof(AudioSource));
+        follow.followObject = player.transform;
         if (old)
         {
-            var ps = Make("Progress", null, typeof(progressStorage)).GetComponent<progressStorage>();
+            var ps = gm.gameObject.AddComponent<progressStorage>();
             ps.spawnPoint = sp[0]; ps.currentLevel = lv[0].gameObject;
-        }
-        follow.followObject = (player = Body("Player", 0, 0)).transform;
-        player.AddComponent<PlayerStatic>(); // GameManagement places it
-        if (old)
-        {
-            foreach (string n in new[] { "bananaGun", "accessories_1", "cuffs", "jetpackObj", "JetpackInc", "badge", "vest" }) Make(n, player.transform);
-            var b = player.AddComponent<BananaControl>(); b.JetpackInc = player.transform.Find("JetpackInc").gameObject;
-            player.AddComponent<SpriteRenderer>();
-            b.stepLeft = b.stepRight = player.AddComponent<AudioSource>();
-            b.groundCheck = b.groundCheck2 = player.transform;
-            player.AddComponent<Animator>();
+            Transform t = player.transform;
+            foreach (string n in new[] { "bananaGun", "accessories_1", "cuffs", "jetpackObj", "JetpackInc", "badge", "vest" }) Make(n, t);
+            var b = player.AddComponent<BananaControl>(); b.JetpackInc = t.Find("JetpackInc").gameObject;
+            b.stepLeft = b.stepRight = player.GetComponent<AudioSource>();
+            b.groundCheck = b.groundCheck2 = t;
             var h = player.AddComponent<heroHealth>();
-            h.badge = player.transform.Find("badge"); h.vest = player.transform.Find("vest").gameObject;
+            h.badge = t.Find("badge"); h.vest = t.Find("vest").gameObject;
         }
     }
 
-    static GameObject Body(string tag, float x, float y)
+    static GameObject Body(string tag, float x, float y, params Type[] more)
     {
         var go = Make(tag, null, typeof(Rigidbody2D), typeof(BoxCollider2D));
-        go.tag = tag;
+        foreach (Type t in more) go.AddComponent(t);
+        go.tag = tag; go.transform.position = V(x, y);
         go.GetComponent<Rigidbody2D>().gravityScale = 0;
-        go.transform.position = V(x, y);
         return go;
     }
 
-    // A trigger in level i's phase (at the root for i = -1).
     T Box<T>(int i, float x, float y = 0) where T : Component
     {
         var go = Make("Box", i < 0 ? null : Phase(i), typeof(BoxCollider2D), typeof(T));
@@ -74,10 +68,12 @@ public class DoorCameraTests : Scene
     static Vector3 V(float x, float y = 0) => new Vector3(x, y, 0);
     static void F(int n = 1) => EngineLoop.Frames(n);
     static void Up(bool held) => Input.SetAxis("Vertical", held ? 1 : 0);
-    static void Eq(object expected, object actual) => Assert.Equal(expected, actual);
+    static void Eq(object e, object a) => Assert.Equal(e, a);
     Transform Phase(int i) => sp[i].parent;
     Transform Pt(int i, float x, float y = 0) { Transform t = Make("To", Phase(i)).transform; t.position = V(x, y); return t; }
     Vector3 At { get => player.transform.position; set => player.transform.position = value; }
+
+    static void Shows(GameObject ind, Sprite s) { Assert.True(ind.activeSelf); Assert.Same(s, ind.GetComponent<SpriteRenderer>().sprite); }
 
     void On(int i, GameObject current = null)
     {
@@ -86,20 +82,26 @@ public class DoorCameraTests : Scene
     }
 
     [Fact]
-    public void J11_DoorTakesThePlayerAcrossCooldownHoldsTheWayBack()
+    public void J11_DoorsAndEdgesTakeThePlayerOrCarAcross()
     {
         Build(false, () =>
         {
             Box<Doorway>(0, 0).spawnPoint = sp[1];
             Box<Doorway>(1, 100).spawnPoint = sp[0];
+            typeof(ZoneChange).GetField("nextSpawnPoint", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Box<ZoneEnd>(0, 10), sp[1]);
+            var e = Box<nextLevel>(1, 110);
+            e.heroNextSpawnPoint = sp[0]; e.nextLevelObject = lv[0].gameObject; e.currentLevelObject = lv[1].gameObject;
         });
-        var rb = player.GetComponent<Rigidbody2D>();
-        rb.velocity = new Vector2(0.5f, 0);
+        var rb = player.GetComponent<Rigidbody2D>(); rb.velocity = Vector2.one;
         Up(true); F();
         Eq(sp[1].position, At); On(1);
         Eq(new Vector2(100, 0), (Vector2)cam.transform.position); Eq(Vector2.zero, rb.velocity);
-        F(90); Eq(sp[1].position, At);
+        F(90); Eq(sp[1].position, At); // the door cooldown
         F(15); Eq(sp[0].position, At); On(0);
+        var car = Body("Car", 10, 0); // zone edge
+        F(); Eq(sp[1].position, car.transform.position); On(1);
+        At = V(110); F(); // old edge
+        Eq(sp[0].position, At); On(0);
     }
 
     [Fact]
@@ -111,39 +113,20 @@ public class DoorCameraTests : Scene
             d = Box<DoorIndicator>(0, 0); d.spawnPoint = sp[1]; d.locked = true;
             d.indicatorSprite = arrow; d.lockSprite = lockSpr;
             d.indicator = Make("Ind", d.transform, typeof(SpriteRenderer));
-            d.indicator.SetActive(false);
-            to = Pt(0, 15);
-            var same = Box<Doorway>(0, 8); same.spawnPoint = to; same.transferOnSameLevel = true;
+            var same = Box<Doorway>(0, 8); same.spawnPoint = to = Pt(0, 15); same.transferOnSameLevel = true;
         });
-        GameObject io = d.indicator; var ind = io.GetComponent<SpriteRenderer>();
+        GameObject io = d.indicator;
         Up(true); F(3);
-        Assert.True(io.activeSelf); Assert.Same(lockSpr, ind.sprite); Eq(sp[0].position, At);
+        Shows(io, lockSpr); Eq(sp[0].position, At);
         At = V(8); F(2);
         Assert.False(io.activeSelf); Eq(to.position, At); On(0);
         Up(false); d.locked = false; At = V(0); F(2);
-        Assert.True(io.activeSelf); Assert.Same(arrow, ind.sprite);
+        Shows(io, arrow);
         lv[0].gameObject.SetActive(false); lv[0].gameObject.SetActive(true);
         Assert.False(io.activeSelf);
     }
 
-    [Fact]
-    public void ZoneEndTakesTheCarOldEdgeThePlayerAcross()
-    {
-        nextLevel edge = null;
-        Build(false, () =>
-        {
-            var z = Box<ZoneEnd>(0, 10);
-            typeof(ZoneChange).GetField("nextSpawnPoint", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(z, sp[1]);
-            edge = Box<nextLevel>(1, 110);
-            edge.heroNextSpawnPoint = sp[0]; edge.nextLevelObject = lv[0].gameObject; edge.currentLevelObject = lv[1].gameObject;
-        });
-        var car = Body("Car", 10, 0);
-        F(); Eq(sp[1].position, car.transform.position); On(1);
-        At = edge.transform.position; F();
-        Eq(sp[0].position, At); On(0);
-    }
-
-    // An old door in level 1 - to, leading to level to.
+    // An old door from level 1 - to to level to.
     enterArea OldDoor(float x, float y, int to)
     {
         var d = Box<enterArea>(1 - to, x, y);
@@ -161,27 +144,24 @@ public class DoorCameraTests : Scene
         {
             Box<transferCharacter>(0, 5, 1).transferPoint = Pt(0, 9, 1);
             a = OldDoor(0.6f, 1, 1); a.locked = true;
-            to = Pt(1, 110);
-            var b = OldDoor(100, 0, 0); b.heroNextSpawnPoint = to; b.nextLevelObject = null;
+            var b = OldDoor(100, 0, 0); b.heroNextSpawnPoint = to = Pt(1, 110); b.nextLevelObject = null;
         });
         var car = Body("Car", -10, 1);
         var hh = player.GetComponent<heroHealth>();
-        var ind = a.indicator.GetComponent<SpriteRenderer>();
-        // transferCharacter: up must be held on entering, and a second transfer waits out the grace time.
-        F(60); At = V(5, 1); F(); Up(true); F(2);
+        void Enter(float x) { At = V(0, 1); F(); At = V(x, 1); F(); }
+        // transfer: up held on entering, grace time over
+        F(60); Enter(5); Up(true); F(2);
         Eq(V(5, 1), At);
-        At = V(0, 1); F(); At = V(5, 1); F();
-        Eq(V(9, 1), At);
-        At = V(0, 1); F(); At = V(5, 1); F();
-        Eq(V(5, 1), At);
-        // The old door (the hero back in it, up held): locked, dead, a car in it, its door wait.
+        Enter(5); Eq(V(9, 1), At);
+        Enter(5); Eq(V(5, 1), At);
+        // old door: locked, dead, car, door wait
         At = V(0, 1); F(50);
-        Assert.Same(lockSpr, ind.sprite); Eq(V(0, 1), At);
+        Shows(a.indicator, lockSpr); Eq(V(0, 1), At);
         a.locked = false; hh.hp = 0;
         Up(false); F(); Up(true); F(3);
-        Assert.True(hh.dead); Assert.False(ind.gameObject.activeSelf); Eq(V(0, 1), At);
-        Up(false); F(250); // respawn after 2.5 s, then the door wait of the re-enabled control
-        Assert.True(ind.gameObject.activeSelf); Assert.Same(arrow, ind.sprite);
+        Assert.True(hh.dead); Assert.False(a.indicator.activeSelf); Eq(V(0, 1), At);
+        Up(false); F(250); // respawn (2.5 s), then its door wait
+        Shows(a.indicator, arrow);
         car.transform.position = V(1.2f, 1);
         F(2); Up(true); F(3);
         Eq(V(0, 1), At);
@@ -192,21 +172,9 @@ public class DoorCameraTests : Scene
     }
 
     [Fact]
-    public void J12_CameraLeadsTheFacingWithinBoundsEasing()
+    public void ZoomZonesSetAndRestoreTheCameraNotMidChange()
     {
-        Build(false, null);
-        follow.offset = new Vector3(3, 1, -10);
-        player.transform.localScale = new Vector3(-1, 1, 1);
-        F(); Assert.InRange(cam.transform.position.x, -2.9f, -0.1f);
-        F(100); Eq(new Vector3(-3, 1, -10), cam.transform.position);
-        At = V(50); F(100);
-        Eq(new Vector3(20, 1, -10), cam.transform.position);
-    }
-
-    [Fact]
-    public void ZoomZonesSetAndRestoreTheCameraNotInALevelChange()
-    {
-        var zb = new CamBoundry { xMin = 0, xMax = 10, yMin = -1, yMax = 1 };
+        var zb = new CamBoundry { xMax = 10, yMin = -1, yMax = 1 };
         var set = new CamSetting { depth = -50, camBoundry = new CamBoundry() };
         Build(false, () =>
         {
@@ -222,7 +190,7 @@ public class DoorCameraTests : Scene
         Cam(5, -30, zb);
         Cam(30, -10, lb);
         Cam(15, -40, lb);
-        // The door sits outside the levels, so its zone still hears the player leave after the level change.
+        // the door is outside the levels: its zone hears the player leave
         Up(true);
         Cam(-20, -15, lv[1].camSettings[0].camBoundry);
     }
@@ -230,12 +198,8 @@ public class DoorCameraTests : Scene
     [Fact]
     public void CameraControlTracksAndLevelSettings()
     {
-        AudioClip a = new AudioClip("a", 60), b = new AudioClip("b", 60); CameraControl cc = null;
-        EngineLoop.Build(() =>
-        {
-            cc = Make("CameraMain", null, typeof(Camera), typeof(AudioSource), typeof(cameraStorage), typeof(CameraControl)).GetComponent<CameraControl>();
-            cc.playlist = new[] { a, b };
-        });
+        AudioClip a = new AudioClip(), b = new AudioClip(); CameraControl cc = null;
+        EngineLoop.Build(() => (cc = Make("Cam", null, typeof(Camera), typeof(AudioSource), typeof(cameraStorage), typeof(CameraControl)).GetComponent<CameraControl>()).playlist = new[] { a, b });
         var src = cc.GetComponent<AudioSource>(); var c = cc.GetComponent<Camera>();
         F(); Assert.True(src.isPlaying && src.clip == a);
         cc.newTrack = 1; F();
@@ -243,7 +207,6 @@ public class DoorCameraTests : Scene
         src.enabled = false; // as guiManager.toggleMusic(false) does
         cc.newTrack = 0; F();
         Assert.True(!src.isPlaying && src.clip == a);
-        // Nothing in src calls these; the test calls them as a level script would.
         cc.setupCameraPosition(new Vector3(5, 6, 7), "levelHospitalLobby", 0);
         Eq(new Vector3(5, 6, -10), cc.transform.position);
         Eq(new Vector2(-104, 41), cc.minXAndY); Eq(8f, c.orthographicSize);
@@ -255,23 +218,28 @@ public class DoorCameraTests : Scene
     }
 
     [Fact]
-    public void FaderFadeInOnEnableAndMouseCursor()
+    public void J12_CameraFollowsFaderFadesCursorFollowsMouse()
     {
         GameObject fadeIn = null, cursor = null;
         Cursor.visible = true;
         Build(false, () =>
         {
-            fadeIn = Make("FadeIn", Phase(0), typeof(FadeInOnEnable));
-            fadeIn.SetActive(false);
+            (fadeIn = Make("FadeIn", Phase(0), typeof(FadeInOnEnable))).SetActive(false);
             cursor = Make("Cursor", null, typeof(MouseCursor));
         });
-        F(80); // level 0 blackened the overlay at the start and the Fader's Start began the fade
+        follow.offset = new Vector3(3, 1, -10);
+        player.transform.localScale = new Vector3(-1, 1, 1);
+        F(); Assert.InRange(cam.transform.position.x, -2.9f, -0.1f);
+        F(100); Eq(new Vector3(-3, 1, -10), cam.transform.position);
+        // level 0's OnEnable blackened it, the Fader's Start faded it
         Assert.False(overlay.gameObject.activeSelf); Eq(Color.clear, overlay.color);
+        At = V(50); F(100);
+        Eq(new Vector3(20, 1, -10), cam.transform.position);
         cam.GetComponent<Fader>().SetupFade(); F(10);
         Assert.True(overlay.gameObject.activeSelf); Eq(Color.black, overlay.color);
         fadeIn.SetActive(true); F(80);
         Assert.False(overlay.gameObject.activeSelf);
-        Input.mousePosition = new Vector3(1920, 1080, 0); F();
+        Input.mousePosition = V(1920, 1080); F();
         Assert.False(Cursor.visible);
         Eq((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition), (Vector2)cursor.transform.position);
     }
