@@ -137,7 +137,7 @@ public class DoorCameraTests : Scene
     }
 
     [Fact]
-    public void J11_OldDoorAndTransferMoveTheHeroOnlyWhenAllowed()
+    public void OldDoorAndTransferMoveTheHeroOnlyWhenAllowed()
     {
         enterArea a = null; Transform to = null;
         Build(true, () =>
