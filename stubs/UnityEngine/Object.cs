@@ -230,7 +230,7 @@ namespace UnityEngine
         {
             bool found = false;
             foreach (Component c in components.ToArray())
-                if (!c.destroyed) found |= EngineLoop.Call(c, methodName, value, true);
+                if (!c.destroyed && activeInHierarchy) found |= EngineLoop.Call(c, methodName, value, true);
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
@@ -242,7 +242,7 @@ namespace UnityEngine
             bool found = false;
             for (Transform t = transformField; t != null; t = t.parent)
                 foreach (Component c in t.gameObject.components.ToArray())
-                    if (!c.destroyed) found |= EngineLoop.Call(c, methodName, value, true);
+                    if (!c.destroyed && t.gameObject.activeInHierarchy) found |= EngineLoop.Call(c, methodName, value, true);
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
