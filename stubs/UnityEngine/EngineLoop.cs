@@ -79,6 +79,8 @@ namespace UnityEngine
 
         static void Broadcast(string message)
         {
+            // A first pass runs every pending Start before any behaviour gets the message, as in Unity.
+            foreach (string pass in new[] { null, message })
             foreach (GameObject go in objects.ToArray())
             {
                 if (!go.activeCached) continue;
@@ -90,7 +92,7 @@ namespace UnityEngine
                         mb.started = true;
                         Call(mb, "Start", null, false);
                     }
-                    if (mb.enabled && go.activeCached) Call(mb, message, null, false);
+                    if (pass != null && mb.enabled && go.activeCached) Call(mb, pass, null, false);
                 }
             }
         }
