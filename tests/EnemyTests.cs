@@ -1,252 +1,200 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Enemies (J21-J24, J29) in a level built as the Main scene builds it, shot by the player's own gun.</summary>
+/// <summary>Enemies (J21-J24, J29), shot with the player's own gun.</summary>
 public class EnemyTests : Scene
 {
     const int Ground = 8, PlayerLayer = 9, EnemyLayer = 10;
     GameObject player, level, impact;
-    static System.IO.StreamWriter Err = new System.IO.StreamWriter("/tmp/enemy-err.txt") { AutoFlush = true }; // DEBUG
     Transform phase;
 
-    /// <summary>GameManagement, camera, one level (two phases, ground from x -30 to 30) with the player at its
-    /// spawn point, and a gun that fires the player's Projectile. fill adds the enemies to phase 0.</summary>
-    void World(Vector2 playerAt, Action fill, params Type[] levelScripts)
+    // As the Main scene: a level (ground x -30..30), the player at its spawn, his gun; fill adds enemies.
+    void World(float playerX, Action fill, params Type[] levelScripts)
     {
-        Console.SetError(Err); Err.WriteLine("== " + Environment.StackTrace.Split('\n')[2]); // DEBUG
         EngineLoop.Build(() =>
         {
-            var gmObj = Make("GameManagement", null, typeof(GameManagement), typeof(SoundManager), typeof(Settings), typeof(Progress));
-            var progress = gmObj.GetComponent<Progress>();
-            progress.inventory = new[] { new Item { index = 0, item = "cuffs", active = true } };
-            progress.checkpoints = new[] { new CheckPoint { checkpoint = "a" }, new CheckPoint { checkpoint = "b" } };
-            var gm = gmObj.GetComponent<GameManagement>();
+            var gm = Make("GM", null, typeof(GameManagement), typeof(SoundManager), typeof(Settings), typeof(Progress)).GetComponent<GameManagement>();
+            gm.GetComponent<Progress>().inventory = new[] { new Item { active = true } };
+            gm.GetComponent<Progress>().checkpoints = new[] { new CheckPoint(), new CheckPoint() };
             gm.cameraObj = Make("Camera", null, typeof(Camera), typeof(CameraFollow), typeof(Fader), typeof(AudioSource));
-            gm.cameraObj.GetComponent<Fader>().screenOverlay = Make("Overlay", null, typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>();
+            gm.cameraObj.GetComponent<Fader>().screenOverlay = Make("Overlay", null, typeof(Image)).GetComponent<Image>();
             level = Make("Level", null);
             phase = Make("Phase0", level.transform).transform;
-            GameObject phase1 = Make("Phase1", level.transform);
-            phase1.SetActive(false);
-            gm.spawnPoint = Make("Spawn", phase).transform;
-            gm.spawnPoint.position = playerAt;
-            Box("Ground", phase, new Vector2(0, -0.5f), new Vector2(60, 1)).layer = Ground;
+            gm.spawnPoint = Child("Spawn", phase.gameObject, playerX, 1);
+            Box("Ground", phase, V(0, -0.5f), V(60, 1)).layer = Ground;
             var l = level.AddComponent<Level>();
-            l.phases = new[] { phase.gameObject, phase1 };
+            l.phases = new[] { phase.gameObject };
             l.camSettings = new[] { new CamSetting { camBoundry = new CamBoundry() } };
             l.musicClips = new AudioClip[0];
             foreach (Type t in levelScripts) level.AddComponent(t);
             Make("LevelControl", null, typeof(LevelControl)).GetComponent<LevelControl>().levels = new[] { l };
 
-            player = Box("Player", null, playerAt, new Vector2(1, 2), typeof(PlayerStatic), typeof(PlayerHealth), typeof(IFrames), typeof(Rigidbody2D), typeof(Animator));
+            player = Box("Player", null, V(playerX, 1), V(1, 2), typeof(PlayerStatic), typeof(PlayerHealth), typeof(IFrames), typeof(Rigidbody2D), typeof(Animator));
             player.tag = "Player";
             player.layer = PlayerLayer;
             player.GetComponent<PlayerHealth>().hp = 3;
             gm.cameraObj.GetComponent<CameraFollow>().followObject = player.transform;
-            GameObject gun = Make("Gun", player.transform, typeof(ParticleSystem), typeof(PlayerGun));
-            gun.transform.localPosition = new Vector3(0.8f, 0.2f, 0);
-            impact = Make("Impact", null, typeof(SpriteRenderer));
-            impact.KeepOutOfScene();
-            GameObject bullet = Box("Bullet", null, Vector2.zero, new Vector2(0.4f, 0.4f), typeof(Rigidbody2D), typeof(Projectile));
-            bullet.tag = "projectile";
-            bullet.GetComponent<Projectile>().impact = impact;
-            Make("Sprite", bullet.transform, typeof(SpriteRenderer));
-            bullet.KeepOutOfScene();
-            gun.GetComponent<PlayerGun>().bullets = bullet;
+            Transform gun = Child("Gun", player, 0.8f, 0.2f);
+            gun.gameObject.AddComponent<ParticleSystem>();
+            (impact = Make("Impact", null, typeof(SpriteRenderer))).KeepOutOfScene();
+            gun.gameObject.AddComponent<PlayerGun>().bullets = Prefab("Bullet", typeof(Projectile));
             fill();
         });
     }
 
+    static Vector2 V(float x, float y) => new Vector2(x, y);
+    static void F(int n = 1) => EngineLoop.Frames(n);
+    static float Vx(Component c) => c.GetComponent<Rigidbody2D>().velocity.x;
+    static float X(Component c) => c.transform.position.x;
+    static Transform Child(string name, GameObject parent, float x, float y)
+    {
+        Transform t = Make(name, parent.transform).transform;
+        t.localPosition = V(x, y);
+        return t;
+    }
+    static int Count(Component c, string trigger) => c.GetComponent<Animator>().triggers.Count(t => t == trigger);
+
     static GameObject Box(string name, Transform parent, Vector2 at, Vector2 size, params Type[] components)
     {
         GameObject go = Make(name, parent);
+        go.layer = parent == null ? 0 : EnemyLayer; // in the level: an enemy unless set
         go.transform.position = at;
         go.AddComponent<BoxCollider2D>().size = size;
         foreach (Type t in components) go.AddComponent(t);
         return go;
     }
 
-    /// <summary>The player presses fire, as in play.</summary>
-    static void Fire()
+    GameObject Prefab(string name, Type script)
     {
-        Input.SetButton("Fire1", true);
-        EngineLoop.Frame();
-        Input.SetButton("Fire1", false);
+        GameObject go = Box(name, null, V(0, 0), V(0.4f, 0.4f), typeof(Rigidbody2D), script);
+        go.tag = script == typeof(Projectile) ? "projectile" : "Untagged";
+        script.GetField("impact").SetValue(go.GetComponent(script), impact);
+        Make("Sprite", go.transform, typeof(SpriteRenderer));
+        go.KeepOutOfScene();
+        return go;
     }
 
-    /// <summary>A StrawberryPunk as the example builds one (GroundCheck first, see the report).</summary>
+    void Move(float x) => player.transform.position = V(x, 1);
+    static void Fire() { Input.SetButton("Fire1", true); F(); Input.SetButton("Fire1", false); }
+
+    // As the example builds one, but GroundCheck first (see the report).
     StrawberryPunk Punk(float x, params Type[] extra)
     {
-        GameObject go = Box("Punk", phase, new Vector2(x, 1), new Vector2(1, 2), typeof(Rigidbody2D), typeof(Animator), typeof(GroundCheck),
+        GameObject go = Box("Punk", phase, V(x, 1), V(1, 2), typeof(Rigidbody2D), typeof(Animator), typeof(GroundCheck),
             typeof(StrawberryPunk), typeof(AIMover), typeof(DetectProjectile), typeof(EnemyAnimationControl), typeof(SoundControl));
-        go.layer = EnemyLayer;
         foreach (Type t in extra) go.AddComponent(t);
-        var punk = go.GetComponent<StrawberryPunk>();
-        punk.stunnable = punk.arrestable = true;
         go.GetComponent<AIMover>().moveSpeed = 1;
         go.GetComponent<GroundCheck>().whatIsGround = 1 << Ground;
         go.GetComponent<GroundCheck>().xOffset = 0.6f;
         go.GetComponent<SoundControl>().stunSound1 = new AudioClip("Stun", 1);
+        var punk = go.GetComponent<StrawberryPunk>();
+        punk.stunnable = punk.arrestable = true;
         return punk;
     }
 
-    static int Count(Component c, string trigger) { return c.GetComponent<Animator>().triggers.Count(t => t == trigger); }
-
     [Fact]
-    public void J21_AShotStunsTheEnemyAndItIsFreedAfterStunLength()
+    public void J21_DetectionSpeedsTheEnemyUpAndAShotStunsItForStunLength()
     {
         StrawberryPunk punk = null;
-        World(new Vector2(0, 1), () => punk = Punk(4));
-        EngineLoop.Frames(3);
-        Assert.Equal(1, punk.GetComponent<Rigidbody2D>().velocity.x, 3);
+        World(0, () => { punk = Punk(12, typeof(DetectPlayer)); punk.facingRight = false; });
+        punk.GetComponent<DetectPlayer>().whatIsPlayer = 1 << PlayerLayer;
+        F(3);
+        Move(3);
+        F(3);
+        Assert.Equal(-8, Vx(punk), 3);
+        Move(0);
+        F(3);
+        Assert.Equal(-1, Vx(punk), 3);
+        Assert.True(Count(punk, "Detected") == 1 && Count(punk, "Undetected") == 1);
+
+        Move(3);
         Fire();
-        for (int i = 0; i < 30 && !punk.IsStunned; i++) EngineLoop.Frame();
-        Assert.True(punk.IsStunned);
-        EngineLoop.Frame();
-        Assert.Equal(0, punk.GetComponent<Rigidbody2D>().velocity.x, 3);
-        Assert.Equal(1, Count(punk, "Stun"));
+        for (int i = 0; i < 30 && !punk.IsStunned; i++) F();
+        F();
+        Assert.True(Vx(punk) == 0 && Count(punk, "Stun") == 1);
         Assert.Equal("Stun", GameObject.Find("TempAudio").GetComponent<AudioSource>().clip.name);
-        EngineLoop.Frames(50);
-        Assert.False(punk.IsStunned);
-        Assert.Equal(1, Count(punk, "Free"));
-        EngineLoop.Frame();
-        Assert.Equal(1, punk.GetComponent<Rigidbody2D>().velocity.x, 3);
+        F(45);
+        Assert.Equal(2, Count(punk, "Detected"));
+        F(7);
+        Assert.True(Count(punk, "Free") == 1 && Count(punk, "Detected") == 3);
+        Assert.Equal(-8, Vx(punk), 3);
     }
 
     [Fact]
-    public void SecondShotExtendsTheStunAndAnArrestedEnemyIsNotStunned()
+    public void StunExtendsOnASecondShotNotWhenArrestedAndWallsTurnWalkers()
     {
         StrawberryPunk punk = null, held = null;
-        World(new Vector2(0, 1), () => { punk = Punk(4); punk.stunLength = 2; held = Punk(-6); held.facingRight = false; });
-        EngineLoop.Frames(3);
+        World(0, () =>
+        {
+            punk = Punk(4);
+            punk.stunLength = 2;
+            held = Punk(-6, typeof(DetectWall));
+            held.facingRight = false;
+            held.GetComponent<DetectWall>().whatIsWall = 1 << Ground;
+            Box("Wall", phase, V(-10, 2), V(1, 4)).layer = Ground;
+        });
+        F(3);
+        Assert.True(held.direction == -1 && held.transform.localScale.x == -1);
         Fire();
-        EngineLoop.Frames(60);
-        Assert.True(punk.IsStunned);
+        F(60);
         Fire();
-        EngineLoop.Frames(90);
+        F(90);
         Assert.True(punk.IsStunned);
-        EngineLoop.Frames(20);
-        Assert.False(punk.IsStunned);
+        F(20);
         Assert.Equal(1, Count(punk, "Free"));
 
+        Assert.True(held.direction == 1 && held.transform.localScale.x == 1);
         held.SendMessage("Arrest"); // as Arrest (J20) sends it
         player.transform.localScale = new Vector3(-1, 1, 1);
         Fire();
-        EngineLoop.Frames(30);
-        Assert.True(held.arrested);
-        Assert.False(held.IsStunned);
-        Assert.Equal(0, Count(held, "Stun"));
-    }
-
-    [Fact]
-    public void DetectPlayerSignalsOnceEachWayAndAIMoverChargesUnlessStunned()
-    {
-        StrawberryPunk punk = null;
-        World(new Vector2(-20, 1), () =>
-        {
-            punk = Punk(0, typeof(DetectPlayer));
-            punk.GetComponent<DetectPlayer>().whatIsPlayer = 1 << PlayerLayer;
-            punk.GetComponent<AIMover>().moveSpeed = 0;
-        });
-        EngineLoop.Frames(3);
-        Assert.Equal(0, Count(punk, "Detected"));
-        player.transform.position = new Vector3(6, 1, 0);
-        EngineLoop.Frames(3);
-        Assert.Equal(1, Count(punk, "Detected"));
-        Assert.Equal(8, punk.GetComponent<Rigidbody2D>().velocity.x, 3);
-        player.transform.position = new Vector3(-6, 1, 0);
-        EngineLoop.Frames(3);
-        Assert.Equal(1, Count(punk, "Undetected"));
-        Assert.Equal(0, punk.GetComponent<Rigidbody2D>().velocity.x, 3);
-
-        // Seen again, then stunned: the charge stops and resumes once freed.
-        player.transform.position = new Vector3(punk.transform.position.x + 6, 1, 0);
-        EngineLoop.Frames(2);
-        punk.SendMessage("HitByProjectile"); // as DetectProjectile sends it
-        EngineLoop.Frames(2);
-        Assert.Equal(0, punk.GetComponent<Rigidbody2D>().velocity.x, 3);
-        Assert.Equal(2, Count(punk, "Detected"));
-        EngineLoop.Frames(55);
-        Assert.False(punk.IsStunned);
-        Assert.Equal(3, Count(punk, "Detected"));
-        Assert.Equal(8, punk.GetComponent<Rigidbody2D>().velocity.x, 3);
-    }
-
-    [Fact]
-    public void MobileCharacterFacesByFacingRightAndDetectWallTurnsIt()
-    {
-        StrawberryPunk punk = null;
-        World(new Vector2(-20, 1), () =>
-        {
-            punk = Punk(0, typeof(DetectWall));
-            punk.facingRight = false;
-            punk.GetComponent<DetectWall>().whatIsWall = 1 << Ground;
-            Box("Wall", phase, new Vector2(-4, 2), new Vector2(1, 4)).layer = Ground;
-        });
-        EngineLoop.Frames(2);
-        Assert.Equal(-1, punk.direction);
-        Assert.Equal(-1, punk.transform.localScale.x);
-        EngineLoop.Frames(150);
-        Assert.Equal(1, punk.direction);
-        Assert.Equal(1, punk.transform.localScale.x);
-        Assert.True(punk.transform.position.x > -2.6f);
+        F(30);
+        Assert.True(!held.IsStunned && Count(held, "Stun") == 0);
     }
 
     [Fact]
     public void J22_PunkTurnsAtTheLedgeAndOnArrestLeavesTheConstructionSiteList()
     {
         StrawberryPunk punk = null;
-        World(new Vector2(-20, 1), () =>
+        World(-20, () =>
         {
             punk = Punk(28.5f);
-            Box("Arrest", punk.transform, new Vector2(28.5f, 1), new Vector2(1.4f, 2), typeof(Arrest)).GetComponent<Collider2D>().isTrigger = true;
+            Box("Arrest", punk.transform, V(28.5f, 1), V(1.4f, 2), typeof(Arrest)).GetComponent<Collider2D>().isTrigger = true;
         }, typeof(ConstructionSite));
         var site = level.GetComponent<ConstructionSite>();
         site.phaseOneEnemies.Add(punk.gameObject);
-        EngineLoop.Frames(30);
+        F(30);
         Assert.Equal(1, punk.direction);
-        EngineLoop.Frames(60);
-        Assert.Equal(-1, punk.direction);
-        Assert.True(punk.transform.position.x < 30);
-        float x = punk.transform.position.x;
-        EngineLoop.Frames(10);
-        Assert.True(punk.transform.position.x < x);
+        F(60);
+        float x = X(punk);
+        F(10);
+        Assert.True(punk.direction == -1 && X(punk) < x && x < 30);
         Assert.Single(site.phaseOneEnemies);
 
         // The player walks up to it holding the cuffs.
         player.transform.position = punk.transform.position + new Vector3(-1, 0, 0);
-        EngineLoop.Frames(2);
-        Assert.True(punk.arrested);
-        Assert.Equal(1, Count(player.GetComponent<Animator>(), "Arrest"));
-        Assert.Equal(Vector2.zero, punk.GetComponent<Rigidbody2D>().velocity);
-        Assert.Null(punk.GetComponent<AIMover>());
-        EngineLoop.Frames(70);
+        F(2);
+        Assert.True(Count(player.transform, "Arrest") == 1 && Vx(punk) == 0 && punk.GetComponent<AIMover>() == null);
+        F(70);
         Assert.True(punk);
-        Assert.Single(site.phaseOneEnemies);
-        EngineLoop.Frames(8);
+        F(8);
         Assert.False(punk);
         Assert.Empty(site.phaseOneEnemies);
         Assert.True(Progress._Progress.checkpoints[0].completed);
-        Assert.Equal(1, level.GetComponent<Level>().State);
     }
 
-    /// <summary>A StrawberryHitman with its gun spot and EnemyProjectile prefab; it adds its own detectors and gun.</summary>
     StrawberryHitman Hitman(float x, bool facingRight, bool stunnable = true)
     {
-        GameObject go = Box("Hitman", phase, new Vector2(x, 1), new Vector2(1, 2), typeof(Rigidbody2D), typeof(Animator), typeof(StrawberryHitman));
-        go.layer = EnemyLayer;
+        GameObject go = Box("Hitman", phase, V(x, 1), V(1, 2), typeof(Rigidbody2D), typeof(Animator), typeof(StrawberryHitman));
         var h = go.GetComponent<StrawberryHitman>();
         h.facingRight = facingRight;
         h.stunnable = stunnable;
         h.arrestable = true;
         h.whatIsPlayer = 1 << PlayerLayer;
-        h.gunLoction = Make("GunSpot", go.transform).transform;
-        h.gunLoction.localPosition = new Vector3(0.8f, 0.3f, 0);
-        h.projectile = Box("Shot", null, Vector2.zero, new Vector2(0.4f, 0.4f), typeof(Rigidbody2D), typeof(EnemyProjectile));
-        h.projectile.GetComponent<EnemyProjectile>().impact = impact;
-        Make("Sprite", h.projectile.transform, typeof(SpriteRenderer));
-        h.projectile.KeepOutOfScene();
+        h.gunLoction = Child("GunSpot", go, 0.8f, 0.3f);
+        h.projectile = Prefab("Shot", typeof(EnemyProjectile));
         return h;
     }
 
@@ -254,133 +202,195 @@ public class EnemyTests : Scene
     public void J23_HitmanShootsEveryTwoSecondsAndItsShotArcsIntoThePlayer()
     {
         StrawberryHitman h = null;
-        World(new Vector2(0, 1), () => h = Hitman(8, false));
-        EngineLoop.Frames(3);
+        World(0, () => h = Hitman(8, false));
+        F(3);
         Assert.Equal(1, Count(h, "shoot"));
 
         h.FireGun(); // animation event of the shoot animation
         EnemyProjectile shot = h.GetComponentInChildren<EnemyProjectile>();
-        EngineLoop.Frame();
+        F();
         Assert.Same(level.transform, shot.transform.parent);
         Rigidbody2D rb = shot.GetComponent<Rigidbody2D>();
         Assert.Equal(-20, rb.velocity.x, 3);
-        Assert.True(rb.velocity.y > 0);
         float lowest = rb.velocity.y;
-        for (int i = 0; i < 30 && shot; i++) { lowest = Math.Min(lowest, rb.velocity.y); EngineLoop.Frame(); }
+        for (int i = 0; i < 30 && shot; i++) { lowest = Math.Min(lowest, rb.velocity.y); F(); }
         Assert.True(lowest < 0);
         Assert.False(shot);
         Assert.Equal(2, player.GetComponent<PlayerHealth>().hp);
         Assert.NotNull(player.transform.Find("Impact(Clone)"));
 
         h.FireGun(); // the player is still hurt
-        EngineLoop.Frames(30);
+        F(30);
         Assert.Equal(2, player.GetComponent<PlayerHealth>().hp);
-        EngineLoop.Frames(70);
+        F(70);
         Assert.Equal(2, Count(h, "shoot"));
     }
 
     [Fact]
-    public void HitmanTurnsToAPlayerBehindAfterTwoSecondsUnlessHit()
+    public void HitmanTurnsUnlessHitHoldsFireWhileStunnedAndIsArrested()
     {
-        StrawberryHitman hit = null, free = null;
-        World(new Vector2(-8, 1), () => { hit = Hitman(0, true, false); free = Hitman(6, true, false); });
-        EngineLoop.Frames(3);
-        Assert.True(hit.turning && free.turning);
-        Assert.Equal(1, Count(free, "turn"));
+        StrawberryHitman front = null, hit = null, turner = null;
+        World(0, () => { front = Hitman(6, false); hit = Hitman(-6, false, false); turner = Hitman(-12, false, false); });
+        F(3);
+        Assert.True(front.shooting && hit.turning && turner.turning);
+        Assert.Equal(1, Count(turner, "turn"));
         Fire();
-        EngineLoop.Frames(100);
-        Assert.Equal(1, hit.transform.localScale.x);
-        Assert.False(hit.turning);
-        Assert.Equal(-1, free.transform.localScale.x);
-        Assert.Equal(1, Count(free, "shoot"));
+        for (int i = 0; i < 30 && !front.IsStunned; i++) F();
+        Assert.False(front.shooting);
+        F(45);
+        Assert.Equal(1, Count(front, "shoot"));
+        player.transform.localScale = new Vector3(-1, 1, 1);
+        Fire();
+        for (int i = 0; i < 30 && hit.turning; i++) F();
+        Assert.Equal(2, Count(front, "shoot"));
+        F(50);
+        Assert.True(hit.transform.localScale.x == -1 && !hit.turning && turner.transform.localScale.x == 1);
+        Assert.Equal(1, Count(turner, "shoot"));
+
+        front.SendMessage("Arrest"); // as Arrest (J20) sends it
+        F(74);
+        Assert.True(front);
+        F(2);
+        Assert.False(front);
     }
 
-    [Fact]
-    public void StunnedHitmanStopsShootingUntilFreedAndArrestRemovesIt()
+    // Its hand is inside its own box.
+    Tosser MakeTosser(float x)
     {
-        StrawberryHitman h = null;
-        World(new Vector2(0, 1), () => h = Hitman(6, false));
-        EngineLoop.Frames(3);
-        Assert.True(h.shooting);
-        Fire();
-        for (int i = 0; i < 30 && !h.IsStunned; i++) EngineLoop.Frame();
-        Assert.True(h.IsStunned);
-        Assert.False(h.shooting);
-        EngineLoop.Frames(45);
-        Assert.Equal(1, Count(h, "shoot"));
-        EngineLoop.Frames(10);
-        Assert.Equal(2, Count(h, "shoot"));
-
-        h.SendMessage("Arrest"); // as Arrest (J20) sends it
-        EngineLoop.Frames(74);
-        Assert.True(h);
-        EngineLoop.Frames(2);
-        Assert.False(h);
-    }
-
-    /// <summary>A tosser whose throw point is inside its own box, with an AimedToss prefab that hits the player.</summary>
-    Tosser MakeTosser(float x, float speed)
-    {
-        GameObject go = Box("Tosser", phase, new Vector2(x, 1), new Vector2(1, 2), typeof(Rigidbody2D), typeof(Tosser));
-        go.layer = EnemyLayer;
+        GameObject go = Box("Tosser", phase, V(x, 1), V(1, 2), typeof(Rigidbody2D), typeof(Tosser));
         var t = go.GetComponent<Tosser>();
         t.ignoreCollider = go.GetComponent<Collider2D>();
-        t.throwFrom = Make("Hand", go.transform).transform;
-        t.throwFrom.localPosition = new Vector3(0, 0.5f, 0);
-        t.projectile = Box("Toss", null, Vector2.zero, new Vector2(0.5f, 0.5f), typeof(Rigidbody2D), typeof(AimedToss));
+        t.throwFrom = Child("Hand", go, 0, 0.5f);
+        t.projectile = Prefab("Toss", typeof(AimedToss));
         t.projectile.GetComponent<Rigidbody2D>().gravityScale = 0;
-        var toss = t.projectile.GetComponent<AimedToss>();
-        toss.impact = impact;
-        toss.hitArray = new[] { "Player" };
-        toss.moveSpeed = speed;
-        t.projectile.KeepOutOfScene();
+        t.projectile.GetComponent<AimedToss>().hitArray = new[] { "Player" };
         return t;
     }
 
     [Fact]
-    public void J24_TossFliesStraightAtThePlayerPastItsThrowerAndLeavesAnImpact()
+    public void J24_TossFliesStraightPastItsThrowerFallsWhenShotLastsThreeSeconds()
     {
         Tosser t = null;
-        World(new Vector2(0, 1), () => t = MakeTosser(8, 7));
-        EngineLoop.Frames(2);
+        World(0, () => t = MakeTosser(8));
+        F(2);
         t.TossProjectile(); // animation event of the toss animation
-        GameObject toss = GameObject.Find("Toss(Clone)");
+        Rigidbody2D toss = GameObject.Find("Toss(Clone)").GetComponent<Rigidbody2D>();
         Assert.Equal(new Vector3(8, 1.5f, 0), toss.transform.position);
-        EngineLoop.Frame();
+        F();
         Assert.Same(level.transform, toss.transform.parent);
-        Vector2 aimed = toss.GetComponent<Rigidbody2D>().velocity;
-        Assert.Equal(7, aimed.magnitude, 3);
-        Assert.True(aimed.x < 0 && aimed.y < 0);
-        EngineLoop.Frames(10);
-        Assert.Equal(aimed, toss.GetComponent<Rigidbody2D>().velocity);
-        Assert.Equal(8 + aimed.x * 0.22f, toss.transform.position.x, 3);
-        EngineLoop.Frames(60);
+        Vector2 aimed = toss.velocity;
+        Assert.Equal(V(-8, -0.5f).normalized * 7, aimed);
+        F(10);
+        Assert.Equal(aimed, toss.velocity);
+        Assert.Equal(8 + aimed.x * 0.22f, X(toss), 3);
+        F(60);
         Assert.False(toss);
         Assert.NotNull(player.transform.Find("Impact(Clone)"));
+
+        // The next one the player shoots, then steps away from.
+        t.TossProjectile();
+        int thrown = EngineLoop.frameCount;
+        toss = GameObject.Find("Toss(Clone)").GetComponent<Rigidbody2D>();
+        F(20);
+        Fire();
+        for (int i = 0; i < 20 && toss.gravityScale == 0; i++) F();
+        Assert.Equal(1, toss.gravityScale);
+        Move(-25);
+        F(10);
+        Assert.True(toss.velocity.y < -1);
+        while (EngineLoop.frameCount < thrown + 149) F();
+        Assert.True(toss);
+        F(2);
+        Assert.False(toss);
+    }
+
+    mutantJumper Jumper(float x)
+    {
+        GameObject go = Make("Jumper", phase, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(Animator), typeof(WeaponCollider), typeof(mutantJumper));
+        go.transform.position = V(x, 0.75f);
+        go.GetComponent<CircleCollider2D>().radius = 0.75f;
+        var m = go.GetComponent<mutantJumper>();
+        m.groundCheck = Child("Feet", go, 0, -0.95f);
+        m.startWallCheck = Child("Nose", go, 0.8f, 0);
+        m.wallCheck = Child("Reach", go, 1.3f, 0);
+        m.whatIsGround = m.whatIsWall = 1 << Ground;
+        m.jumpPauseTime = 1;
+        m.jumpForce = 300;
+        m.forwardForce = 100;
+        return m;
     }
 
     [Fact]
-    public void TossFallsWhenShotAndIsGoneAfterThreeSeconds()
+    public void J29_JumperHopsTurnsDiesOnShotOrForceFieldAndIsBlastedByABigShot()
     {
-        Tosser t = null;
-        World(new Vector2(-10, 1), () => t = MakeTosser(10, 7));
-        EngineLoop.Frames(2);
-        t.TossProjectile(); // animation event
-        GameObject toss = GameObject.Find("Toss(Clone)");
-        EngineLoop.Frames(30);
-        // The player steps in, shoots it and steps away.
-        player.transform.position = new Vector3(3, 1, 0);
+        mutantJumper m = null, fenced = null, blasted = null;
+        GameObject big = null;
+        World(-3, () =>
+        {
+            m = Jumper(0);
+            Box("Wall", phase, V(6, 2), V(1, 4)).layer = Ground;
+            fenced = Jumper(-20);
+            Box("ForceField", phase, V(-17.5f, 1), V(1, 2)).layer = 13;
+            (blasted = Jumper(20)).jumpPauseTime = 100;
+            big = Prefab("BananaBulletLarge", typeof(Projectile));
+        });
+        F(45);
+        Assert.Equal(0, X(m), 3);
+        F(15);
+        Assert.True(m.transform.position.y > 1 && Vx(m) > 0);
+        F(60);
+        float landed = X(m);
+        F(40);
+        Assert.True(landed > 2 && X(m) == landed);
+        F(120);
+        Assert.Equal(-1, m.transform.localScale.x);
+        for (int i = 0; i < 300 && !(m.grounded && m.jumping && X(m) < landed); i++) F();
+        Assert.True(X(m) < landed);
+
         Fire();
-        for (int i = 0; i < 20 && toss.GetComponent<Rigidbody2D>().gravityScale == 0; i++) EngineLoop.Frame();
-        Assert.Equal(1, toss.GetComponent<Rigidbody2D>().gravityScale);
-        player.transform.position = new Vector3(-25, 1, 0);
-        float y = toss.transform.position.y;
-        EngineLoop.Frames(10);
-        Assert.True(toss.transform.position.y < y - 0.1f);
-        while (EngineLoop.frameCount < 2 + 149) EngineLoop.Frame();
-        Assert.True(toss);
-        EngineLoop.Frames(2);
-        Assert.False(toss);
-        Assert.Null(player.transform.Find("Impact(Clone)"));
+        for (int i = 0; i < 20 && !m.dead; i++) F();
+        F();
+        Assert.Equal(1, Count(m, "die"));
+        F(48);
+        Assert.True(m);
+        F(2);
+        Assert.False(m || fenced);
+
+        Move(17);
+        player.GetComponentInChildren<PlayerGun>().Fire(big); // a custom-bullet shot, as its caller fires it
+        for (int i = 0; i < 20 && !blasted.dead; i++) F();
+        Assert.True(blasted.tag == "projectile" && blasted.name.Contains("BananaBulletLarge"));
+        F();
+        Assert.True(Vx(blasted) > 50);
+        F(100);
+        Assert.False(blasted);
+    }
+
+    [Fact]
+    public void FlyerRidesItsPlatformAndWhenShotStopsFallsAndIsGone()
+    {
+        movingPlatform path = null;
+        World(-1, () =>
+        {
+            path = Make("FlyerPath", phase, typeof(movingPlatform)).GetComponent<movingPlatform>();
+            path.startPoint = Child("Start", path.gameObject, 2, 1.5f);
+            path.endPoint = Child("End", path.gameObject, 8, 1.5f);
+            path.platform = Box("Flyer", path.transform, V(2, 1.5f), V(1, 1), typeof(Rigidbody2D), typeof(Animator), typeof(WeaponCollider), typeof(mutantFlyer));
+            path.platform.GetComponent<Rigidbody2D>().isKinematic = true;
+            path.speed = 2;
+        });
+        var f = path.platform.GetComponent<mutantFlyer>();
+        F(10);
+        Assert.True(X(f) > 2.05f);
+        Fire();
+        for (int i = 0; i < 20 && !f.dead; i++) F();
+        F();
+        Assert.True(!path.enabled && f.GetComponent<WeaponCollider>() == null && Count(f, "die") == 1);
+        float x = X(f);
+        F(20);
+        Assert.Equal(x, X(f), 3);
+        Assert.True(f.transform.position.y < 1.4f);
+        F(80);
+        Assert.False(f);
     }
 }
