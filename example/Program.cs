@@ -252,7 +252,7 @@ static class Program
         dm.disableOnDialog = new MonoBehaviour[] { gun.GetComponent<PlayerGun>() };
 
         GameObject punk = Box("StrawberryPunk", phase1, new Vector2(34, 1.2f), new Vector2(1, 2), false,
-            typeof(Rigidbody2D), typeof(Animator), typeof(StrawberryPunk), typeof(AIMover), typeof(GroundCheck), typeof(DetectProjectile), typeof(EnemyAnimationControl));
+            typeof(Rigidbody2D), typeof(Animator), typeof(GroundCheck), typeof(StrawberryPunk), typeof(AIMover), typeof(DetectProjectile), typeof(EnemyAnimationControl));
         punk.layer = EnemyLayer;
         var enemy = punk.GetComponent<StrawberryPunk>();
         enemy.stunnable = enemy.arrestable = true;
