@@ -1,0 +1,202 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The older hero (BananaControl, heroHealth, BananaGun) and the old strawberries, in a level as the old scenes join them.</summary>
+public class HeroTests : Scene
+{
+    const int G = 8, H = 9;
+    GameObject hero, lvl1, lvl2, ground;
+    Transform phase;
+    BananaControl ctrl; heroHealth hh; Rigidbody2D rb; progressStorage ps; CameraFollow follow; guiManager gui;
+    readonly AudioClip clip = new AudioClip("c", 0.1f);
+
+    static GameObject Box(string n, Transform p, float x, float y, float w, float h, bool trig, params Type[] t)
+    {
+        var go = Make(n, p, t);
+        go.transform.position = new Vector3(x, y, 0);
+        var c = go.AddComponent<BoxCollider2D>(); c.size = new Vector2(w, h); c.isTrigger = trig;
+        return go;
+    }
+
+    static Transform Pt(GameObject p, string n, float x, float y)
+    {
+        var t = Make(n, p.transform).transform; t.localPosition = new Vector3(x, y, 0); return t;
+    }
+
+    // Ground 8 wide under a spawn at (0,0) in level "levelpoliceStationFront"; a second level "levelPoliceStation".
+    void Build(Action more = null, bool moving = false)
+    {
+        EngineLoop.Build(() =>
+        {
+            ps = Make("progress", null, typeof(progressStorage)).GetComponent<progressStorage>();
+            var cam = Make("CameraMain", null, typeof(Camera), typeof(CameraFollow), typeof(Fader), typeof(AudioSource));
+            cam.GetComponent<Fader>().screenOverlay = Make("Overlay", null, typeof(Image)).GetComponent<Image>();
+            follow = cam.GetComponent<CameraFollow>();
+            Make("camStor", null, typeof(cameraStorage)).GetComponent<cameraStorage>().camFollow = follow;
+            var gm = Make("GM", null, typeof(GameManagement), typeof(SoundManager)).GetComponent<GameManagement>();
+            gm.cameraObj = cam;
+            gm.enabled = false; // only there for Level's camera lookup; its Start places the newer player
+            gui = Make("gui", null, typeof(guiManager)).GetComponent<guiManager>();
+            var lc = Make("LevelControl", null, typeof(LevelControl)).GetComponent<LevelControl>();
+            lc.levels = new[] { "levelpoliceStationFront", "levelPoliceStation" }.Select((n, i) =>
+            {
+                var l = Make(n, null, typeof(Level)).GetComponent<Level>();
+                l.transform.position = new Vector3(100 * i, 0, 0);
+                l.phases = new GameObject[0]; l.musicClips = new AudioClip[0];
+                l.camSettings = new[] { new CamSetting { depth = -10 - i, camBoundry = new CamBoundry() } };
+                return l;
+            }).ToArray();
+            lvl1 = lc.levels[0].gameObject; lvl2 = lc.levels[1].gameObject;
+            phase = Make("phase", lvl1.transform).transform;
+            ps.spawnPoint = Make("spawn", phase).transform;
+            ground = Box("ground", phase, 0, -0.5f, 8, 1, false);
+            ground.layer = G;
+            if (moving) { var b = ground.AddComponent<Rigidbody2D>(); b.isKinematic = true; b.velocity = new Vector2(2, 0); }
+            ps.currentLevel = gm.currentLevel = lvl1;
+
+            hero = Make("hero", null, typeof(Rigidbody2D), typeof(Animator), typeof(SpriteRenderer), typeof(ParticleSystem));
+            hero.tag = "Player"; hero.layer = H;
+            hero.transform.position = new Vector3(0, 1, 0);
+            hero.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
+            foreach (string n in new[] { "accessories_1", "cuffs", "jetpackObj", "vest" }) Make(n, hero.transform);
+            var gun = Make("bananaGun", hero.transform, typeof(ParticleSystem), typeof(BananaGun));
+            gun.transform.localPosition = new Vector3(0.8f, 0, 0);
+            var ban = Make("banana", null, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(bananaShot));
+            ban.GetComponent<CircleCollider2D>().radius = 0.2f;
+            ban.GetComponent<CircleCollider2D>().isTrigger = true;
+            var shot = ban.GetComponent<bananaShot>();
+            shot.bananaSprite = Make("sprite", ban.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            shot.splat = Make("splat", null, typeof(SpriteRenderer), typeof(bananaSplat));
+            shot.splat.GetComponent<bananaSplat>().splatClips = new AudioClip[0];
+            shot.splat.KeepOutOfScene();
+            ban.KeepOutOfScene();
+            gun.GetComponent<BananaGun>().banana = ban.GetComponent<Rigidbody2D>();
+            gun.GetComponent<BananaGun>().shotClips = new AudioClip[0];
+
+            ctrl = hero.AddComponent<BananaControl>();
+            ctrl.groundCheck = Pt(hero, "groundCheck", 0, -1.1f);
+            ctrl.groundCheck2 = Pt(hero, "groundCheck2", 0.45f, -1.1f);
+            ctrl.whatIsGround = 1 << G;
+            ctrl.jumpClips = new[] { clip };
+            ctrl.stepLeft = Make("stepL", hero.transform, typeof(AudioSource)).GetComponent<AudioSource>();
+            ctrl.stepRight = Make("stepR", hero.transform, typeof(AudioSource)).GetComponent<AudioSource>();
+            ctrl.JetpackInc = Make("JetpackInc", hero.transform);
+            ctrl.jetpackInicatorLight = Make("light", hero.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            hh = hero.AddComponent<heroHealth>();
+            hh.badge = Make("badge", hero.transform, typeof(SpriteRenderer), typeof(Animator)).transform;
+            hh.badge2 = hh.badge.GetComponent<Animator>();
+            hh.vest = hero.transform.Find("vest").gameObject;
+            hh.hurtClips = new AudioClip[0];
+            more?.Invoke();
+        });
+        rb = hero.GetComponent<Rigidbody2D>();
+        follow.followObject = hero.transform;
+    }
+
+    void Armour() { ps.badge = ps.vest = true; ps.maxhp = 3; }
+    GameObject Part(string n) { return hero.transform.Find(n).gameObject; }
+    static Animator Anim(Component c) { return c.GetComponent<Animator>(); }
+    static void Press(string b) { Input.SetButton(b, true); EngineLoop.Frame(); Input.SetButton(b, false); }
+    static void Hold(float x, int n) { Input.SetAxis("Horizontal", x); EngineLoop.Frames(n); Input.SetAxis("Horizontal", 0); }
+    static void Until(Func<bool> done, int max = 60) { for (int i = 0; i < max && !done(); i++) EngineLoop.Frame(); Assert.True(done()); }
+    int Bananas() { return lvl1.GetComponentsInChildren<bananaShot>().Length; }
+
+    AI_Strawberry Berry(float x, float face)
+    {
+        var b = Box("berry", phase, x, 1, 1, 2, false, typeof(Rigidbody2D), typeof(Animator), typeof(AI_Strawberry));
+        b.tag = "BadStrawberry";
+        b.transform.localScale = new Vector3(face, 1, 1);
+        var ai = b.GetComponent<AI_Strawberry>();
+        ai.groundLayers = 1 << G; ai.heroLayer = 1 << H; ai.attackClips = new AudioClip[0]; ai.scream = clip;
+        Pt(b, "edgeCheck", -0.7f, -1.2f); Pt(b, "heroCheck", -5, 0); Pt(b, "groundCheck", 0, -1.1f);
+        Side(b, "frontAttack", -0.7f, typeof(strawberryAttack));
+        Side(b, "backCatch", 0.7f, typeof(arrestStrawberry));
+        return ai;
+    }
+
+    // Head-high boxes at the front and back, above a banana's flight line.
+    static void Side(GameObject b, string n, float x, Type t)
+    {
+        var s = Make(n, b.transform, t);
+        s.transform.localPosition = new Vector3(x, 0.7f, 0);
+        s.AddComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.4f);
+        if (s.GetComponent<arrestStrawberry>() is arrestStrawberry a) a.cuffClips = a.arrestClips = new AudioClip[0];
+    }
+
+    strawberryHitman Hitman(float x)
+    {
+        var h = Box("hitman", phase, x, 1, 1, 2, false, typeof(Rigidbody2D), typeof(Animator), typeof(strawberryHitman));
+        h.tag = "StrawberryHitman";
+        h.GetComponent<strawberryHitman>().heroLayer = 1 << H;
+        Pt(h, "behindYou", 3, 0); Pt(h, "shootHero", -5, 0);
+        var shot = Make("shot", null, typeof(Rigidbody2D), typeof(EnemyProjectile));
+        shot.KeepOutOfScene();
+        Pt(h, "Gun", -0.6f, 0).gameObject.AddComponent<EnemyGun>().projectile = shot;
+        Side(h, "backCatch", 0.7f, typeof(arrestStrawberry));
+        return h.GetComponent<strawberryHitman>();
+    }
+
+    [Fact]
+    public void J30_HeroTakesGearWalksFlipsJumpsCutsTheRiseAndJetpacksOnce()
+    {
+        Build(() => { ps.gun = ps.cuffs = ps.jetpack = true; });
+        EngineLoop.Frame();
+        Assert.True(ctrl.doorWait);
+        Assert.True(ctrl.gunOut && Part("bananaGun").activeSelf && !Part("accessories_1").activeSelf);
+        Assert.True(Part("cuffs").activeSelf && Part("jetpackObj").activeSelf && ctrl.JetpackInc.activeSelf);
+        Hold(-1, 4);
+        Assert.Equal(-2f, rb.velocity.x, 3);
+        Assert.True(!ctrl.facingRight && hero.transform.localScale.x == -1);
+        Input.SetButton("Jump", true);
+        EngineLoop.Frames(3);
+        Assert.True(rb.velocity.y > 15 && !ctrl.grounded);
+        Input.SetButton("Jump", false);
+        EngineLoop.Frame();
+        Assert.Equal(0f, rb.velocity.y, 1);
+        Press("Jump");
+        EngineLoop.Frame();
+        Assert.True(ctrl.doubleJump && rb.velocity.y > 19 && ctrl.jetpackInicatorLight.enabled);
+        Assert.Contains("Jetpack", Anim(rb).triggers);
+        Assert.False(ctrl.JetpackInc.activeSelf);
+        float vy = rb.velocity.y;
+        Press("Jump");
+        EngineLoop.Frame();
+        Assert.True(rb.velocity.y < vy);
+        Until(() => ctrl.grounded, 300);
+        EngineLoop.Frame();
+        Assert.True(!ctrl.doubleJump && ctrl.JetpackInc.activeSelf && !ctrl.jetpackInicatorLight.enabled);
+        Assert.False(ctrl.doorWait);
+    }
+
+    [Fact]
+    public void HeroRidesAMovingPlatform()
+    {
+        Build(null, true);
+        EngineLoop.Frames(5);
+        float x = hero.transform.position.x, p = ground.transform.position.x;
+        EngineLoop.Frames(50);
+        Assert.True(ground.transform.position.x - p > 1.9f && ctrl.grounded);
+        Assert.Equal(ground.transform.position.x - p, hero.transform.position.x - x, 1);
+    }
+
+    [Fact]
+    public void AfterATransferTheHeroCannotTransferForTheGraceTime()
+    {
+        Build(() => Box("pad", phase, 2, 1, 1, 2, true, typeof(transferCharacter)).GetComponent<transferCharacter>().transferPoint = Pt(lvl1, "dest", -2, 1));
+        EngineLoop.Frames(51);
+        Assert.True(ctrl.canTransfer);
+        Input.SetAxis("Vertical", 1);
+        Input.SetAxis("Horizontal", 1);
+        Until(() => hero.transform.position.x < 0);
+        Assert.False(ctrl.canTransfer);
+        EngineLoop.Frames(30);
+        Assert.True(hero.transform.position.x > 3);
+        Input.SetAxis("Horizontal", 0);
+        Assert.False(ctrl.canTransfer);
+        EngineLoop.Frames(25);
+        Assert.True(ctrl.canTransfer);
+    }
+}
