@@ -199,4 +199,75 @@ public class HeroTests : Scene
         EngineLoop.Frames(25);
         Assert.True(ctrl.canTransfer);
     }
+
+    [Fact]
+    public void J31_BananaFliesFromTheGunIntoTheLevelAndSplatsOnAWallThatFades()
+    {
+        GameObject wall = null;
+        Build(() => { ps.gun = true; wall = Box("wall", phase, 6, 1.5f, 1, 3, false); });
+        EngineLoop.Frame();
+        Press("Fire1");
+        var shot = lvl1.GetComponentInChildren<bananaShot>();
+        Assert.Equal(20f, shot.GetComponent<Rigidbody2D>().velocity.x);
+        Assert.Contains("Shoot", Anim(rb).triggers);
+        Assert.Equal(1, Part("bananaGun").GetComponent<ParticleSystem>().playCount);
+        EngineLoop.Frames(20);
+        Assert.False(shot);
+        var splat = wall.GetComponentInChildren<bananaSplat>();
+        EngineLoop.Frames(50);
+        Assert.True(splat.GetComponent<SpriteRenderer>().color.a < 0.8f);
+        EngineLoop.Frames(160);
+        Assert.False(splat);
+    }
+
+    [Fact]
+    public void BananaGunHoldsFireWhenToldOrPausedMirrorsLeftShotsBuffersAPressAndShotsExpire()
+    {
+        Build(() => ps.gun = true);
+        EngineLoop.Frame();
+        ctrl.holdFire = true;
+        Press("Fire1");
+        ctrl.holdFire = false;
+        gui.paused = true;
+        Press("Fire1");
+        Assert.Equal(0, Bananas());
+        gui.paused = false;
+        Hold(-1, 1);
+        Press("Fire1");
+        var shot = lvl1.GetComponentInChildren<bananaShot>().transform;
+        Assert.Equal(-1f, shot.localScale.x);
+        Assert.Equal(-20f, shot.GetComponent<Rigidbody2D>().velocity.x);
+        EngineLoop.Frames(25);
+        Press("Fire1");
+        EngineLoop.Frames(20);
+        Assert.Equal(1, Bananas());
+        EngineLoop.Frames(10);
+        Assert.Equal(2, Bananas());
+        EngineLoop.Frames(250);
+        Assert.Equal(0, Bananas());
+    }
+
+    [Fact]
+    public void BananaPassesInvisibleWallsKillsAToonAndHurtsTheHero()
+    {
+        GameObject invis = null, t = null;
+        Build(() =>
+        {
+            ps.gun = true;
+            invis = Box("invis", phase, 2, 1, 0.5f, 2, true);
+            invis.tag = "invisWall";
+            t = Box("toon", phase, 3.5f, 1, 1, 2, false, typeof(toon));
+            t.layer = 12;
+        });
+        EngineLoop.Frame();
+        Press("Fire1");
+        EngineLoop.Frames(15);
+        Assert.True(t.GetComponent<toon>().dead);
+        Assert.NotNull(t.GetComponentInChildren<bananaSplat>());
+        Assert.Null(invis.GetComponentInChildren<bananaSplat>());
+        EngineLoop.Frames(100); // no hit lands in the first graceTime of the game
+        UnityEngine.Object.Instantiate(Part("bananaGun").GetComponent<BananaGun>().banana, new Vector3(0, 3, 0), Quaternion.identity);
+        EngineLoop.Frames(40);
+        Assert.True(hh.dead);
+    }
 }
