@@ -270,4 +270,100 @@ public class HeroTests : Scene
         EngineLoop.Frames(40);
         Assert.True(hh.dead);
     }
+
+    [Fact]
+    public void J32_HeroSpawnsWithTheLevelCameraShedsArmourOnHitsDiesAndRespawnsWithItsGear()
+    {
+        Build(() =>
+        {
+            Armour(); ps.gun = ps.cuffs = true;
+            ps.currentLevel = lvl2;
+            hero.transform.position = new Vector3(50, 5, 0);
+            Box("spikes", phase, 2.5f, 1, 1, 2, false, typeof(hurtOnCollide));
+        });
+        EngineLoop.Frame();
+        Assert.True(Vector3.Distance(new Vector3(0, 1, 0), hero.transform.position) < 0.05f);
+        Assert.Same(lvl1.GetComponent<Level>().camSettings[0].camBoundry, follow.cameraBounds);
+        Assert.Equal(-10f, follow.GetDepth());
+        Assert.True(!lvl2.activeSelf && ps.currentLevel == lvl1);
+        EngineLoop.Frames(100);
+        Hold(1, 20);
+        Assert.True(hh.hp == 2 && hh.hurt && !hh.vest.activeSelf && hh.badge.gameObject.activeSelf);
+        Assert.True(rb.velocity.y > 4);
+        Assert.Equal(0.6f, hero.GetComponent<SpriteRenderer>().color.a, 3);
+        EngineLoop.Frames(100);
+        Assert.Equal(1f, hero.GetComponent<SpriteRenderer>().color.a);
+        Hold(-1, 12);
+        Hold(1, 20);
+        Assert.True(hh.hp == 1 && !hh.badge.gameObject.activeSelf);
+        Assert.Contains("badgeFall", hh.badge2.triggers);
+        EngineLoop.Frames(100);
+        Hold(-1, 12);
+        Hold(1, 20);
+        Assert.True(hh.dead && !ctrl.enabled && !ctrl.gunOut && !Part("cuffs").activeSelf);
+        Assert.False(hero.GetComponent<SpriteRenderer>().enabled || Anim(rb).enabled);
+        EngineLoop.Frames(100);
+        Assert.True(hh.dead);
+        EngineLoop.Frames(30);
+        Assert.True(!hh.dead && hh.hp == 3 && ctrl.enabled && ctrl.doorWait && ctrl.gunOut && Part("cuffs").activeSelf);
+        Assert.True(hh.vest.activeSelf && hh.badge.gameObject.activeSelf && hero.GetComponent<SpriteRenderer>().enabled && Anim(rb).enabled);
+        Assert.True(Vector3.Distance(new Vector3(0, 1, 0), hero.transform.position) < 0.05f);
+    }
+
+    [Fact]
+    public void PickupsGiveTheirGearRaiseMaxHpAndHide()
+    {
+        var kinds = new[] { typeof(badgePickup), typeof(vestPickup), typeof(bananaGunPickup), typeof(cuffPickup), typeof(jetpackPickup) };
+        GameObject[] items = null;
+        Build(() => items = kinds.Select((k, i) => Box(k.Name, phase, 1.2f + 0.6f * i, 1, 0.4f, 1, true, k)).ToArray());
+        EngineLoop.Frame();
+        Assert.True(hh.hp == 1 && !hh.vest.activeSelf && !hh.badge.gameObject.activeSelf);
+        Assert.True(Part("accessories_1").activeSelf && !Part("bananaGun").activeSelf && !Part("cuffs").activeSelf && !Part("jetpackObj").activeSelf);
+        Hold(1, 25);
+        Assert.True(items.All(i => !i.activeSelf));
+        Assert.True(hh.maxhp == 3 && hh.hp == 3 && ps.maxhp == 3 && ps.badge && ps.vest && hh.vest.activeSelf && hh.badge.gameObject.activeSelf);
+        Assert.True(ps.gun && ctrl.gunOut && Part("bananaGun").activeSelf && !Part("accessories_1").activeSelf);
+        Assert.True(ps.cuffs && ctrl.cuffsOut && Part("cuffs").activeSelf && ps.jetpack && ctrl.hasJetpack && Part("jetpackObj").activeSelf);
+    }
+
+    [Fact]
+    public void HurtOnCollideOnlyWhileOnAndAFlameHurtsOnEnteringOutsideTheGrace()
+    {
+        hurtOnCollide spikes = null;
+        Build(() =>
+        {
+            Armour();
+            spikes = Box("spikes", phase, 2.5f, 1, 1, 2, false, typeof(hurtOnCollide)).GetComponent<hurtOnCollide>();
+            spikes.On = false;
+            Box("flame", phase, -2.2f, 1, 1, 2, true, typeof(flamethrower));
+        });
+        EngineLoop.Frames(101);
+        Hold(1, 20);
+        Assert.Equal(3, hh.hp);
+        spikes.On = true;
+        Hold(-1, 12);
+        Hold(1, 20);
+        Assert.Equal(2, hh.hp);
+        Hold(-1, 25);
+        Assert.Equal(2, hh.hp);
+        EngineLoop.Frames(100); // standing in the flame
+        Assert.True(!hh.hurt && hh.hp == 2);
+        Hold(1, 20);
+        Hold(-1, 12);
+        Assert.Equal(1, hh.hp);
+    }
+
+    [Fact]
+    public void RemoverKillsTheHeroAndDestroysAnythingElse()
+    {
+        GameObject crate = null;
+        Build(() =>
+        {
+            Box("remover", phase, 2.5f, 1.5f, 1, 3, true, typeof(Remover));
+            crate = Box("crate", phase, 2.5f, 4, 0.5f, 0.5f, false, typeof(Rigidbody2D));
+        });
+        Hold(1, 20);
+        Assert.True(hh.dead && hh.hp == 1 && !ctrl.enabled);
+        Assert.False(crate);
+    }
 }
