@@ -366,4 +366,124 @@ public class HeroTests : Scene
         Assert.True(hh.dead && hh.hp == 1 && !ctrl.enabled);
         Assert.False(crate);
     }
+
+    [Fact]
+    public void J28_StrawberryRunsAtTheHeroAttacksAndTurnsAway()
+    {
+        AI_Strawberry ai = null;
+        Build(() => { Armour(); ai = Berry(3.5f, 1); ai.gameObject.SetActive(false); });
+        EngineLoop.Frames(101); // past the game's first graceTime
+        ai.gameObject.SetActive(true);
+        EngineLoop.Frames(2);
+        var body = ai.GetComponent<Rigidbody2D>();
+        Assert.Equal(-5f, body.velocity.x);
+        Until(() => Anim(ai).triggers.Contains("Attack"));
+        Assert.Equal(2, hh.hp);
+        EngineLoop.Frame();
+        Assert.Equal(0f, body.velocity.x);
+        EngineLoop.Frames(39);
+        Assert.Equal(-1f, ai.transform.localScale.x);
+        EngineLoop.Frame();
+        Assert.Equal(2f, body.velocity.x);
+    }
+
+    [Fact]
+    public void StrawberryWalksAtInitSpeedAndTurnsAtALedgeAndABarrier()
+    {
+        AI_Strawberry ai = null;
+        Build(() => { Box("barrier", phase, 1.5f, 1.5f, 0.2f, 3, false).tag = "barrier"; ai = Berry(2.8f, -1); });
+        EngineLoop.Frames(2);
+        var body = ai.GetComponent<Rigidbody2D>();
+        Assert.Equal(2f, body.velocity.x);
+        Until(() => ai.transform.localScale.x == 1);
+        Assert.True(ai.transform.position.x > 3.2f);
+        EngineLoop.Frame();
+        Assert.Equal(-5f, body.velocity.x);
+        Until(() => ai.transform.localScale.x == -1);
+        Assert.True(ai.transform.position.x < 2.7f);
+    }
+
+    [Fact]
+    public void BananaStunsAStrawberryForItsStunLength()
+    {
+        AI_Strawberry ai = null;
+        Build(() => { ps.gun = true; ai = Berry(3, 1); });
+        EngineLoop.Frame();
+        Press("Fire1");
+        Until(() => Anim(ai).triggers.Contains("stun"), 10);
+        var front = ai.transform.Find("frontAttack").gameObject;
+        EngineLoop.Frame();
+        Assert.True(!front.activeSelf && ai.GetComponent<Rigidbody2D>().velocity.x == 0);
+        EngineLoop.Frames(140);
+        Assert.True(!front.activeSelf && ai.GetComponent<Rigidbody2D>().velocity.x == 0);
+        EngineLoop.Frames(10);
+        Assert.True(front.activeSelf && Anim(ai).triggers.Contains("free"));
+        Assert.Equal(-5f, ai.GetComponent<Rigidbody2D>().velocity.x);
+    }
+
+    [Fact]
+    public void CuffedHeroArrestsAStrawberryThatIsThenRemoved()
+    {
+        AI_Strawberry ai = null, other = null;
+        var lc = Make("levelController", null, typeof(levelController)).GetComponent<levelController>();
+        lc.totalEnemies = 1;
+        Build(() => { ps.cuffs = true; ai = Berry(2.2f, -1); ai.lControl = lc; other = Berry(-3, 1); });
+        other.Arrested();
+        Input.SetAxis("Horizontal", 1);
+        Until(() => Anim(rb).triggers.Contains("Arrest"), 40);
+        Input.SetAxis("Horizontal", 0);
+        Assert.Contains("Arrested", Anim(ai).triggers);
+        ai.Arrested(); // the "Arrested" animation's event
+        EngineLoop.Frame();
+        Assert.Equal(0f, ai.GetComponent<Rigidbody2D>().velocity.x);
+        Assert.False(ai.transform.Find("backCatch").gameObject.activeSelf || ai.transform.Find("frontAttack").gameObject.activeSelf);
+        EngineLoop.Frames(80);
+        Assert.True(ai && !lc.enemiesCleared);
+        EngineLoop.Frames(20);
+        Assert.True(!ai && lc.enemiesCleared);
+        other.gameObject.SetActive(false); // its level or phase turned off, then on
+        other.gameObject.SetActive(true);
+        EngineLoop.Frame();
+        Assert.False(other);
+    }
+
+    [Fact]
+    public void HitmanTurnsToAHeroBehindAndShootsOneAhead()
+    {
+        strawberryHitman man = null;
+        Build(() => { man = Hitman(-2.5f); });
+        EngineLoop.Frame();
+        Assert.Contains("turn", Anim(man).triggers);
+        EngineLoop.Frames(98);
+        Assert.Equal(1f, man.transform.localScale.x);
+        EngineLoop.Frames(2);
+        Assert.Equal(-1f, man.transform.localScale.x);
+        EngineLoop.Frame();
+        Assert.Single(Anim(man).triggers, "shoot");
+        man.SendMessage("playFire"); // the shoot animation's event
+        EngineLoop.Frame();
+        Assert.Single(lvl1.GetComponentsInChildren<EnemyProjectile>());
+        EngineLoop.Frames(125);
+        Assert.Equal(2, Anim(man).triggers.Count(t => t == "shoot"));
+    }
+
+    [Fact]
+    public void BananaStunsAHitmanWhichStopsShootingAndArrestRemovesIt()
+    {
+        strawberryHitman man = null;
+        Build(() => { ps.gun = true; man = Hitman(3); });
+        EngineLoop.Frame();
+        Press("Fire1");
+        Until(() => man.stunned, 10);
+        EngineLoop.Frames(130);
+        Assert.Single(Anim(man).triggers, "shoot");
+        EngineLoop.Frames(30);
+        Assert.True(!man.stunned && Anim(man).triggers.Contains("free"));
+        Assert.Equal(2, Anim(man).triggers.Count(t => t == "shoot"));
+        man.Arrested(); // the "Arrested" animation's event
+        EngineLoop.Frames(99);
+        Assert.True(man && !man.transform.Find("backCatch").gameObject.activeSelf);
+        EngineLoop.Frames(2);
+        Assert.False(man);
+    }
 }
