@@ -211,6 +211,7 @@ public class HeroTests : Scene
 		Assert.True(splat.GetComponent<SpriteRenderer>().color.a < 0.8f);
 		F(160);
 		Assert.False(splat);
+		// a banana falling onto the hero
 		UnityEngine.Object.Instantiate(C<BananaGun>(Part("bananaGun")).banana, new Vector3(0, 3, 0), Quaternion.identity);
 		F(40);
 		Assert.True(hh.dead);
@@ -224,10 +225,12 @@ public class HeroTests : Scene
 		ctrl.holdFire = true;
 		Press("Fire1");
 		ctrl.holdFire = false;
-		gui.paused = true;
+		gui.paused = true; // as guiManager.pauseGame leaves it
+		Press("Fire1");
+		gui.paused = ctrl.gunOut = false;
 		Press("Fire1");
 		Assert.Equal(0, Bananas());
-		gui.paused = false;
+		ctrl.gunOut = true;
 		Hold(-1, 1);
 		Press("Fire1");
 		var shot = lvl1.GetComponentInChildren<bananaShot>();
