@@ -53,7 +53,7 @@ public class strawberryHitman : toon {
 	
 	void FixedUpdate () {
 
-		if (!arrested || !stunned) {
+		if (!arrested && !stunned) {
 			detectHero ();
 			shootHero ();
 		}

@@ -410,7 +410,12 @@ public class HeroTests : Scene
 		Hold(-1, 1);
 		Press("Fire1");
 		Until(() => man.stunned, 10);
-		F(130);
+		var at = hero.transform.position;
+		hero.transform.position = new Vector3(-4.5f, 1, 0); // behind the stunned hitman: no turn
+		F(5);
+		Assert.Single(Anim(man).triggers, "turn");
+		hero.transform.position = at;
+		F(125);
 		Assert.Single(Anim(man).triggers, "shoot");
 		F(30);
 		Assert.True(!man.stunned && Trig(man, "free"));
