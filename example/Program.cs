@@ -206,7 +206,7 @@ static class Program
         door.doorSound = new AudioClip("Door");
 
         // The player.
-        GameObject player = Make("Player", null, typeof(PlayerStatic), typeof(PlayerHealth), typeof(PlayerMovement), typeof(InputReader),
+        GameObject player = Make("Player", null, typeof(PlayerStatic), typeof(PlayerHealth), typeof(InputReader), typeof(PlayerMovement),
             typeof(IFrames), typeof(ItemDropper), typeof(Rigidbody2D), typeof(SpriteRenderer), typeof(Animator), typeof(SpriteFlipper));
         player.tag = "Player";
         player.layer = PlayerLayer;
