@@ -76,9 +76,7 @@ namespace UnityEngine
         public static void Quit()
         {
             foreach (GameObject go in EngineLoop.objects.ToArray())
-                if (go.activeInHierarchy)
-                    foreach (Component c in go.components.ToArray())
-                        if (c is MonoBehaviour) EngineLoop.Call(c, "OnApplicationQuit", null, false);
+                go.SendMessage("OnApplicationQuit", null, SendMessageOptions.DontRequireReceiver);
             quitRequested = true;
         }
     }

@@ -81,7 +81,12 @@ namespace UnityEngine
         static void Broadcast(string message)
         {
             // A first pass runs every pending Start before any behaviour gets the message, as in Unity.
-            foreach (string pass in new[] { null, message })
+            ForEachBehaviour(null);
+            ForEachBehaviour(message);
+        }
+
+        static void ForEachBehaviour(string message)
+        {
             foreach (GameObject go in objects.ToArray())
             {
                 if (!go.activeCached) continue;
@@ -93,7 +98,7 @@ namespace UnityEngine
                         mb.started = true;
                         Call(mb, "Start", null, false);
                     }
-                    if (pass != null && mb.enabled && go.activeCached) Call(mb, pass, null, false);
+                    if (message != null && mb.enabled && go.activeCached) Call(mb, message, null, false);
                 }
             }
         }

@@ -263,12 +263,9 @@ namespace UnityEngine
             if (!Object.Alive(self) || !self.gameObject.activeInHierarchy || !Object.Alive(other)) return;
             object arg = other;
             if (message == "OnCollisionEnter2D") arg = new Collision2D { collider = other, otherCollider = self };
-            var receivers = new List<GameObject> { self.gameObject };
+            self.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
             Rigidbody2D rb = self.attachedRigidbody;
-            if (rb != null && rb.gameObject != self.gameObject) receivers.Add(rb.gameObject);
-            foreach (GameObject go in receivers)
-                foreach (Component c in go.components.ToArray())
-                    if (c is MonoBehaviour && !c.destroyed) EngineLoop.Call(c, message, arg, true);
+            if (rb != null && rb.gameObject != self.gameObject) rb.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
         }
     }
 }
