@@ -129,8 +129,8 @@ static class Program
             int slot = i;
             Button load = Button(saves, "Slot" + i, () => gui.ConfirmLoadSelection(slot));
             slots.slotText[i] = load.GetComponentInChildren<Text>();
-            Button(delete, "DeleteSlot" + i, () => gui.ConfirmDeleteSelection(slot));
-            if (i == 0) { gui.buttons[1] = load.gameObject; gui.buttons[2] = GameObject.Find("DeleteSlot0") ?? delete.GetChild(0).gameObject; }
+            Button remove = Button(delete, "DeleteSlot" + i, () => gui.ConfirmDeleteSelection(slot));
+            if (i == 0) { gui.buttons[1] = load.gameObject; gui.buttons[2] = remove.gameObject; }
         }
         Transform confirm = gui.panels[4].transform;
         gui.confirmText = Make("ConfirmText", confirm, typeof(Text)).GetComponent<Text>();
