@@ -107,7 +107,9 @@ public class progressStorage : MonoBehaviour
 
     public void saveProgress()
     {
+        GameControl.control.enemiesClearedRoadToStrawberry = enemiesClearedRoadToStrawberry;
         GameControl.control.moldyCleared = moldyCleared;
+        GameControl.control.hospitalCleared = hospitalCleared;
         GameControl.control.badge = badge;
         GameControl.control.gun = gun;
         GameControl.control.cuffs = cuffs;
@@ -123,15 +125,14 @@ public class progressStorage : MonoBehaviour
         {
             Debug.Log("moldyCleared: " + GameControl.control.moldyCleared);
             setMoldy(GameControl.control.moldyCleared);
+            enemiesClearedRoadToStrawberry = GameControl.control.enemiesClearedRoadToStrawberry;
+            hospitalCleared = GameControl.control.hospitalCleared;
 
             setBadge(GameControl.control.badge);
             gun = GameControl.control.gun;
             cuffs = GameControl.control.cuffs;
             jetpack = GameControl.control.jetpack;
-
-            // Vest is set directly, after setBadge, so loaded maxhp comes from the badge alone
-            // until setVest runs.
-            vest = GameControl.control.vest;
+            setVest(GameControl.control.vest);
         }
     }
 

@@ -178,6 +178,8 @@ public class TitleTests : Scene
         Assert.Equal(1, SceneManager.loadedSceneIndex);
 
         store.setBadge(true);
+        store.setVest(true);
+        store.enemiesClearedRoadToStrawberry = true;
         Time.timeScale = 0;
         store.saveAndExit();
         Assert.True(Saved("ppPlayerDat1.dat"));
@@ -188,7 +190,10 @@ public class TitleTests : Scene
         Press("return");
         old.showSlotPanel();
         old.showConfirmPanel(1);
-        Assert.True(old.imgBadge.enabled && !old.imgGun.enabled && GameControl.control.maxhp == 2);
+        Assert.True(old.imgBadge.enabled && !old.imgGun.enabled && GameControl.control.maxhp == 3);
+        old.confirmGame();
+        EngineLoop.Frame();
+        Assert.True(store.maxhp == 3 && store.enemiesClearedRoadToStrawberry); // and the next save keeps them
     }
 
     [Fact]
