@@ -46,6 +46,7 @@ public class Moldy : MonoBehaviour
 		// Re-enabling clears running stomp, throw and shock coroutines, which could otherwise
 		// leave flags stuck.
 		StopAllCoroutines();
+		isShocked = false;
 
 		//reset health
 		hp = maxHP;

@@ -144,7 +144,7 @@ public class BossTests : Scene
 	}
 
 	[Fact]
-	public void AShockDuringAShockIsIgnoredAndReenteringResetsSwitchesAndHp()
+	public void AShockDuringAShockIsIgnoredAndReenteringMidShockResetsSwitchesHpAndTheShock()
 	{
 		MainScene(typeof(MoldyBossLair), MoldyLair);
 		moldy.shockLength = 3;
@@ -152,11 +152,12 @@ public class BossTests : Scene
 		Fire(); Wait(1.1f); Fire(); Wait(0.2f);
 		Assert.Equal(2, Count(lightning, "start"));
 		Assert.Equal(2, moldy.hp);
-		Wait(3);
-		Reenter();
+		Reenter(); // mid-shock
 		Assert.False(switches[0].on);
 		Assert.True(switches[0].GetComponent<BoxCollider2D>().enabled);
 		Assert.Equal(3, moldy.hp);
+		Fire(); Wait(1.3f);
+		Assert.Equal(2, moldy.hp);
 	}
 
 	static chimeraAI boss;
