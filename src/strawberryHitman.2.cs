@@ -10,7 +10,7 @@ public class strawberryHitman : toon {
 	public LayerMask heroLayer;
 	private Transform behind;
 	private Transform front;
-	EnemyGun Gun;
+	strawGun Gun;
 
 	public bool arrested;
 	public bool stunned;
@@ -44,7 +44,7 @@ public class strawberryHitman : toon {
 	void Awake () {
 		behind = transform.Find ("behindYou").transform;
 		front = transform.Find ("shootHero").transform;
-		Gun = transform.Find ("Gun").GetComponent<EnemyGun>();
+		Gun = transform.Find ("Gun").GetComponent<strawGun>();
 		anim = GetComponent<Animator> ();
 	}
 	void Start(){

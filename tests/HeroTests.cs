@@ -382,20 +382,15 @@ public class HeroTests : Scene
 	}
 
 	[Fact]
-	public void HitmanTurnsShootsIsStunnedAndArrested()
+	public void HitmanTurnsShootsTheHeroEitherWayIsStunnedAndArrested()
 	{
-		strawberryHitman man = null;
+		strawberryHitman man = null, idle = null;
 		Build(() =>
 		{
 			ps.gun = true;
-			var h = Box("hitman", phase, -2.5f, 1, 1, 2, false, typeof(Rigidbody2D), typeof(Animator), typeof(strawberryHitman));
-			h.tag = "StrawberryHitman";
-			(man = C<strawberryHitman>(h)).heroLayer = 1 << H;
-			Pt(h, "behindYou", 3, 0); Pt(h, "shootHero", -5, 0);
-			var shot = Make("shot", null, typeof(Rigidbody2D), typeof(EnemyProjectile));
-			shot.KeepOutOfScene();
-			Pt(h, "Gun", -0.6f, 0).gameObject.AddComponent<EnemyGun>().projectile = shot;
-			Side(h, "backCatch", 0.7f, typeof(arrestStrawberry));
+			Armour();
+			(man = Hitman(-2.5f)).heroLayer = 1 << H;
+			idle = Hitman(2.5f); // sees nothing: it only shoots when told
 		});
 		F();
 		Assert.True(Trig(man, "turn"));
@@ -405,8 +400,8 @@ public class HeroTests : Scene
 		Assert.Equal(-1f, Sx(man));
 		Assert.Single(Anim(man).triggers, "shoot");
 		man.SendMessage("playFire"); // the shoot animation's event
-		F();
-		Assert.Single(lvl1.GetComponentsInChildren<EnemyProjectile>());
+		F(5);
+		Assert.Equal(2, hh.hp);
 		Hold(-1, 1);
 		Press("Fire1");
 		Until(() => man.stunned, 10);
@@ -425,5 +420,20 @@ public class HeroTests : Scene
 		Assert.True(man && !man.transform.Find("backCatch").gameObject.activeSelf);
 		F(2);
 		Assert.False(man);
+		idle.SendMessage("playFire"); // facing left, at the hero
+		F(5);
+		Assert.Equal(1, hh.hp);
+	}
+
+	strawberryHitman Hitman(float x)
+	{
+		var h = Box("hitman", phase, x, 1, 1, 2, false, typeof(Rigidbody2D), typeof(Animator), typeof(strawberryHitman));
+		h.tag = "StrawberryHitman";
+		var man = C<strawberryHitman>(h);
+		man.facingRight = false; // its art faces left, where its shootHero point is
+		Pt(h, "behindYou", 3, 0); Pt(h, "shootHero", -5, 0);
+		Pt(h, "Gun", -0.8f, 0).gameObject.AddComponent<strawGun>().shot = hero.GetComponentInChildren<BananaGun>().banana;
+		Side(h, "backCatch", 0.7f, typeof(arrestStrawberry));
+		return man;
 	}
 }
