@@ -162,7 +162,7 @@ static class Program
         var gui = management.GetComponent<GUIManager>();
         management.GetComponent<SoundManager>().musicSource = management.GetComponent<AudioSource>();
         gui.resumeButton = Button(pauseMenu.transform, "Resume", () => gm.SetPause(false));
-        Button(pauseMenu.transform, "Settings", () => gm.SetSetttingMenu(true));
+        Button(pauseMenu.transform, "PauseSettings", () => gm.SetSetttingMenu(true));
         Button(pauseMenu.transform, "SaveAndExit", gui.SaveAndExit);
         Button(settingsMenu.transform, "Back", () => gm.SetSetttingMenu(false));
         var settingsPanel = settingsMenu.GetComponent<GameSettingsPanel>();
@@ -229,9 +229,10 @@ static class Program
         bullet.KeepOutOfScene();
         gun.GetComponent<PlayerGun>().bullets = bullet;
 
+        // The entries are what the player carries, shown once picked up; entry 1 is the gun itself.
         GameObject inventory = Make("Inventory", canvas.transform, typeof(InventoryControl));
         inventory.GetComponent<InventoryControl>().inventory = Progress._Progress.inventory
-            .Select(i => { GameObject icon = Make(i.item + "Icon", inventory.transform, typeof(Image)); icon.SetActive(false); return icon; }).ToArray();
+            .Select(i => { GameObject entry = i.index == 1 ? gun : Make(i.item, player.transform, typeof(SpriteRenderer)); entry.SetActive(false); return entry; }).ToArray();
 
         // What stands in the first level, left to right.
         Transform phase1 = level1.GetChild(0);
