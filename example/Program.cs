@@ -66,10 +66,10 @@ static class Program
         }
         if (GameManagement.GM == null || PlayerStatic.pStat == null) return s;
         DialogManager dm = DialogManager.dialogManager;
-        string inventory = string.Concat(Progress._Progress.inventory.Select(i => i.active ? i.item + " " : ""));
+        string inventory = string.Join(" ", Progress._Progress.inventory.Where(i => i.active).Select(i => i.item));
         return s + " level=" + (GameManagement.GM.currentLevel ? GameManagement.GM.currentLevel.name : "-")
             + " pos=" + PlayerStatic.pStat.transform.position + " hp=" + PlayerStatic.pStat.pHealth.hp
-            + " items=[" + inventory.Trim() + "] paused=" + GameManagement.GM.Paused
+            + " items=[" + inventory + "] paused=" + GameManagement.GM.Paused
             + " dialog=\"" + (dm.animator.GetBool("IsOpen") ? dm.dialogText.text : "") + "\"";
     }
 
