@@ -76,9 +76,9 @@ public class GameControl : MonoBehaviour
     {
         Debug.Log(playFile);
         //hardcoding file 2 at the moment for ease of loading
-        if (playFile == 2)
+        if (playFile == 2 && !File.Exists(Application.persistentDataPath + "/ppPlayerDat"+playFile+".dat"))
         {
-            // Slot 2 never reads its file, so these values apply even after a save or delete.
+            // Slot 2 without a file starts with these values; once saved, it reads its file.
             enemiesClearedRoadToStrawberry = true;
             moldyCleared = true;
             hospitalCleared = false;

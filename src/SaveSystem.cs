@@ -52,10 +52,17 @@ public class SaveSystem : MonoBehaviour
         {
             FileStream open = File.Open(Application.persistentDataPath + filePrefix + currentSaveId + ".dat", FileMode.Open);
             StreamReader reader = new StreamReader(open);
-            // The loaded object replaces the slot entirely; a file that is empty can leave the
-            // slot without content.
-            SaveGame game = JsonUtility.FromJson<SaveGame>(reader.ReadToEnd());
-            reader.Close();
+            // The loaded object replaces the slot entirely; a file that is empty, as Save writes
+            // for an empty slot, leaves the slot without content and loads as no save.
+            SaveGame game;
+            try
+            {
+                game = JsonUtility.FromJson<SaveGame>(reader.ReadToEnd());
+            }
+            finally
+            {
+                reader.Close();
+            }
             //Load the game
 
             saves[currentSaveId] = game;
@@ -64,7 +71,7 @@ public class SaveSystem : MonoBehaviour
         {
             return false;
         }
-        return true;
+        return saves[currentSaveId] != null;
     }
     /// <summary>
     /// Same as Load but for an explicit slot, leaving currentSaveId unchanged.
@@ -75,8 +82,15 @@ public class SaveSystem : MonoBehaviour
         {
             FileStream open = File.Open(Application.persistentDataPath + filePrefix + gameSlot + ".dat", FileMode.Open);
             StreamReader reader = new StreamReader(open);
-            SaveGame game = JsonUtility.FromJson<SaveGame>(reader.ReadToEnd());
-            reader.Close();
+            SaveGame game;
+            try
+            {
+                game = JsonUtility.FromJson<SaveGame>(reader.ReadToEnd());
+            }
+            finally
+            {
+                reader.Close();
+            }
             //Load the game
 
             saves[gameSlot] = game;
@@ -85,7 +99,7 @@ public class SaveSystem : MonoBehaviour
         {
             return false;
         }
-        return true;
+        return saves[gameSlot] != null;
     }
 
     public void DeleteCurrentSave()

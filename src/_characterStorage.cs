@@ -47,7 +47,7 @@ public class _characterStorage : MonoBehaviour {
 		arrChar [3] = new character (3, "Rene", 1);
 		arrChar [4] = new character (4, "Zabbor", 1);
 		arrChar [5] = new character (5, "Strawberry Punk", 1);
-		arrChar [6] = new character (6, "Carl", 1);
+		arrChar [6] = new character (6, "Carl", 2);
 		// Milky Milk is created with 4 conversations, the most of any character, because the
 		// player can meet this character at several points in the game.
 		arrChar [7] = new character (7, "Milky Milk", 4);
@@ -144,12 +144,10 @@ public class _characterStorage : MonoBehaviour {
 		arrChar[6].conversations[0].textboxes[3] = new textBox(3, 6, arrChar[6].charName, "You better get your peel up to see the Chief. His office is on the top floor.");
 		arrChar[6].conversations[0].textboxes[4] = new textBox(4, 0, arrChar[0].charName, "Thanks, see you around.");
 		
-		// This assigns to conversation index 0 again, so the object built in the lines just above
-		// is replaced and only these three boxes stay stored at index 0.
-		arrChar[6].conversations[0] = new conversation(0, 3);
-		arrChar[6].conversations[0].textboxes[0] = new textBox(0, 6, arrChar[6].charName, "You must be one tough banana. I saw that huge strawberry you took down.");
-		arrChar[6].conversations[0].textboxes[1] = new textBox(1, 6, arrChar[6].charName, "That's not natural, someone getting that big...");
-		arrChar[6].conversations[0].textboxes[2] = new textBox(2, 6, arrChar[6].charName, "The Chief is waiting for you. You better go see him.");
+		arrChar[6].conversations[1] = new conversation(1, 3);
+		arrChar[6].conversations[1].textboxes[0] = new textBox(0, 6, arrChar[6].charName, "You must be one tough banana. I saw that huge strawberry you took down.");
+		arrChar[6].conversations[1].textboxes[1] = new textBox(1, 6, arrChar[6].charName, "That's not natural, someone getting that big...");
+		arrChar[6].conversations[1].textboxes[2] = new textBox(2, 6, arrChar[6].charName, "The Chief is waiting for you. You better go see him.");
 		
 		//Milky Conversations
 		arrChar[7].conversations[0] = new conversation(0, 8);

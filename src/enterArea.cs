@@ -132,7 +132,9 @@ public class enterArea : boardChanger
 
     void turnOffIndicator()
     {
-        indicator.SetActive(false);
+        // A door may have no indicator.
+        if (indicator != null)
+            indicator.SetActive(false);
     }
     void turnOnIndicator()
     {

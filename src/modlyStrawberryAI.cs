@@ -80,6 +80,8 @@ public class modlyStrawberryAI : MonoBehaviour {
 		{
 			isStomping = false;
 			Stop = true;
+			// A shock cut short by a disable would otherwise keep him frozen.
+			Shocked = false;
 			hp = 3;
 		}
 	}
@@ -93,9 +95,9 @@ public class modlyStrawberryAI : MonoBehaviour {
 				firstStop = false;
 				waitTime = 0f;
 			} 
-			// startTime is reset after 1.5 seconds, so the walk may stop before
-			// distanceFractionalMove reaches 1.
-			if ((Mathf.Abs (Time.time - startTime)) > 1.5f) 
+			// A startTime pushed ahead of the clock by the first stopped frame is brought back to
+			// now; a leg of any length runs until distanceFractionalMove reaches 1.
+			if (startTime > Time.time) 
 			{
 				startTime = Time.time;
 			}

@@ -322,6 +322,7 @@ public class BossTests : Scene
 	{
 		OldLair(false);
 		var turrets = old.lightningTurrets.GetComponent<Animator>();
+		old.speed = 1; // a leg longer than 1.5 s
 		Step(-3);
 		Until(() => Count(oldAnim, "Toss") > 0);
 		Assert.Equal(2f, OldX);

@@ -144,7 +144,7 @@ public class DoorCameraTests : Scene
         {
             Box<transferCharacter>(0, 5, 1).transferPoint = Pt(0, 9, 1);
             a = OldDoor(0.6f, 1, 1); a.locked = true;
-            var b = OldDoor(100, 0, 0); b.heroNextSpawnPoint = to = Pt(1, 110); b.nextLevelObject = null;
+            var b = OldDoor(100, 0, 0); b.heroNextSpawnPoint = to = Pt(1, 110); b.nextLevelObject = null; b.indicator = null; // no indicator
         });
         var car = Body("Car", -10, 1);
         var hh = player.GetComponent<heroHealth>();

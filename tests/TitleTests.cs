@@ -136,6 +136,14 @@ public class TitleTests : Scene
         SaveSlot(1, new[] { 0, 1, 2 }, 2);
         gui.ShowPanel(1);
         Assert.Equal("Case File: Banana 50%", texts[1].text);
+        SaveSystem.saveSys.currentSaveId = 2;
+        SaveSystem.saveSys.Save(); // the empty slot writes an empty file, which reads as no save
+        gui.ShowPanel(0);
+        texts[2].text = "";
+        gui.ShowPanel(1);
+        Assert.Equal("Case File: Cherry 0%", texts[2].text);
+        gui.ConfirmSelection(2);
+        Assert.Equal("Start a new game?", gui.confirmText.text);
     }
 
     void BuildOldTitle()
@@ -237,6 +245,10 @@ public class TitleTests : Scene
         store.setVest(true);
         store.saveProgress();
         Assert.Equal((3, 3), (store.maxhp, control.maxhp));
+        control.cuffs = false;
+        control.Save();
+        control.Load(); // once saved, slot 2 reads its file
+        Assert.True(!control.cuffs && control.maxhp == 3);
     }
 
     static Slider Wired(Transform parent, UnityEngine.Events.UnityAction<float> onChange)
