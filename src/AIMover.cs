@@ -27,8 +27,9 @@ public class AIMover : MonoBehaviour
 	public void Arrest()
 	{
 		moveSpeed = 0.0f;
-		// Removes this mover, so FixedUpdate stops writing velocity and Unstun can no longer
-		// restore speed.
+		// The zero speed is applied here, since this mover is removed: FixedUpdate stops writing
+		// velocity and Unstun can no longer restore speed.
+		rigid.velocity = new Vector2(moveSpeed, rigid.velocity.y);
 		Destroy(this);
 	}
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Same back-and-forth mover without flipping, run from Update.
+/// Same back-and-forth mover without flipping, run in physics steps.
 /// </summary>
 public class MovingPlatform2 : MonoBehaviour
 {
@@ -24,8 +24,7 @@ public class MovingPlatform2 : MonoBehaviour
         gapDistance = Vector3.Distance(startPoint.position, endPoint.position);
     }
 
-    // Update is called once per frame
-    void Update()
+    void FixedUpdate()
     {
         Vector2 currentPos = platform.transform.position;
         float distFromDestination = Vector3.Distance(platform.transform.position, destination.position);
@@ -50,8 +49,7 @@ public class MovingPlatform2 : MonoBehaviour
         }
 
 
-        // Steps by fixedDeltaTime while running every rendered frame, so real speed depends on
-        // frame rate.
+        // One physics step's travel each physics step, so the speed does not depend on frame rate.
         platRig.MovePosition(currentPos + direction * currentSpeed * Time.fixedDeltaTime);
         if (Vector3.Distance(platform.transform.position, destination.position) < speed * Time.fixedDeltaTime)
         {

@@ -63,12 +63,12 @@ public class movingPlatform : MonoBehaviour {
         if (flipOnTurn)
         {
             Vector3 tempScale = platform.transform.localScale;
-            // Mirrors the platform by sign of travel; along a pure vertical route the y direction
-            // sets the flip.
-            tempScale.x = direction.x;
+            // Mirrors the platform by sign of travel, keeping its size; along a pure vertical route
+            // the y direction sets the flip.
+            tempScale.x = Mathf.Sign(direction.x) * Mathf.Abs(tempScale.x);
             if(direction.x == 0)
             {
-                tempScale.x = direction.y;
+                tempScale.x = Mathf.Sign(direction.y) * Mathf.Abs(tempScale.x);
             }
             platform.transform.localScale = tempScale;
         }

@@ -99,7 +99,15 @@ public class EnemyTests : Scene
     public void J21_DetectionSpeedsTheEnemyUpAndAShotStunsItForStunLength()
     {
         StrawberryPunk punk = null;
-        World(0, () => { punk = Punk(12, typeof(DetectPlayer)); punk.facingRight = false; });
+        Enemy walker = null;
+        World(0, () =>
+        {
+            punk = Punk(12, typeof(DetectPlayer)); punk.facingRight = false;
+            walker = Box("Walker", phase, V(-20, 1), V(1, 2), typeof(Rigidbody2D), typeof(Enemy), typeof(AIMover)).GetComponent<Enemy>();
+            walker.arrestable = true;
+            walker.GetComponent<AIMover>().moveSpeed = 1;
+            Box("Arrest", walker.transform, V(-20, 1), V(1.4f, 2), typeof(Arrest)).GetComponent<Collider2D>().isTrigger = true;
+        });
         punk.GetComponent<DetectPlayer>().whatIsPlayer = 1 << PlayerLayer;
         F(3);
         Move(3);
@@ -121,6 +129,12 @@ public class EnemyTests : Scene
         F(7);
         Assert.True(Count(punk, "Free") == 1 && Count(punk, "Detected") == 3);
         Assert.Equal(-8, Vx(punk), 3);
+
+        Move(X(walker) - 1.1f); // arrested through its trigger, a walking enemy stops
+        F(2);
+        float x = X(walker);
+        F(10);
+        Assert.True(walker.arrested && X(walker) == x);
     }
 
     [Fact]
