@@ -51,9 +51,13 @@ public class AI_Strawberry : toon
     void OnEnable()
     {
         // An enemy arrested before being disabled is destroyed on re-enable, so it never reappears
-        // when the level is reloaded.
+        // when the level is reloaded; the disable stopped destroyBerry, so it is counted here.
         if (arrested)
         {
+            if (lControl != null)
+            {
+                lControl.enemyDead();
+            }
             Destroy(gameObject);
         }
         attacking = false;
@@ -113,8 +117,9 @@ public class AI_Strawberry : toon
             {
                 pSystems[0].Play();
             }
-            // Started by name so it can be stopped by name; attacking stays true for 0.8 seconds,
-            // and the enemy then turns away from the hero.
+            // Started by name so it can be stopped by name; attacking stays true for 0.8 seconds
+            // from the latest attack, and the enemy then turns away from the hero once.
+            StopCoroutine("attackWait");
             StartCoroutine("attackWait");
         }
     }

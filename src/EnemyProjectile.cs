@@ -60,10 +60,9 @@ public class EnemyProjectile : MonoBehaviour
 			GenerateImpact(col.transform);
             if (col.transform.tag == "Player")
             {
-                // A player still in hurt time takes no damage, and the shot is not destroyed.
-                if (col.transform.GetComponent<PlayerHealth>().hurt)
-                    return;
-                col.transform.SendMessage("TakeDamage", damage);
+                // A player still in hurt time takes no damage, but the shot is spent all the same.
+                if (!col.transform.GetComponent<PlayerHealth>().hurt)
+                    col.transform.SendMessage("TakeDamage", damage);
             }
         }
         Destroy(gameObject);

@@ -98,9 +98,10 @@ public class Moldy : MonoBehaviour
 		SoundManager.instance.PlayClipOn(bossAudio, moldyStomp, true);
 		moldyAnim.SetTrigger("Stomp");
 		yield return new WaitForSeconds(1.1f);
-		// The cooldown is counted from the end of the stomp, not the start.
+		// The cooldown is counted from the end of the stomp, not the start. A player who left
+		// meanwhile keeps him stopped.
 		lastStompTime = Time.time;
-		stopMoving = false;
+		stopMoving = !started;
 	}
 
 	void Toss()
@@ -161,7 +162,7 @@ public class Moldy : MonoBehaviour
 
 		//wait a second before resuming walk
 		yield return new WaitForSeconds(1.0f);
-		stopMoving = false;
+		stopMoving = !started;
 
 		SoundManager.instance.PlayClipOn(bossAudio, moldyTurn, true);
 	}

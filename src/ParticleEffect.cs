@@ -1,6 +1,6 @@
 using UnityEngine;
 
-[RequireComponent(typeof(ParticleEffect))]
+[RequireComponent(typeof(ParticleSystem))]
 public class ParticleEffect : MonoBehaviour
 {
     public void TakeDamage(int damage)

@@ -78,9 +78,9 @@ public class SoundManager : MonoBehaviour
         // Fully 3D, so volume falls off with distance from pos.
         aSource.spatialBlend = 1;
         aSource.Play();
-        // Destroyed after the clip's unpitched length; a lowered pitch can cut off the end, e.g.
-        // 0.95 pitch on a 1 s clip needs about 1.05 s.
-        Destroy(tempGo, clip.length);
+        // Destroyed once the clip has played at its pitch, e.g. 0.95 pitch on a 1 s clip takes
+        // about 1.05 s.
+        Destroy(tempGo, clip.length / aSource.pitch);
     }
 
     public void PlayClipAt(AudioClip clip, Vector3 pos, float spatialMix, bool randomPitch = true)
@@ -101,6 +101,6 @@ public class SoundManager : MonoBehaviour
         aSource.volume = Settings.instance.fxVolume;
         aSource.spatialBlend = spatialMix;
         aSource.Play();
-        Destroy(tempGo, clip.length);
+        Destroy(tempGo, clip.length / aSource.pitch);
     }
 }

@@ -12,7 +12,7 @@ public class SpawnDropper : MonoBehaviour {
 
 	void OnEnable () {
         // Reseeds Unity's global Random, which also affects every other script that draws from it.
-        Random.InitState(System.DateTime.Today.Millisecond);
+        Random.InitState(System.DateTime.Now.Millisecond);
         nextObject = dropArray[Random.Range(0, dropArray.Length)] as GameObject;
         sprite = nextObject.GetComponent<SpriteRenderer>();
         StartCoroutine("Spawn");

@@ -15,8 +15,11 @@ public class WeakWall : MonoBehaviour {
         //need to get the name of the projectile first
         if (col.transform.tag == "projectile" && col.transform.name.Contains("BananaBulletLarge")) // must be large banana to break wall as a rigidbody can affect smaller bananas
         {
-            // create rigid
-            gameObject.AddComponent<Rigidbody2D>().AddForceAtPosition(new Vector2(force * col.transform.localScale.x, 100), col.transform.position);
+            // create rigid, unless an earlier shot already did
+            Rigidbody2D rigid = GetComponent<Rigidbody2D>();
+            if (rigid == null)
+                rigid = gameObject.AddComponent<Rigidbody2D>();
+            rigid.AddForceAtPosition(new Vector2(force * col.transform.localScale.x, 100), col.transform.position);
             // The loose wall falls for 2 seconds, then is removed.
             Destroy(gameObject, 2);
         }

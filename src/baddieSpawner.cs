@@ -11,6 +11,7 @@ public class baddieSpawner : MonoBehaviour {
 	int index;
 	// Use this for initialization
 	void Start () {
+		spawnedEnemies = new GameObject[maxNumberOfSpawns];
 		Spawn (index);
 	}
 	

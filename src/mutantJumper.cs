@@ -59,7 +59,9 @@ public class mutantJumper : toon {
 				weaponCollider.enabled = false;
 				Destroy (weaponCollider, 0.0f);
 				anim.SetTrigger ("die");
-				Destroy (gameObject, 1.0f);
+				// A blasted body keeps its two seconds.
+				if (!blasted)
+					Destroy (gameObject, 1.0f);
 				SoundManager.instance.PlayClipAt (dieClip, transform.position, true);
 			}
 			if (!blasted)
