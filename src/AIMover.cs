@@ -29,7 +29,7 @@ public class AIMover : MonoBehaviour
 		moveSpeed = 0.0f;
 		// The zero speed is applied here, since this mover is removed: FixedUpdate stops writing
 		// velocity and Unstun can no longer restore speed.
-		rigid.velocity = new Vector2(moveSpeed, rigid.velocity.y);
+		rigid.velocity = new Vector2(0.0f, rigid.velocity.y);
 		Destroy(this);
 	}
 
