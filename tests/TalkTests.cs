@@ -173,7 +173,8 @@ public class TalkTests : Scene
 		talk.enabled = false;
 		Assert.False(hero.holdFire);
 		for (int i = 0; i < 19; i++) Assert.Equal(i, cast[i].charNum);
-		Assert.Equal("Who are you?You must be", cast[6].conversations[0].textboxes[0].dialogue.Substring(0, 12) + cast[6].conversations[1].textboxes[0].dialogue.Substring(0, 11)); // Carl greets, then talks of the fight
+		Assert.StartsWith("Who are you?", cast[6].conversations[0].textboxes[0].dialogue); // Carl greets,
+		Assert.StartsWith("You must be", cast[6].conversations[1].textboxes[0].dialogue); // then talks of the fight
 	}
 
 	[Fact]
