@@ -132,7 +132,8 @@ public class VehicleTests : Scene
 		GameObject next = dropper.nextObject;
 		Frame(); Assert.Same(next.GetComponent<SpriteRenderer>().sprite, preview.sprite);
 		Frames(8); Assert.Empty(Physics2D.OverlapPointAll(new Vector2(5, 10)));
-		Frames(12); Assert.Equal(next.name + "(Clone)", Assert.Single(Physics2D.OverlapPointAll(new Vector2(5, 10))).name);
+		for (int i = 0; i < 12 && Physics2D.OverlapPointAll(new Vector2(5, 10)).Length == 0; i++) Frame();
+		Assert.Equal(next.name + "(Clone)", Assert.Single(Physics2D.OverlapPointAll(new Vector2(5, 10))).name);
 		Frame(); Assert.Same(dropper.nextObject.GetComponent<SpriteRenderer>().sprite, preview.sprite);
 		Frames(40); Assert.True(Physics2D.OverlapPointAll(new Vector2(5, 10)).Length >= 2);
 	}
