@@ -17,7 +17,7 @@ public class BossTests : Scene
 	static void Wait(float s) { EngineLoop.Frames((int)Math.Round(s / 0.02f)); }
 	static void Until(Func<bool> done) { for (int i = 0; i < 500 && !done(); i++) EngineLoop.Frame(); }
 	static void Walk(int dir, Func<bool> done) { Input.SetAxis("Horizontal", dir); Until(done); Input.SetAxis("Horizontal", 0); EngineLoop.Frame(); }
-	static void Fire() { Input.SetButton("Fire1", true); EngineLoop.Frame(); Input.SetButton("Fire1", false); }
+	static void Fire() { Press("Fire1"); }
 	static int Count(Animator a, string trigger) => a.triggers.Count(t => t == trigger);
 	static bool Shown(Component c) => c.gameObject.activeSelf;
 

@@ -66,7 +66,6 @@ public class DoorCameraTests : Scene
     }
 
     static Vector3 V(float x, float y = 0) => new Vector3(x, y, 0);
-    static void F(int n = 1) => EngineLoop.Frames(n);
     static void Up(bool held) => Input.SetAxis("Vertical", held ? 1 : 0);
     static void Eq(object e, object a) => Assert.Equal(e, a);
     Transform Phase(int i) => sp[i].parent;

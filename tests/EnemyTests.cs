@@ -46,7 +46,6 @@ public class EnemyTests : Scene
     }
 
     static Vector2 V(float x, float y) => new Vector2(x, y);
-    static void F(int n = 1) => EngineLoop.Frames(n);
     static float Vx(Component c) => c.GetComponent<Rigidbody2D>().velocity.x;
     static float X(Component c) => c.transform.position.x;
     static Transform Child(string name, GameObject parent, float x, float y)
@@ -78,7 +77,7 @@ public class EnemyTests : Scene
     }
 
     void Move(float x) => player.transform.position = V(x, 1);
-    static void Fire() { Input.SetButton("Fire1", true); F(); Input.SetButton("Fire1", false); }
+    static void Fire() { Press("Fire1"); }
 
     // As the example builds one, but GroundCheck first (see the report).
     StrawberryPunk Punk(float x, params Type[] extra)

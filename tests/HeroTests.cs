@@ -106,8 +106,6 @@ public class HeroTests : Scene
 	static bool Trig(Component c, string t) => Anim(c).triggers.Contains(t);
 	static float Vx(Component c) => c.GetComponent<Rigidbody2D>().velocity.x;
 	static float Sx(Component c) => c.transform.localScale.x;
-	static void F(int n = 1) => EngineLoop.Frames(n);
-	static void Press(string b) { Input.SetButton(b, true); F(); Input.SetButton(b, false); }
 	static void Hold(float x, int n) { Input.SetAxis("Horizontal", x); F(n); Input.SetAxis("Horizontal", 0); }
 	static void Until(Func<bool> done, int max = 60) { for (int i = 0; i < max && !done(); i++) F(); Assert.True(done()); }
 	int Bananas() => lvl1.GetComponentsInChildren<bananaShot>().Length;

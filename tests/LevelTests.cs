@@ -57,12 +57,6 @@ public class LevelTests : Scene
         go.SetActive(true);
     }
 
-    static void Press(string button)
-    {
-        Input.SetButton(button, true);
-        EngineLoop.Frame();
-        Input.SetButton(button, false);
-    }
 
     [Fact]
     public void J7_StartTurnsOnTheSpawnLevelAndPutsPlayerAndCameraAtItsSpawn()

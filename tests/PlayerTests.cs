@@ -93,7 +93,6 @@ public class PlayerTests : Scene
 	static void Jump(bool down) => Input.SetButton("Jump", down);
 	static GameObject Find(string name) => GameObject.Find(name);
 	T P<T>() => player.GetComponent<T>();
-	static void Press(string button) { Input.SetButton(button, true); Frame(); Input.SetButton(button, false); }
 
 	/// <summary>Holds left (-1) or right (1) until done.</summary>
 	static void Walk(float dir, Func<bool> done) { Hold(dir); Until(done); Hold(0); }

@@ -24,4 +24,10 @@ public abstract class Scene : IDisposable
         foreach (Type t in components) go.AddComponent(t);
         return go;
     }
+
+    /// <summary>Runs n frames.</summary>
+    protected static void F(int n = 1) { EngineLoop.Frames(n); }
+
+    /// <summary>Holds the button through one frame.</summary>
+    protected static void Press(string button) { Input.SetButton(button, true); EngineLoop.Frame(); Input.SetButton(button, false); }
 }

@@ -75,7 +75,6 @@ public class TalkTests : Scene
 		return ban;
 	}
 
-	internal static void Press(string button) { Input.SetButton(button, true); Frame(); Input.SetButton(button, false); }
 
 	internal static void Axis(string name, float value, int frames) { Input.SetAxis(name, value); Frames(frames); }
 

@@ -17,7 +17,6 @@ public class TitleTests : Scene
     titleGUI old;
     progressStorage store;
 
-    static void Press(string button) { Input.SetButton(button, true); EngineLoop.Frame(); Input.SetButton(button, false); }
 
     static bool Saved(string file) { return File.Exists(Application.persistentDataPath + "/" + file); }
 
