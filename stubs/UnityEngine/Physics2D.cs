@@ -220,7 +220,7 @@ namespace UnityEngine
                     }
                 }
             }
-            SendContacts(Colliders());
+            SendContacts(cols);
         }
 
         static void SendContacts(List<Collider2D> cols)
