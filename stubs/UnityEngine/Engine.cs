@@ -58,16 +58,11 @@ namespace UnityEngine
     {
         static string dataPath;
 
-        /// <summary>Set by the host; by default a folder under the user's home.</summary>
+        /// <summary>Set by the host; by default a folder under the user's home. The folder is made when it is set.</summary>
         public static string persistentDataPath
         {
-            get
-            {
-                if (dataPath == null) dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "platformer");
-                Directory.CreateDirectory(dataPath);
-                return dataPath;
-            }
-            set { dataPath = value; }
+            get { return dataPath ?? (persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "platformer")); }
+            set { dataPath = value; Directory.CreateDirectory(value); }
         }
 
         /// <summary>Host side: set once Quit was called; the host's loop ends then.</summary>
