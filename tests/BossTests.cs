@@ -11,7 +11,6 @@ public class BossTests : Scene
 	static Level level;
 	static float X => player.transform.position.x;
 
-	static T Add<T>(string name, Transform parent, params Type[] more) where T : Component => Make(name, parent, more).AddComponent<T>();
 	static Transform Spot(Transform parent, float x, float y, string name = "Spot") { var t = Make(name, parent).transform; t.position = new Vector3(x, y, 0); return t; }
 	static GameObject Prefab(string name, params Type[] types) { var go = Make(name, null, types); go.KeepOutOfScene(); return go; }
 	static void Wait(float s) { EngineLoop.Frames((int)Math.Round(s / 0.02f)); }

@@ -48,12 +48,6 @@ public class EnemyTests : Scene
     static Vector2 V(float x, float y) => new Vector2(x, y);
     static float Vx(Component c) => c.GetComponent<Rigidbody2D>().velocity.x;
     static float X(Component c) => c.transform.position.x;
-    static Transform Child(string name, GameObject parent, float x, float y)
-    {
-        Transform t = Make(name, parent.transform).transform;
-        t.localPosition = V(x, y);
-        return t;
-    }
     static int Count(Component c, string trigger) => c.GetComponent<Animator>().triggers.Count(t => t == trigger);
 
     static GameObject Box(string name, Transform parent, Vector2 at, Vector2 size, params Type[] components)

@@ -12,21 +12,6 @@ public class HeroTests : Scene
 	Transform phase;
 	BananaControl ctrl; heroHealth hh; Rigidbody2D rb; progressStorage ps; CameraFollow follow; guiManager gui;
 
-	static GameObject Box(string n, Transform p, float x, float y, float w, float h, bool trig, params Type[] t)
-	{
-		var go = Make(n, p, t);
-		go.transform.position = new Vector3(x, y, 0);
-		var c = go.AddComponent<BoxCollider2D>(); c.size = new Vector2(w, h); c.isTrigger = trig;
-		return go;
-	}
-
-	static Transform Pt(GameObject p, string n, float x, float y)
-	{
-		var t = Make(n, p.transform).transform;
-		t.localPosition = new Vector3(x, y, 0);
-		return t;
-	}
-
 	static T C<T>(GameObject g) => g.GetComponent<T>();
 	static T M<T>(string n, Transform p = null) => C<T>(Make(n, p, typeof(T)));
 	static AudioClip[] None => new AudioClip[0];
@@ -78,8 +63,8 @@ public class HeroTests : Scene
 			gun.banana = C<Rigidbody2D>(ban);
 
 			ctrl = hero.AddComponent<BananaControl>();
-			ctrl.groundCheck = Pt(hero, "groundCheck", 0, -1.1f);
-			ctrl.groundCheck2 = Pt(hero, "groundCheck2", 0.45f, -1.1f);
+			ctrl.groundCheck = Child("groundCheck", hero, 0, -1.1f);
+			ctrl.groundCheck2 = Child("groundCheck2", hero, 0.45f, -1.1f);
 			ctrl.whatIsGround = 1 << G;
 			ctrl.jumpClips = new[] { new AudioClip("jump", 0.1f) };
 			ctrl.stepLeft = M<AudioSource>("stepL", t);
@@ -118,7 +103,7 @@ public class HeroTests : Scene
 		b.transform.localScale = new Vector3(face, 1, 1);
 		var ai = C<AI_Strawberry>(b);
 		ai.groundLayers = 1 << G; ai.heroLayer = 1 << H; ai.attackClips = None;
-		Pt(b, "edgeCheck", -0.7f, -1.2f); Pt(b, "heroCheck", -5, 0); Pt(b, "groundCheck", 0, -1.1f);
+		Child("edgeCheck", b, -0.7f, -1.2f); Child("heroCheck", b, -5, 0); Child("groundCheck", b, 0, -1.1f);
 		Side(b, "frontAttack", -0.7f, typeof(strawberryAttack));
 		Side(b, "backCatch", 0.7f, typeof(arrestStrawberry));
 		return ai;
@@ -174,7 +159,7 @@ public class HeroTests : Scene
 	[Fact]
 	public void NoTransferWithinTheGraceTime()
 	{
-		Build(() => C<transferCharacter>(Box("pad", phase, 2, 1, 1, 2, true, typeof(transferCharacter))).transferPoint = Pt(lvl1, "dest", -2, 1));
+		Build(() => C<transferCharacter>(Box("pad", phase, 2, 1, 1, 2, true, typeof(transferCharacter))).transferPoint = Child("dest", lvl1, -2, 1));
 		F(51);
 		Input.SetAxis("Vertical", 1);
 		Input.SetAxis("Horizontal", 1);
@@ -429,8 +414,8 @@ public class HeroTests : Scene
 		h.tag = "StrawberryHitman";
 		var man = C<strawberryHitman>(h);
 		man.facingRight = false; // its art faces left, where its shootHero point is
-		Pt(h, "behindYou", 3, 0); Pt(h, "shootHero", -5, 0);
-		Pt(h, "Gun", -0.8f, 0).gameObject.AddComponent<strawGun>().shot = hero.GetComponentInChildren<BananaGun>().banana;
+		Child("behindYou", h, 3, 0); Child("shootHero", h, -5, 0);
+		Child("Gun", h, -0.8f, 0).gameObject.AddComponent<strawGun>().shot = hero.GetComponentInChildren<BananaGun>().banana;
 		Side(h, "backCatch", 0.7f, typeof(arrestStrawberry));
 		return man;
 	}

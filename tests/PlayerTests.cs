@@ -40,7 +40,7 @@ public class PlayerTests : Scene
 			{
 				GameObject level = Make("Level" + i, null), p = Make("Phase", level.transform);
 				Make("Spawn", p.transform).transform.position = new Vector3(100 * i, 1.5f);
-				B("Ground", p.transform, 100 * i, -0.5f, 60, 1, false).layer = Ground;
+				Box("Ground", p.transform, 100 * i, -0.5f, 60, 1, false).layer = Ground;
 				levels[i] = level.AddComponent<Level>();
 				levels[i].phases = new[] { p };
 				levels[i].camSettings = new[] { new CamSetting { camBoundry = new CamBoundry() } };
@@ -66,19 +66,7 @@ public class PlayerTests : Scene
 		Frames(3);
 	}
 
-	static GameObject B(string name, Transform parent, float x, float y, float w, float h, bool trigger, params Type[] types)
-	{
-		GameObject go = Make(name, parent);
-		go.transform.position = new Vector3(x, y);
-		var box = go.AddComponent<BoxCollider2D>();
-		box.size = new Vector2(w, h);
-		box.isTrigger = trigger;
-		foreach (Type t in types) go.AddComponent(t);
-		return go;
-	}
-
-	static T Add<T>(string name, Transform parent = null) where T : Component => Make(name, parent, typeof(T)).GetComponent<T>();
-	GameObject Spikes(float x, float y = 0.5f) => B("Spikes", phase, x, y, 2, 1, true, typeof(DamageCollider));
+	GameObject Spikes(float x, float y = 0.5f) => Box("Spikes", phase, x, y, 2, 1, true, typeof(DamageCollider));
 
 	/// <summary>Clips of the SoundManager sounds playing now.</summary>
 	static List<AudioClip> Sounds()
@@ -162,7 +150,7 @@ public class PlayerTests : Scene
 	/// <summary>A kinematic ground platform and its mover.</summary>
 	static GameObject Platform(Type mover, float x, float y, float toX, float toY)
 	{
-		GameObject platform = B("Platform", null, x, y, 3, 1, false, typeof(Rigidbody2D));
+		GameObject platform = Box("Platform", null, x, y, 3, 1, false, typeof(Rigidbody2D));
 		platform.layer = Ground;
 		platform.GetComponent<Rigidbody2D>().isKinematic = true;
 		dynamic m = Make(mover.Name, null, mover).GetComponent(mover);
@@ -226,7 +214,7 @@ public class PlayerTests : Scene
 			platform = Platform(typeof(ElevatorController), 20, 10, 20, 2);
 			lift = Find("ElevatorController").GetComponent<ElevatorController>();
 			platform.transform.position = new Vector3(20, 6);
-			lift.playerDetect = B("Area", null, 4, 1.5f, 2, 3, true, typeof(areaIndicator)).GetComponent<areaIndicator>();
+			lift.playerDetect = Box("Area", null, 4, 1.5f, 2, 3, true, typeof(areaIndicator)).GetComponent<areaIndicator>();
 			lift.playerDetect.indicator = light = Make("Light", null);
 		});
 		float Py() => platform.transform.position.y;
@@ -260,7 +248,7 @@ public class PlayerTests : Scene
 	public void PlatformStickerCarriesThePlayerUntilExit()
 	{
 		GameObject sticker = null;
-		World(() => sticker = B("Sticker", null, 4, 1.5f, 2, 3, true, typeof(platformSticker)));
+		World(() => sticker = Box("Sticker", null, 4, 1.5f, 2, 3, true, typeof(platformSticker)));
 		Walk(1, () => player.transform.parent != null);
 		Same(sticker.transform, player.transform.parent);
 		True(body.isKinematic);
@@ -346,7 +334,7 @@ public class PlayerTests : Scene
 	public void J16_FireShootsAShotThatLeavesAFadingImpact()
 	{
 		GameObject wall = null;
-		Gun(() => wall = B("Wall", null, 5, 3, 1, 6, false));
+		Gun(() => wall = Box("Wall", null, 5, 3, 1, 6, false));
 		Press("Fire1");
 		GameObject shot = Find("Bullet(Clone)");
 		Frame();
@@ -367,7 +355,7 @@ public class PlayerTests : Scene
 	[Fact]
 	public void APressInCooldownFiresWhenItEndsNoneWhilePaused()
 	{
-		var shots = Gun(() => B("Shell", null, 5, 3, 1, 6, false).tag = "projectile").GetComponent<ParticleSystem>();
+		var shots = Gun(() => Box("Shell", null, 5, 3, 1, 6, false).tag = "projectile").GetComponent<ParticleSystem>();
 		Press("Fire1");
 		Frames(10);
 		Press("Fire1");
@@ -386,7 +374,7 @@ public class PlayerTests : Scene
 	[Fact]
 	public void AShotLeftThatHitsNothingIsGoneAfterFiveSeconds()
 	{
-		Gun(() => B("Ledge", null, 0, 49.5f, 1, 1, false).layer = Ground);
+		Gun(() => Box("Ledge", null, 0, 49.5f, 1, 1, false).layer = Ground);
 		player.transform.position = new Vector3(0, 51.5f);
 		Hold(-1);
 		Frames(2);
@@ -409,7 +397,7 @@ public class PlayerTests : Scene
 		World(() =>
 		{
 			Spikes(-3);
-			B("Flame", levels[1].phases[0].transform, 103, 1.5f, 2, 3, true, typeof(Flamethrower));
+			Box("Flame", levels[1].phases[0].transform, 103, 1.5f, 2, 3, true, typeof(Flamethrower));
 			bonus = Make("ItemHP", null, typeof(ItemHP));
 		}, 2, 4);
 		bonus.SetActive(false);
@@ -476,7 +464,7 @@ public class PlayerTests : Scene
 			shot.GetComponent<EnemyProjectile>().impact = impact;
 			Make("Sprite", shot.transform, typeof(SpriteRenderer));
 			goon = Add<MobileCharacter>("Goon");
-			GameObject weapon = B("Weapon", null, 8, 1.5f, 1, 1, true, typeof(Rigidbody2D), typeof(WeaponCollider));
+			GameObject weapon = Box("Weapon", null, 8, 1.5f, 1, 1, true, typeof(Rigidbody2D), typeof(WeaponCollider));
 			weapon.GetComponent<WeaponCollider>().mobileChar = goon;
 			var rb = weapon.GetComponent<Rigidbody2D>();
 			rb.isKinematic = true;
@@ -499,7 +487,7 @@ public class PlayerTests : Scene
 	{
 		var ding = new AudioClip("ding");
 		GameObject pickup = null;
-		World(() => { pickup = B("Pickup", phase, 3, 1.5f, 1, 1, true, typeof(Pickup)); var p = pickup.GetComponent<Pickup>(); p.itemIndex = 1; p.pickupSound = ding; });
+		World(() => { pickup = Box("Pickup", phase, 3, 1.5f, 1, 1, true, typeof(Pickup)); var p = pickup.GetComponent<Pickup>(); p.itemIndex = 1; p.pickupSound = ding; });
 		Walk(1, () => !pickup.activeSelf);
 		True(progress.inventory[1].active && icons[1].activeSelf);
 		Contains(ding, Sounds());
@@ -512,9 +500,9 @@ public class PlayerTests : Scene
 		var shown = new GameObject[2];
 		World(() =>
 		{
-			pickup = B("Pickup", phase, 8, 1.5f, 1, 1, true, typeof(Pickup));
+			pickup = Box("Pickup", phase, 8, 1.5f, 1, 1, true, typeof(Pickup));
 			pickup.GetComponent<Pickup>().itemIndex = 4;
-			B("Refill", phase, 4, 1.5f, 1, 3, true, typeof(RefillLife));
+			Box("Refill", phase, 4, 1.5f, 1, 3, true, typeof(RefillLife));
 			for (int i = 0; i < 2; i++)
 			{
 				var d = Add<DisableOnEnable>("Toggle");
@@ -545,7 +533,7 @@ public class PlayerTests : Scene
 		GameObject bot = null;
 		World(() =>
 		{
-			bot = B("MilkBot", phase, 4, 1.5f, 2, 3, true, typeof(Animator), typeof(MilkBot));
+			bot = Box("MilkBot", phase, 4, 1.5f, 2, 3, true, typeof(Animator), typeof(MilkBot));
 			var m = bot.GetComponent<MilkBot>();
 			m.refillClip = refill;
 			m.saveClip = save;
@@ -566,8 +554,8 @@ public class PlayerTests : Scene
 
 	StrawberryPunk Punk()
 	{
-		GameObject go = B("StrawberryPunk", phase, 4, 1, 1, 2, false, typeof(Rigidbody2D), typeof(StrawberryPunk));
-		B("Arrest", go.transform, 4, 1, 1.4f, 2, true, typeof(Arrest));
+		GameObject go = Box("StrawberryPunk", phase, 4, 1, 1, 2, false, typeof(Rigidbody2D), typeof(StrawberryPunk));
+		Box("Arrest", go.transform, 4, 1, 1.4f, 2, true, typeof(Arrest));
 		go.GetComponent<Rigidbody2D>().velocity = new Vector2(-1, 0);
 		var punk = go.GetComponent<StrawberryPunk>();
 		punk.arrestable = true;

@@ -25,6 +25,29 @@ public abstract class Scene : IDisposable
         return go;
     }
 
+    /// <summary>A new component T on a new object, after the other components given.</summary>
+    protected static T Add<T>(string name, Transform parent = null, params Type[] more) where T : Component { return Make(name, parent, more).AddComponent<T>(); }
+
+    /// <summary>A new object at (x, y) with a w by h box collider, then the given components.</summary>
+    protected static GameObject Box(string name, Transform parent, float x, float y, float w, float h, bool trigger, params Type[] components)
+    {
+        GameObject go = Make(name, parent);
+        go.transform.position = new Vector3(x, y);
+        var box = go.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(w, h);
+        box.isTrigger = trigger;
+        foreach (Type t in components) go.AddComponent(t);
+        return go;
+    }
+
+    /// <summary>A new child of parent at local (x, y).</summary>
+    protected static Transform Child(string name, GameObject parent, float x, float y)
+    {
+        Transform t = Make(name, parent.transform).transform;
+        t.localPosition = new Vector3(x, y);
+        return t;
+    }
+
     /// <summary>Runs n frames.</summary>
     protected static void F(int n = 1) { EngineLoop.Frames(n); }
 

@@ -20,7 +20,6 @@ public class TitleTests : Scene
 
     static bool Saved(string file) { return File.Exists(Application.persistentDataPath + "/" + file); }
 
-    static T Add<T>(string name, Transform parent = null) where T : Component { return Make(name, parent, typeof(T)).GetComponent<T>(); }
 
     // Scene 0 as the example builds it.
     void BuildTitle()
