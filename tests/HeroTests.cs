@@ -13,7 +13,6 @@ public class HeroTests : Scene
 	BananaControl ctrl; heroHealth hh; Rigidbody2D rb; progressStorage ps; CameraFollow follow; guiManager gui;
 
 	static T C<T>(GameObject g) => g.GetComponent<T>();
-	static T M<T>(string n, Transform p = null) => C<T>(Make(n, p, typeof(T)));
 	static AudioClip[] None => new AudioClip[0];
 
 	// Ground 8 wide under the spawn (0,0) of level "levelpoliceStationFront"; a second level "levelPoliceStation".
@@ -21,18 +20,18 @@ public class HeroTests : Scene
 	{
 		EngineLoop.Build(() =>
 		{
-			ps = M<progressStorage>("progress");
+			ps = Add<progressStorage>("progress");
 			var cam = Make("CameraMain", null, typeof(Camera), typeof(CameraFollow), typeof(Fader), typeof(AudioSource));
-			C<Fader>(cam).screenOverlay = M<Image>("Overlay");
-			M<cameraStorage>("camStor").camFollow = follow = C<CameraFollow>(cam);
+			C<Fader>(cam).screenOverlay = Add<Image>("Overlay");
+			Add<cameraStorage>("camStor").camFollow = follow = C<CameraFollow>(cam);
 			var gm = C<GameManagement>(Make("GM", null, typeof(GameManagement), typeof(SoundManager)));
 			gm.cameraObj = cam;
 			gm.enabled = false; // there for Level's camera lookup; its Start places the newer player
-			gui = M<guiManager>("gui");
-			var lc = M<LevelControl>("LevelControl");
+			gui = Add<guiManager>("gui");
+			var lc = Add<LevelControl>("LevelControl");
 			lc.levels = new[] { "levelpoliceStationFront", "levelPoliceStation" }.Select((n, i) =>
 			{
-				var l = M<Level>(n);
+				var l = Add<Level>(n);
 				l.phases = new GameObject[0]; l.musicClips = None;
 				l.camSettings = new[] { new CamSetting { depth = -10 - i, camBoundry = new CamBoundry() } };
 				return l;
@@ -55,7 +54,7 @@ public class HeroTests : Scene
 			var ban = Make("banana", null, typeof(Rigidbody2D), typeof(bananaShot));
 			var round = ban.AddComponent<CircleCollider2D>(); round.radius = 0.2f; round.isTrigger = true;
 			var shot = C<bananaShot>(ban);
-			shot.bananaSprite = M<SpriteRenderer>("sprite", ban.transform);
+			shot.bananaSprite = Add<SpriteRenderer>("sprite", ban.transform);
 			shot.splat = Make("splat", null, typeof(SpriteRenderer), typeof(bananaSplat));
 			C<bananaSplat>(shot.splat).splatClips = gun.shotClips = None;
 			shot.splat.KeepOutOfScene();
@@ -67,10 +66,10 @@ public class HeroTests : Scene
 			ctrl.groundCheck2 = Child("groundCheck2", hero, 0.45f, -1.1f);
 			ctrl.whatIsGround = 1 << G;
 			ctrl.jumpClips = new[] { new AudioClip("jump", 0.1f) };
-			ctrl.stepLeft = M<AudioSource>("stepL", t);
-			ctrl.stepRight = M<AudioSource>("stepR", t);
+			ctrl.stepLeft = Add<AudioSource>("stepL", t);
+			ctrl.stepRight = Add<AudioSource>("stepR", t);
 			ctrl.JetpackInc = Make("JetpackInc", t);
-			ctrl.jetpackInicatorLight = M<SpriteRenderer>("light", t);
+			ctrl.jetpackInicatorLight = Add<SpriteRenderer>("light", t);
 			hh = hero.AddComponent<heroHealth>();
 			hh.badge2 = C<Animator>(Make("badge", t, typeof(SpriteRenderer), typeof(Animator)));
 			hh.badge = hh.badge2.transform;
