@@ -66,7 +66,7 @@ public class AimedToss : MonoBehaviour
 		Quaternion randDir = Quaternion.Euler(0, 0, Random.Range(0f, 360f));
 		if (hitTransform != null)
 		{
-			GameObject newImpact = (GameObject)Instantiate(impact, transform.position, randDir);
+			GameObject newImpact = Instantiate(impact, transform.position, randDir);
 			// Impacts on projectiles are left unparented, since the projectile is about to be
 			// destroyed.
 			if (hitTransform.tag != "projectile")

@@ -15,7 +15,7 @@ public class EnemyGun : MonoBehaviour
     public void Fire()
     {
         //spawn in the new shot and child it to our hitman
-        Rigidbody2D shot = (Rigidbody2D)Instantiate(projectile.GetComponent<Rigidbody2D>(),
+        Rigidbody2D shot = Instantiate(projectile.GetComponent<Rigidbody2D>(),
             firePosition.position, Quaternion.Euler(new Vector3(0, 0, 0)), transform);
 
         SoundManager.instance.PlayClipAt(transform.position, true, shootSound);

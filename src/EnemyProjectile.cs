@@ -42,7 +42,7 @@ public class EnemyProjectile : MonoBehaviour
 		Quaternion randDir = Quaternion.Euler(0, 0, Random.Range(0f, 360f));
 		if (hitTransform != null)
 		{
-			GameObject newImpact = (GameObject)Instantiate(impact, transform.position, randDir);
+			GameObject newImpact = Instantiate(impact, transform.position, randDir);
 			if (hitTransform.tag != "projectile")
 			{
 				newImpact.transform.parent = hitTransform;

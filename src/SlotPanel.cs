@@ -44,7 +44,7 @@ public class SlotPanel : MonoBehaviour {
 			// E.g. 3 active items and 2 completed checkpoints out of 10 gives 50. With no items
 			// and no checkpoints it stays 0.
 			if(totalChecks > 0)
-				completePercentage = (int)Mathf.RoundToInt((totalCompleted/totalChecks)*100);
+				completePercentage = Mathf.RoundToInt((totalCompleted/totalChecks)*100);
 				}
 		return completePercentage;
 	}

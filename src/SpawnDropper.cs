@@ -13,7 +13,7 @@ public class SpawnDropper : MonoBehaviour {
 	void OnEnable () {
         // Reseeds Unity's global Random, which also affects every other script that draws from it.
         Random.InitState(System.DateTime.Now.Millisecond);
-        nextObject = dropArray[Random.Range(0, dropArray.Length)] as GameObject;
+        nextObject = dropArray[Random.Range(0, dropArray.Length)];
         sprite = nextObject.GetComponent<SpriteRenderer>();
         StartCoroutine("Spawn");
     }
@@ -40,7 +40,7 @@ public class SpawnDropper : MonoBehaviour {
         GameObject.Instantiate(nextObject, this.transform.position, randomRot);
         // The next prefab is chosen right after spawning, so nextObject always shows what comes
         // next.
-        nextObject = dropArray[Random.Range(0, dropArray.Length)] as GameObject;
+        nextObject = dropArray[Random.Range(0, dropArray.Length)];
         sprite = nextObject.GetComponent<SpriteRenderer>();
         StartCoroutine(Spawn());
     }

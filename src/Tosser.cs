@@ -8,7 +8,7 @@ public class Tosser : MonoBehaviour
 
 	public void TossProjectile()
 	{
-		GameObject newProjectile = (GameObject)Instantiate(projectile, throwFrom.position, Quaternion.identity);
+		GameObject newProjectile = Instantiate(projectile, throwFrom.position, Quaternion.identity);
 		Collider2D child = newProjectile.GetComponent<Collider2D>();
 		
 		// Stops the new projectile from colliding with its thrower. The prefab must have a

@@ -41,7 +41,7 @@ public class baddieSpawner : MonoBehaviour {
 	void Spawn(int i){
 		if (i >= maxNumberOfSpawns)
 			return;
-		spawnedEnemies [i] = (GameObject)Instantiate (enemy, transform.position, transform.rotation);
+		spawnedEnemies [i] = Instantiate (enemy, transform.position, transform.rotation);
 		spawnedEnemies [i].transform.parent = transform;
 	}
 }

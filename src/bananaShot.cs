@@ -20,7 +20,7 @@ public class bananaShot : MonoBehaviour {
 	void OnSplat(Transform hitTransform) {
 		var particle = Quaternion.Euler(0,0,Random.Range(0.0f,360.0f));
 		if (hitTransform != null) {
-			GameObject newParticle = (GameObject)Instantiate (splat, transform.position, particle);
+			GameObject newParticle = Instantiate (splat, transform.position, particle);
 			// The splat sticks to what was hit, except to other projectiles.
 			if (hitTransform.tag != "projectile") {
 				newParticle.transform.parent = hitTransform;

@@ -82,7 +82,7 @@ public class textOverhead : MonoBehaviour {
         text = dialogueText.GetComponent<UnityEngine.UI.Text>();
 
         dialogueImage = GameObject.Find("/Canvas/dialoguePanel/dialogueImage");
-        image = dialogueImage.GetComponent(typeof(Image)) as Image;
+        image = dialogueImage.GetComponent<Image>();
 
         dialoguePanel.SetActive(false);
     }
