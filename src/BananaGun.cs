@@ -45,12 +45,12 @@ public class BananaGun : MonoBehaviour {
 	float Fire(){
 		anim.SetTrigger ("Shoot");
 		if (playerCtrl.facingRight) {
-			Rigidbody2D bananaShotRight = Instantiate (banana, transform.position, Quaternion.Euler (new Vector3 (0, 0, 0)));
+			Rigidbody2D bananaShotRight = Instantiate (banana, transform.position, Quaternion.identity);
 			bananaShotRight.velocity = new Vector2 (speed, 0);
 			// Shots are parented to the level so they do not move with the hero.
 			bananaShotRight.transform.parent = progressStorage.progress.currentLevel.transform;
 		} else {
-			Rigidbody2D bananaShotLeft = Instantiate (banana, transform.position, Quaternion.Euler (new Vector3 (0, 0, 0)));
+			Rigidbody2D bananaShotLeft = Instantiate (banana, transform.position, Quaternion.identity);
 			// A left shot is mirrored by scale and sent with negative speed.
 			bananaShotLeft.transform.localScale = new Vector3 (-1, 1, 1);
 			bananaShotLeft.velocity = new Vector2 (0 - speed, 0);

@@ -16,7 +16,7 @@ public class EnemyGun : MonoBehaviour
     {
         //spawn in the new shot and child it to our hitman
         Rigidbody2D shot = Instantiate(projectile.GetComponent<Rigidbody2D>(),
-            firePosition.position, Quaternion.Euler(new Vector3(0, 0, 0)), transform);
+            firePosition.position, Quaternion.identity, transform);
 
         SoundManager.instance.PlayClipAt(transform.position, true, shootSound);
     }

@@ -47,7 +47,7 @@ public class PlayerGun : MonoBehaviour
     public float Fire()
     {
         anim.SetTrigger("Shoot");
-        Rigidbody2D bulletInst = Instantiate(bullets.GetComponent<Rigidbody2D>(), transform.position, Quaternion.Euler(new Vector3(0,0,0)));
+        Rigidbody2D bulletInst = Instantiate(bullets.GetComponent<Rigidbody2D>(), transform.position, Quaternion.identity);
         GetComponent<ParticleSystem>().Play(false);
         SoundManager.instance.PlayClipAt(transform.position, true, new AudioClip[] { shootSound1, shootSound2 });
 
@@ -60,7 +60,7 @@ public class PlayerGun : MonoBehaviour
     public void Fire(GameObject bullet)   // custom bullets for boss turret
     {
         anim.SetTrigger("Shoot");
-        Rigidbody2D bulletInst = Instantiate(bullet.GetComponent<Rigidbody2D>(), transform.position, Quaternion.Euler(new Vector3(0, 0, 0)));
+        Rigidbody2D bulletInst = Instantiate(bullet.GetComponent<Rigidbody2D>(), transform.position, Quaternion.identity);
         GetComponent<ParticleSystem>().Play(false);
         SoundManager.instance.PlayClipAt(transform.position, true, new AudioClip[] { shootSound1, shootSound2 });
         nextShotTime = Time.time + shotPause;
@@ -69,7 +69,7 @@ public class PlayerGun : MonoBehaviour
     public void Fire(GameObject bullet, AudioClip audioClip)   // custom bullets for boss turret
     {
         anim.SetTrigger("Shoot");
-        Rigidbody2D bulletInst = Instantiate(bullet.GetComponent<Rigidbody2D>(), transform.position, Quaternion.Euler(new Vector3(0, 0, 0)));
+        Rigidbody2D bulletInst = Instantiate(bullet.GetComponent<Rigidbody2D>(), transform.position, Quaternion.identity);
         GetComponent<ParticleSystem>().Play(false);
         SoundManager.instance.PlayClipAt(transform.position, true, new AudioClip[] { audioClip });
         nextShotTime = Time.time + shotPause;

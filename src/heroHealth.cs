@@ -40,7 +40,7 @@ public class heroHealth : MonoBehaviour
     void Start ()
     {
         // Spawn one unit above the checkpoint so the hero does not start inside the floor.
-        progressStorage.progress.spawnVect = progressStorage.progress.spawnPoint.position + new Vector3(0, 1f, 0);
+        progressStorage.progress.spawnVect = progressStorage.progress.spawnPoint.position + Vector3.up;
         // The checkpoint is assumed to sit two levels below the level root object; a shallower
         // hierarchy throws here.
         progressStorage.progress.spawnLevel = progressStorage.progress.spawnPoint.parent.parent.gameObject;
@@ -253,7 +253,7 @@ public class heroHealth : MonoBehaviour
         dead = false;
 
         // Clears leftover velocity so the hero does not slide off the checkpoint.
-        this.gameObject.GetComponent<Rigidbody2D>().velocity = new Vector2(0f, 0f);
+        this.gameObject.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
 
         foreach (SpriteRenderer spr in GetComponentsInChildren<SpriteRenderer>())
         {

@@ -61,7 +61,7 @@ public class milkyAI : textOverhead {
 		{
 			progressStorage.progress.spawnPoint = transform;
 			// Respawn one unit above the character so the hero does not start inside it.
-			progressStorage.progress.spawnVect = transform.position + new Vector3 (0, 1f, 0);
+			progressStorage.progress.spawnVect = transform.position + Vector3.up;
 			progressStorage.progress.spawnLevel = spawnLevel;
 			progressStorage.progress.spawnZoom = GameObject.Find ("CameraMain").GetComponent<Camera> ().orthographicSize;
 			if (saveClip)

@@ -202,7 +202,7 @@ public class modlyStrawberryAI : MonoBehaviour {
 		// Dividing by throwSpeed weakens the throw: with throwSpeed 1.5, an offset of 3 units
 		// gives a force of 2 × throwForce.
 		aim = (aim * -1)/(throwSpeed);
-		Rigidbody2D instantiatedProjectile = Instantiate(strawberryThrow, throwSpot.position, Quaternion.Euler(new Vector3(0,0,0)));
+		Rigidbody2D instantiatedProjectile = Instantiate(strawberryThrow, throwSpot.position, Quaternion.identity);
 		instantiatedProjectile.AddForce(new Vector2(aim.x,aim.y) * throwForce);
         instantiatedProjectile.transform.parent = transform.parent;
     }		

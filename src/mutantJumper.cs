@@ -102,7 +102,7 @@ public class mutantJumper : toon {
                 {
                     jumping = false;
                     // Clearing velocity on landing stops sliding, so every jump starts from rest.
-                    rigid.velocity = new Vector2(0f, 0f);
+                    rigid.velocity = Vector2.zero;
                 }
             }
         }

@@ -147,7 +147,7 @@ public class progressStorage : MonoBehaviour
     {
         spawnPoint = trans;
         // Same one-unit lift as the initial spawn in heroHealth.
-        spawnVect = trans.position + new Vector3(0f, 1f, 0f);
+        spawnVect = trans.position + Vector3.up;
         spawnLevel = gObj;
     }
 }//progressStorage

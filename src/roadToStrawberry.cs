@@ -83,8 +83,8 @@ public class roadToStrawberry : levelController
                 // Clears the local flag, but the saved enemiesClearedRoadToStrawberry value keeps
                 // the phase-1 condition true on later checks.
                 enemiesCleared = false;
-                workers1.transform.localPosition = new Vector3(0,0,0);
-                phase1.transform.localPosition = new Vector3(0, 0, 0);
+                workers1.transform.localPosition = Vector3.zero;
+                phase1.transform.localPosition = Vector3.zero;
                 phase2.SetActive(false);
                 phase3.SetActive(false);
                 workers1.SetActive(true);

@@ -12,7 +12,7 @@ public class strawGun : MonoBehaviour {
 	}
 
 	public void Fire(){
-		Rigidbody2D strawShot = Instantiate (shot, transform.position, Quaternion.Euler (new Vector3 (0, 0, 0)));
+		Rigidbody2D strawShot = Instantiate (shot, transform.position, Quaternion.identity);
 		if (shooter.facingRight) {
 			strawShot.velocity = new Vector2 (speed, 0);
 		} else {
