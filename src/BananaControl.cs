@@ -219,15 +219,13 @@ public class BananaControl : toon {
 		// Releasing Jump while a normal jump still rises cuts the upward speed, giving a shorter
 		// jump.
 		if (!grounded && Input.GetButtonUp("Jump") && (!doubleJump && rigid.velocity.y > 0)) {
-			Vector2 jStop = new Vector2 (rigid.velocity.x, 0);
-			rigid.velocity = jStop;
+			rigid.velocity = new Vector2 (rigid.velocity.x, 0);
 		}
 		// A jump is allowed from the ground, or once in the air with the jetpack; landing clears
 		// doubleJump.
 		if (grounded || (!doubleJump && hasJetpack)) {
 			if (Input.GetButtonDown ("Jump")) {
-				Vector2 jumpStart = new Vector2 (rigid.velocity.x, 0);
-				rigid.velocity = jumpStart;
+				rigid.velocity = new Vector2 (rigid.velocity.x, 0);
 				if (!grounded){
 					doubleJump = true;
 					jetpackInicatorLight.enabled = true;

@@ -30,8 +30,7 @@ public class ButtonClick : MonoBehaviour {
 			AudioSource aSource = tempGO.AddComponent<AudioSource>();
 			aSource.clip = clip;
 			if(randomPitch){
-				float randPitch = Random.Range(lowPitchRange,highPitchRange);
-				aSource.pitch=randPitch;
+				aSource.pitch=Random.Range(lowPitchRange,highPitchRange);
 			}
 			aSource.volume=Settings.instance.fxVolume;
 			

@@ -45,7 +45,6 @@ public class DamageCollider : MonoBehaviour {
 		// Velocity is zeroed first so the push is the same however the player was moving.
 		body.velocity = Vector2.zero;
 		// The force is not mirrored, so the push always goes toward +x.
-		Vector2 knockback = new Vector2 (knockbackForce.x, knockbackForce.y);
-		body.AddForce (knockback);
+		body.AddForce (knockbackForce);
 	}
 }

@@ -41,8 +41,7 @@ public class Flamethrower : MonoBehaviour {
 	private void Knockback(Transform col){
         Rigidbody2D body = col.GetComponent<Rigidbody2D> ();
 		body.velocity = Vector2.zero;
-		Vector2 knockback = new Vector2 (knockbackForce.x, knockbackForce.y);
         // The force is applied at the body's own position, so x stays fixed at +30 by default.
-        body.AddForceAtPosition(knockback, col.position);
+        body.AddForceAtPosition(knockbackForce, col.position);
 	}
 }

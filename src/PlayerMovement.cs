@@ -125,8 +125,7 @@ public class PlayerMovement : MonoBehaviour
         if (!PlayerStatic.pStat.gCheck.grounded && Input.GetButtonUp("Jump")
             && rigid.velocity.y > 0)
         {
-            Vector2 tempVector = new Vector2(rigid.velocity.x, 0);
-            rigid.velocity = tempVector;
+            rigid.velocity = new Vector2(rigid.velocity.x, 0);
         }
 
         // Detects when the player has pressed the jump button while grounded
@@ -135,8 +134,7 @@ public class PlayerMovement : MonoBehaviour
         {
             // Zeroing vertical speed first makes every jump start from the same state, so its
             // height does not depend on earlier motion.
-            Vector2 tempVector = new Vector2(rigid.velocity.x, 0);
-            rigid.velocity = tempVector;
+            rigid.velocity = new Vector2(rigid.velocity.x, 0);
             jump = true;
         }
     }

@@ -37,8 +37,7 @@ public class SoundManager : MonoBehaviour
         // had.
         if (randomPitch)
         {
-            float tempPitch = Random.Range(lowPitchRange, highPitchRange);
-            audioSource.pitch = tempPitch;
+            audioSource.pitch = Random.Range(lowPitchRange, highPitchRange);
         }
         audioSource.volume = Settings.instance.fxVolume;
         audioSource.Play();
@@ -71,8 +70,7 @@ public class SoundManager : MonoBehaviour
         aSource.clip = clip;
         if (randomPitch)
         {
-            float tempPitch = Random.Range(lowPitchRange, highPitchRange);
-            aSource.pitch = tempPitch;
+            aSource.pitch = Random.Range(lowPitchRange, highPitchRange);
         }
         aSource.volume = Settings.instance.fxVolume;
         // Fully 3D, so volume falls off with distance from pos.
@@ -95,8 +93,7 @@ public class SoundManager : MonoBehaviour
         aSource.clip = clip;
         if (randomPitch)
         {
-            float tempPitch = Random.Range(lowPitchRange, highPitchRange);
-            aSource.pitch = tempPitch;
+            aSource.pitch = Random.Range(lowPitchRange, highPitchRange);
         }
         aSource.volume = Settings.instance.fxVolume;
         aSource.spatialBlend = spatialMix;

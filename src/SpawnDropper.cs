@@ -24,10 +24,7 @@ public class SpawnDropper : MonoBehaviour {
     /// </summary>
     IEnumerator Spawn()
     {
-        float randomTime;
-
-        randomTime = Random.Range(minTimeBetweenSpawns, maxTimeBetweenSpawns);
-        yield return new WaitForSeconds(randomTime);
+        yield return new WaitForSeconds(Random.Range(minTimeBetweenSpawns, maxTimeBetweenSpawns));
 
         Quaternion randomRot = Quaternion.identity;
 

@@ -20,10 +20,8 @@ public class roadToStrawberry : levelController
     // Use this for initialization
     void Start()
     {
-        GameObject _GUI;
         // Assumes a "_GUI" object holding a _characterStorage exists in the scene when Start runs.
-        _GUI = GameObject.Find("_GUI");
-        charStorage = _GUI.GetComponent<_characterStorage>();
+        charStorage = GameObject.Find("_GUI").GetComponent<_characterStorage>();
         // The character at index apple (2) of arrChar is the one whose conversation is advanced in
         // phase 1.
         toon = charStorage.arrChar[apple];
