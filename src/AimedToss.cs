@@ -8,7 +8,7 @@ public class AimedToss : MonoBehaviour
 
 	private				Rigidbody2D		rb;
 	private				Transform		target;
-	private				Vector2			moveDirection;
+	private				Vector2			moveVelocity;
 
 	void Start()
 	{
@@ -16,8 +16,8 @@ public class AimedToss : MonoBehaviour
 		target = PlayerStatic.pStat.transform;
 		// Aim is fixed at spawn; the toss flies in a straight line and never re-targets the
 		// player.
-		moveDirection = (target.position - transform.position).normalized * moveSpeed;
-		rb.velocity = new Vector2(moveDirection.x, moveDirection.y);
+		moveVelocity = (target.position - transform.position).normalized * moveSpeed;
+		rb.velocity = moveVelocity;
 		// Reparenting to the level ties the toss to the level's lifetime, and OnDisable then
 		// destroys it.
 		transform.parent = GameManagement.GM.currentLevel.transform;

@@ -119,7 +119,7 @@ public class Car : MonoBehaviour {
 		gameObject.GetComponent<AudioListener>().enabled=true;
 		driver=true;
 		carCD=true;
-		StartCoroutine(DoorCDTimer());
+		StartCoroutine(CarCDTimer());
 		rigid.isKinematic=false;
 		col.isTrigger=false;
 	}
@@ -151,7 +151,7 @@ public class Car : MonoBehaviour {
 			noParking.enabled=false;
 		}
 	}
-	IEnumerator DoorCDTimer(){
+	IEnumerator CarCDTimer(){
 		yield return new WaitForSeconds(carCDTimer);
 		carCD=false;
 	}

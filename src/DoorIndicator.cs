@@ -38,8 +38,8 @@ public class DoorIndicator : Doorway {
 		EnteredDoor = false;
 	}
 
-	void SetIndicator (bool i) {
-		indicator.SetActive (i);
+	void SetIndicator (bool active) {
+		indicator.SetActive (active);
 	}
 
 	void UpdateIndicatorSprite () {

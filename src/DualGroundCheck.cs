@@ -23,18 +23,18 @@ public class DualGroundCheck : MonoBehaviour {
 		bool lineP= Physics2D.Linecast(transform.position, pointP, whatIsGround);
 
 		
-		Vector2 pointD= new Vector2(transform.position.x + negativeOffeset* transform.localScale.x,transform.position.y-nLength);
-		bool lineD= Physics2D.Linecast(transform.position, pointD, whatIsGround);
+		Vector2 pointN= new Vector2(transform.position.x + negativeOffeset* transform.localScale.x,transform.position.y-nLength);
+		bool lineN= Physics2D.Linecast(transform.position, pointN, whatIsGround);
 
 		Debug.DrawLine(pointP, transform.position, Color.red);
-		Debug.DrawLine(pointD, transform.position, Color.red);
+		Debug.DrawLine(pointN, transform.position, Color.red);
 		// The positive ray wins; lastLandSpot is only set by the ray that hit, so it keeps its old
 		// value in the air.
 		grounded=lineP;
 		if(!grounded){
-			grounded=lineD;
+			grounded=lineN;
 			if(grounded){
-				lastLandSpot=pointD;
+				lastLandSpot=pointN;
 			}
 		}
 		else{

@@ -17,11 +17,11 @@ public class PlatformCheck : MonoBehaviour
         List<Transform> platsFound = new List<Transform>();
         bool currentPlatformContained = false;
 
-        RaycastHit2D platformCheck = Physics2D.Linecast(transform.position, PlayerStatic.pStat.gCheck.lastLandSpot, PlayerStatic.pStat.gCheck.whatIsGround);
-        if (platformCheck.transform != null)
+        RaycastHit2D platformHit = Physics2D.Linecast(transform.position, PlayerStatic.pStat.gCheck.lastLandSpot, PlayerStatic.pStat.gCheck.whatIsGround);
+        if (platformHit.transform != null)
         {
-            platsFound.Add(platformCheck.transform);
-            if (currentPlatform == platformCheck.transform)
+            platsFound.Add(platformHit.transform);
+            if (currentPlatform == platformHit.transform)
             {
                 currentPlatformContained = true;
             }

@@ -12,17 +12,17 @@ public class ShadowControl : MonoBehaviour {
 	void Update () {
         // Casts along the object's local down direction, so the shadow follows the object's
         // rotation.
-        RaycastHit2D collider = Physics2D.Raycast(transform.position, -transform.up, rayLength, layerMask);
-        if (collider.collider != null && collider.transform != null) 
+        RaycastHit2D hit = Physics2D.Raycast(transform.position, -transform.up, rayLength, layerMask);
+        if (hit.collider != null && hit.transform != null) 
         {
             // Only ground-tagged hits or hits on layers 0 and 11 move the shadow. Any other hit
             // leaves it where it was.
-            if (collider.transform.tag == "ground" || collider.transform.gameObject.layer == 0 || collider.transform.gameObject.layer == 11)
+            if (hit.transform.tag == "ground" || hit.transform.gameObject.layer == 0 || hit.transform.gameObject.layer == 11)
             {
-                float shadowDist = Mathf.Abs(collider.point.y - transform.position.y);
+                float shadowDist = Mathf.Abs(hit.point.y - transform.position.y);
 
 
-                shadowSpriteObject.transform.position = collider.point;
+                shadowSpriteObject.transform.position = hit.point;
 
                 float scaleVal = 2.95f;
                 

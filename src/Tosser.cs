@@ -9,10 +9,10 @@ public class Tosser : MonoBehaviour
 	public void TossProjectile()
 	{
 		GameObject newProjectile = Instantiate(projectile, throwFrom.position, Quaternion.identity);
-		Collider2D child = newProjectile.GetComponent<Collider2D>();
+		Collider2D projectileCollider = newProjectile.GetComponent<Collider2D>();
 		
 		// Stops the new projectile from colliding with its thrower. The prefab must have a
 		// Collider2D.
-		Physics2D.IgnoreCollision(child, ignoreCollider);
+		Physics2D.IgnoreCollision(projectileCollider, ignoreCollider);
 	}
 }

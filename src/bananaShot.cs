@@ -18,12 +18,12 @@ public class bananaShot : MonoBehaviour {
 	}
 
 	void OnSplat(Transform hitTransform) {
-		var particle = Quaternion.Euler(0,0,Random.Range(0.0f,360.0f));
+		var splatRotation = Quaternion.Euler(0,0,Random.Range(0.0f,360.0f));
 		if (hitTransform != null) {
-			GameObject newParticle = Instantiate (splat, transform.position, particle);
+			GameObject newSplat = Instantiate (splat, transform.position, splatRotation);
 			// The splat sticks to what was hit, except to other projectiles.
 			if (hitTransform.tag != "projectile") {
-				newParticle.transform.parent = hitTransform;
+				newSplat.transform.parent = hitTransform;
 			} 
 		}
 	}
