@@ -38,7 +38,7 @@ public class TitleGui : MonoBehaviour {
 			g.SetActive (false);		
 		}
 		//to put the title panel by default;
-		panels [6].SetActive (true);
+		panels [(int)Panels.Title].SetActive (true);
 		// disable all input from some of the series of buttons from the main menu until required
 		es.GetComponent<StandaloneInputModule>().enabled = false;
 
@@ -67,25 +67,25 @@ public class TitleGui : MonoBehaviour {
 					break;
 
 				case Panels.Saves:
-					ShowPanel (0);
+					ShowPanel ((int)Panels.Start);
 					break;
 
 				case Panels.Delete:
-					ShowPanel (1);
+					ShowPanel ((int)Panels.Saves);
 					break;
 
 				case Panels.Confirm:
 					// Confirm returns to whichever list opened it: Delete (2) when deleting, Saves
 					// (1) when loading.
 					if (delete) {
-						ShowPanel (2);
+						ShowPanel ((int)Panels.Delete);
 					}
 					else
-						ShowPanel(1);
+						ShowPanel((int)Panels.Saves);
 					break;
 
 				case Panels.Settings:
-					ShowPanel (0);
+					ShowPanel ((int)Panels.Start);
 					break;
 
 			}
@@ -96,7 +96,7 @@ public class TitleGui : MonoBehaviour {
 			// The first confirm press only leaves the title screen; later presses are handled by
 			// the now-enabled input module.
 			if (!guiStart) {
-				ShowPanel (0);
+				ShowPanel ((int)Panels.Start);
 				guiStart = true;
 				Cursor.visible = true;
 
@@ -185,8 +185,7 @@ public class TitleGui : MonoBehaviour {
 			
 			}
 		}
-		// 4 is Panels.Confirm.
-		ShowPanel (4);
+		ShowPanel ((int)Panels.Confirm);
 
 	}
 
@@ -202,14 +201,14 @@ public class TitleGui : MonoBehaviour {
 	void StartGame ()
 	{
 		//put into the loading screen panel
-		ShowPanel(3);
+		ShowPanel((int)Panels.Loading);
 
 		// A new game skips loading so play starts from the cleared progress set in OnEnable.
 		if (!newGame) {
 			Progress._Progress.LoadProgress ();
 		} 
 
-		SceneManager.LoadScene (1);
+		SceneManager.LoadScene ((int)GameManagement.Scenes.Main);
 	
 	
 	}
@@ -218,7 +217,7 @@ public class TitleGui : MonoBehaviour {
 	{
 		DeleteGame ();
 		// After deleting, go back to the Delete list (2) instead of the Confirm panel.
-		ShowPanel (2);
+		ShowPanel ((int)Panels.Delete);
 
 	}
 
