@@ -97,7 +97,7 @@ public class BossTests : Scene
 	static void Reenter() { level.gameObject.SetActive(false); level.gameObject.SetActive(true); }
 
 	[Fact]
-	public void J25_MoldyWalksTossesAndDiesOfThreeSwitchShocks()
+	public void MoldyWalksTossesAndDiesOfThreeSwitchShocks()
 	{
 		MainScene(typeof(MoldyBossLair), MoldyLair);
 		Wait(0.5f);
@@ -193,7 +193,7 @@ public class BossTests : Scene
 	static string Door() => fight.doorAnim.triggers.Last();
 
 	[Fact]
-	public void J26_TheChimeraFightsAndTheFourthLargeHitDefeatsIt()
+	public void TheChimeraFightsAndTheFourthLargeHitDefeatsIt()
 	{
 		MainScene(typeof(ChimeraFight), ChimeraLab);
 		Walk(1, () => X > 4);
@@ -292,7 +292,7 @@ public class BossTests : Scene
 			s.triggerObj = old.lightningTurrets; s.switchClips = new AudioClip[1];
 			Box<switchControl>("HitBox", s.transform, s.transform.position.x, 2, 1, 1, false);
 		}
-		// The hero's frame scripts (J30, J32) want the old camera tables; here it only stands and is hit.
+		// The hero's frame scripts want the old camera tables; here it only stands and is hit.
 		var body = Box<Rigidbody2D>("Hero", null, -8, 2, 1, 2, false, typeof(ParticleSystem), typeof(SpriteRenderer));
 		body.gravityScale = 0;
 		hero = body.gameObject;
@@ -317,7 +317,7 @@ public class BossTests : Scene
 	}
 
 	[Fact]
-	public void J27_OldMoldyWalksTossesAndDiesOfThreeSwitchShocks()
+	public void OldMoldyWalksTossesAndDiesOfThreeSwitchShocks()
 	{
 		OldLair(false);
 		var turrets = old.lightningTurrets.GetComponent<Animator>();

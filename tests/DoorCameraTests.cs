@@ -81,7 +81,7 @@ public class DoorCameraTests : Scene
     }
 
     [Fact]
-    public void J11_DoorsAndEdgesTakeThePlayerOrCarAcross()
+    public void DoorsAndEdgesTakeThePlayerOrCarAcross()
     {
         Build(false, () =>
         {
@@ -217,7 +217,7 @@ public class DoorCameraTests : Scene
     }
 
     [Fact]
-    public void J12_CameraFollowsFaderFadesCursorFollowsMouse()
+    public void CameraFollowsFaderFadesCursorFollowsMouse()
     {
         GameObject fadeIn = null, cursor = null;
         Cursor.visible = true;

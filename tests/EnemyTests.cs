@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Enemies (J21-J24, J29), shot with the player's own gun.</summary>
+/// <summary>Enemies, shot with the player's own gun.</summary>
 public class EnemyTests : Scene
 {
     const int Ground = 8, PlayerLayer = 9, EnemyLayer = 10;
@@ -73,7 +73,7 @@ public class EnemyTests : Scene
     void Move(float x) => player.transform.position = V(x, 1);
     static void Fire() { Press("Fire1"); }
 
-    // As the example builds one, but GroundCheck first (see the report).
+    // As the example builds one, but GroundCheck first.
     StrawberryPunk Punk(float x, params Type[] extra)
     {
         GameObject go = Box("Punk", phase, V(x, 1), V(1, 2), typeof(Rigidbody2D), typeof(Animator), typeof(GroundCheck),
@@ -89,7 +89,7 @@ public class EnemyTests : Scene
     }
 
     [Fact]
-    public void J21_DetectionSpeedsTheEnemyUpAndAShotStunsItForStunLength()
+    public void DetectionSpeedsTheEnemyUpAndAShotStunsItForStunLength()
     {
         StrawberryPunk punk = null;
         Enemy walker = null;
@@ -154,7 +154,7 @@ public class EnemyTests : Scene
         Assert.Equal(1, Count(punk, "Free"));
 
         Assert.True(held.direction == 1 && held.transform.localScale.x == 1);
-        held.SendMessage("Arrest"); // as Arrest (J20) sends it
+        held.SendMessage("Arrest"); // as Arrest sends it
         player.transform.localScale = new Vector3(-1, 1, 1);
         Fire();
         F(30);
@@ -162,7 +162,7 @@ public class EnemyTests : Scene
     }
 
     [Fact]
-    public void J22_PunkTurnsAtTheLedgeAndOnArrestLeavesTheConstructionSiteList()
+    public void PunkTurnsAtTheLedgeAndOnArrestLeavesTheConstructionSiteList()
     {
         StrawberryPunk punk = null;
         World(-20, () =>
@@ -206,7 +206,7 @@ public class EnemyTests : Scene
     }
 
     [Fact]
-    public void J23_HitmanShootsEveryTwoSecondsAndItsShotArcsIntoThePlayer()
+    public void HitmanShootsEveryTwoSecondsAndItsShotArcsIntoThePlayer()
     {
         StrawberryHitman h = null;
         World(0, () => h = Hitman(8, false));
@@ -254,7 +254,7 @@ public class EnemyTests : Scene
         Assert.True(hit.transform.localScale.x == -1 && !hit.turning && turner.transform.localScale.x == 1);
         Assert.Equal(1, Count(turner, "shoot"));
 
-        front.SendMessage("Arrest"); // as Arrest (J20) sends it
+        front.SendMessage("Arrest"); // as Arrest sends it
         F(74);
         Assert.True(front);
         F(2);
@@ -275,7 +275,7 @@ public class EnemyTests : Scene
     }
 
     [Fact]
-    public void J24_TossFliesStraightPastItsThrowerFallsWhenShotLastsThreeSeconds()
+    public void TossFliesStraightPastItsThrowerFallsWhenShotLastsThreeSeconds()
     {
         Tosser t = null;
         World(0, () => t = MakeTosser(8));
@@ -328,7 +328,7 @@ public class EnemyTests : Scene
     }
 
     [Fact]
-    public void J29_JumperHopsTurnsDiesOnShotOrForceFieldAndIsBlastedByABigShot()
+    public void JumperHopsTurnsDiesOnShotOrForceFieldAndIsBlastedByABigShot()
     {
         mutantJumper m = null, fenced = null, blasted = null;
         GameObject big = null;

@@ -118,7 +118,7 @@ public class HeroTests : Scene
 	}
 
 	[Fact]
-	public void J30_HeroTakesGearWalksJumpsCutsTheRiseAndJetpacksOnce()
+	public void HeroTakesGearWalksJumpsCutsTheRiseAndJetpacksOnce()
 	{
 		Build(() => { ps.gun = ps.cuffs = ps.jetpack = true; });
 		F();
@@ -172,7 +172,7 @@ public class HeroTests : Scene
 	}
 
 	[Fact]
-	public void J31_BananaPassesInvisibleWallsSplatsOnAToonItKillsAndHurtsTheHero()
+	public void BananaPassesInvisibleWallsSplatsOnAToonItKillsAndHurtsTheHero()
 	{
 		GameObject invis = null, t = null;
 		Build(() =>
@@ -228,7 +228,7 @@ public class HeroTests : Scene
 	}
 
 	[Fact]
-	public void J32_HeroSpawnsShedsArmourOnHitsDiesAndRespawns()
+	public void HeroSpawnsShedsArmourOnHitsDiesAndRespawns()
 	{
 		Build(() =>
 		{
@@ -298,7 +298,7 @@ public class HeroTests : Scene
 	}
 
 	[Fact]
-	public void J28_StrawberryRunsAtTheHeroAttacksTurnsAndIsStunned()
+	public void StrawberryRunsAtTheHeroAttacksTurnsAndIsStunned()
 	{
 		AI_Strawberry ai = null;
 		Build(() => { Armour(); ps.gun = true; ai = Berry(3.5f, 1); ai.gameObject.SetActive(false); });

@@ -59,7 +59,7 @@ public class LevelTests : Scene
 
 
     [Fact]
-    public void J7_StartTurnsOnTheSpawnLevelAndPutsPlayerAndCameraAtItsSpawn()
+    public void StartTurnsOnTheSpawnLevelAndPutsPlayerAndCameraAtItsSpawn()
     {
         Level a = null, b = null;
         Core(() =>
@@ -82,7 +82,7 @@ public class LevelTests : Scene
     }
 
     [Fact]
-    public void J8_PauseButtonPausesClosesSettingsFirstAndSaveAndExitWritesTheSlot()
+    public void PauseButtonPausesClosesSettingsFirstAndSaveAndExitWritesTheSlot()
     {
         SceneManager.Register(0, () => M("Title"));
         Core();
@@ -106,7 +106,7 @@ public class LevelTests : Scene
     }
 
     [Fact]
-    public void J8_OldGuiManagerPausesWithTheMissionTextAndRunsItsButtons()
+    public void OldGuiManagerPausesWithTheMissionTextAndRunsItsButtons()
     {
         SceneManager.Register(0, () => M("Title"));
         guiManager gui = null;
@@ -135,7 +135,7 @@ public class LevelTests : Scene
     }
 
     [Fact]
-    public void J9_ConstructionSiteStatesFollowEnemiesAndCheckpointsWithCameraAndMusic()
+    public void ConstructionSiteStatesFollowEnemiesAndCheckpointsWithCameraAndMusic()
     {
         Level site = null;
         StrawberryPunk punk = null;
@@ -202,7 +202,7 @@ public class LevelTests : Scene
     }
 
     [Fact]
-    public void J10_TheOldLevelsFollowArrestsAndMoldysFall()
+    public void TheOldLevelsFollowArrestsAndMoldysFall()
     {
         roadToStrawberry road = null;
         moldyLair lair = null;

@@ -96,7 +96,7 @@ public class PlayerTests : Scene
 	bool Grounded => P<DualGroundCheck>().grounded;
 
 	[Fact]
-	public void J13_WalkRampsFlipsAndStopsAJumpIsCutOnReleaseAndLands()
+	public void WalkRampsFlipsAndStopsAJumpIsCutOnReleaseAndLands()
 	{
 		var land = new AudioClip("land", 0.5f);
 		World(() => { var g = P<DualGroundCheck>(); g.landSound1 = land; g.landSound2 = new AudioClip(); });
@@ -164,7 +164,7 @@ public class PlayerTests : Scene
 	}
 
 	[Fact]
-	public void J14_AGroundedPlayerRidesAMovingPlatform()
+	public void AGroundedPlayerRidesAMovingPlatform()
 	{
 		GameObject platform = null;
 		World(() => platform = Platform(typeof(movingPlatform), -10, 5, -2, 5));
@@ -272,7 +272,7 @@ public class PlayerTests : Scene
 	}
 
 	[Fact]
-	public void J15_OneJetpackBlastPerAirborneStretch()
+	public void OneJetpackBlastPerAirborneStretch()
 	{
 		Jetpack pack = Pack();
 		var fx = pack.GetComponent<Animator>().triggers;
@@ -331,7 +331,7 @@ public class PlayerTests : Scene
 	}
 
 	[Fact]
-	public void J16_FireShootsAShotThatLeavesAFadingImpact()
+	public void FireShootsAShotThatLeavesAFadingImpact()
 	{
 		GameObject wall = null;
 		Gun(() => wall = Box("Wall", null, 5, 3, 1, 6, false));
@@ -391,7 +391,7 @@ public class PlayerTests : Scene
 	}
 
 	[Fact]
-	public void J17_HazardsHurtAndKillAndThePlayerRespawnsInTheSpawnLevel()
+	public void HazardsHurtAndKillAndThePlayerRespawnsInTheSpawnLevel()
 	{
 		GameObject bonus = null;
 		World(() =>
@@ -483,7 +483,7 @@ public class PlayerTests : Scene
 	}
 
 	[Fact]
-	public void J18_TouchingAPickupCollectsIt()
+	public void TouchingAPickupCollectsIt()
 	{
 		var ding = new AudioClip("ding");
 		GameObject pickup = null;
@@ -527,7 +527,7 @@ public class PlayerTests : Scene
 	}
 
 	[Fact]
-	public void J19_FireAtTheMilkBotMakesItTheSpawnPointOncePerVisit()
+	public void FireAtTheMilkBotMakesItTheSpawnPointOncePerVisit()
 	{
 		AudioClip refill = new AudioClip("refill"), save = new AudioClip("save", 5);
 		GameObject bot = null;
@@ -563,7 +563,7 @@ public class PlayerTests : Scene
 	}
 
 	[Fact]
-	public void J20_WithTheCuffsTouchingAnArrestTriggerArrestsTheEnemy()
+	public void WithTheCuffsTouchingAnArrestTriggerArrestsTheEnemy()
 	{
 		StrawberryPunk punk = null;
 		World(() => punk = Punk(), 0);

@@ -19,7 +19,7 @@ public class SaveTests : Scene
     }
 
     [Fact]
-    public void J1_SavedProgressComesBackAndDeleteRemovesTheFile()
+    public void SavedProgressComesBackAndDeleteRemovesTheFile()
     {
         var (sys, progress) = Build();
         sys.currentSaveId = 1;

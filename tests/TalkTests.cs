@@ -48,7 +48,7 @@ public class TalkTests : Scene
 	}
 
 	/// <summary>Old scenes: CameraMain, the storages, guiManager, the Canvas with the dialogue panel as child 1,
-	/// and the hero "Character" at x 20, whose heroHealth stays off (its Start is J32's respawn).</summary>
+	/// and the hero "Character" at x 20, whose heroHealth stays off (its Start is the respawn).</summary>
 	internal static BananaControl OldWorld(bool moldyCleared = false)
 	{
 		Make("CameraMain", null, typeof(Camera), typeof(AudioSource));
@@ -85,7 +85,7 @@ public class TalkTests : Scene
 	static Dialog Says(params string[] s) { return new Dialog { dialogBoxes = Array.ConvertAll(s, x => new DialogBox { name = x, sentence = x }) }; }
 
 	[Fact]
-	public void J33_Fire1InTheZoneOpensTypesAdvancesAndCloses()
+	public void Fire1InTheZoneOpensTypesAdvancesAndCloses()
 	{
 		DialogTrigger chief = null;
 		GameObject player = null;
@@ -116,7 +116,7 @@ public class TalkTests : Scene
 	}
 
 	[Fact]
-	public void J34_OldCharactersTalkRefillAndStoreTheRespawnPoint()
+	public void OldCharactersTalkRefillAndStoreTheRespawnPoint()
 	{
 		textOverhead talk = null;
 		milkyAI milky = null;

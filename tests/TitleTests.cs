@@ -59,7 +59,7 @@ public class TitleTests : Scene
     void Back(P expected) { Press("Pause"); Assert.Equal(expected, gui.currentPanel); }
 
     [Fact]
-    public void J2_ConfirmOpensTheMenuAndASavedSlotStartsWithItsProgress()
+    public void ConfirmOpensTheMenuAndASavedSlotStartsWithItsProgress()
     {
         BuildTitle();
         SaveSlot(1, new[] { 2 }, 1);
@@ -122,7 +122,7 @@ public class TitleTests : Scene
     }
 
     [Fact]
-    public void J3_SlotListShowsNameAndPercentOnEachEnable()
+    public void SlotListShowsNameAndPercentOnEachEnable()
     {
         BuildTitle();
         SaveSlot(1, new[] { 0 }, 2);
@@ -167,7 +167,7 @@ public class TitleTests : Scene
     }
 
     [Fact]
-    public void J4_OldTitleStartsASlotAndSaveAndExitKeepsItsItems()
+    public void OldTitleStartsASlotAndSaveAndExitKeepsItsItems()
     {
         SceneManager.Register(0, BuildOldTitle);
         SceneManager.Register(1, BuildOldMain);
@@ -257,7 +257,7 @@ public class TitleTests : Scene
     }
 
     [Fact]
-    public void J5_SlidersSetTheVolumesAndClicksPlayTheirSounds()
+    public void SlidersSetTheVolumesAndClicksPlayTheirSounds()
     {
         TitleSettingPanel title = null;
         GameSettingsPanel game = null;
@@ -323,7 +323,7 @@ public class TitleTests : Scene
     }
 
     [Fact]
-    public void J6_TitleCamLetterboxesFourByThreeAndPillarboxesWide()
+    public void TitleCamLetterboxesFourByThreeAndPillarboxesWide()
     {
         Camera cam = null;
         EngineLoop.Build(() => cam = Make("Main Camera", null, typeof(Camera), typeof(titleCam)).GetComponent<Camera>());

@@ -26,7 +26,7 @@ public class VehicleTests : Scene
 	static string Clip(string name) { return Get<AudioSource>(name).clip.name; }
 
 	[Fact]
-	public void J35_PlayerGetsInDrivesAndGetsOutButNotOverADoor()
+	public void PlayerGetsInDrivesAndGetsOutButNotOverADoor()
 	{
 		Car car = null;
 		GameObject player = null;
@@ -81,7 +81,7 @@ public class VehicleTests : Scene
 	static void GetIn() { Axis("Vertical", 0.5f, 1); Axis("Vertical", 1, 1); Axis("Vertical", 0, 1); } // the axis rises as the key goes down
 
 	[Fact]
-	public void J36_HeroSwapsForThePoliceCarDrivesAndGetsOut()
+	public void HeroSwapsForThePoliceCarDrivesAndGetsOut()
 	{
 		vehicleScript spot = null;
 		Build(() => spot = CarSpot(true));
@@ -109,7 +109,7 @@ public class VehicleTests : Scene
 	}
 
 	[Fact]
-	public void J37_DropperDropsWhatItShowsAtItsSpotAgainAndAgain()
+	public void DropperDropsWhatItShowsAtItsSpotAgainAndAgain()
 	{
 		SpawnDropper dropper = null;
 		SpriteRenderer preview = null;
@@ -160,7 +160,7 @@ public class VehicleTests : Scene
 	}
 
 	[Fact]
-	public void J38_SmallBehavioursDoTheirPart()
+	public void SmallBehavioursDoTheirPart()
 	{
 		GameObject timed = null, fall = null, level = null, van = null, shadow = null, wall = null;
 		indicatorArrow sign = null;
