@@ -11,12 +11,12 @@ using UnityEngine.UI;
 
 static class Program
 {
-    const int Ground = 8, PlayerLayer = 9, EnemyLayer = 10;
+    const int GroundLayer = 8, PlayerLayer = 9, EnemyLayer = 10;
 
     static void Main()
     {
         Application.persistentDataPath = Environment.GetEnvironmentVariable("SAVE_DIR") ?? Path.Combine(AppContext.BaseDirectory, "saves");
-        LayerMask.SetLayerName(Ground, "Ground");
+        LayerMask.SetLayerName(GroundLayer, "Ground");
         LayerMask.SetLayerName(PlayerLayer, "Player");
         LayerMask.SetLayerName(EnemyLayer, "Enemy");
         LayerMask.SetLayerName(14, "NoCollide");
@@ -192,7 +192,7 @@ static class Program
             GameObject phase = Make("Phase", level.transform);
             spawns[i] = Make("Spawn", phase.transform).transform;
             spawns[i].position = new Vector3(100 * i, 1.6f, 0);
-            Box("Ground", phase.transform, new Vector2(100 * i + 10, -0.5f), new Vector2(60, 1), false).layer = Ground;
+            Box("Ground", phase.transform, new Vector2(100 * i + 10, -0.5f), new Vector2(60, 1), false).layer = GroundLayer;
             var l = level.AddComponent<Level>();
             l.phases = new[] { phase };
             l.camSettings = new[] { new CamSetting { depth = -10, camBoundry = new CamBoundry { xMin = 100 * i - 20, xMax = 100 * i + 40, yMin = 0, yMax = 20 } } };
@@ -214,7 +214,7 @@ static class Program
         var feet = player.AddComponent<CircleCollider2D>();
         feet.offset = new Vector2(0, -1);
         feet.radius = 0.5f;
-        player.GetComponent<DualGroundCheck>().whatIsGround = 1 << Ground;
+        player.GetComponent<DualGroundCheck>().whatIsGround = 1 << GroundLayer;
         follow.followObject = player.transform;
         GameObject gun = Make("Gun", player.transform, typeof(ParticleSystem), typeof(PlayerGun));
         gun.transform.localPosition = new Vector3(0.8f, 0.2f, 0);
@@ -258,7 +258,7 @@ static class Program
         var enemy = punk.GetComponent<StrawberryPunk>();
         enemy.stunnable = enemy.arrestable = true;
         punk.GetComponent<AIMover>().moveSpeed = 1;
-        punk.GetComponent<GroundCheck>().whatIsGround = 1 << Ground;
+        punk.GetComponent<GroundCheck>().whatIsGround = 1 << GroundLayer;
         punk.GetComponent<GroundCheck>().xOffset = 0.6f;
         Box("Arrest", punk.transform, new Vector2(34, 1.2f), new Vector2(1.4f, 2), true, typeof(Arrest));
     }

@@ -76,7 +76,7 @@ public class BossTests : Scene
 	static Moldy moldy;
 	static MoldySwitch[] switches;
 	static Animator lightning, door, anim;
-	static float MX => moldy.moldyGO.transform.position.x;
+	static float MoldyX => moldy.moldyGO.transform.position.x;
 
 	// Moldy walks 6..14; shots meet switches 0-2 (lightning), then 3 (a door).
 	static void MoldyLair(Transform fight)
@@ -101,15 +101,15 @@ public class BossTests : Scene
 	{
 		MainScene(typeof(MoldyBossLair), MoldyLair);
 		Wait(0.5f);
-		Assert.Equal(8f, MX);
+		Assert.Equal(8f, MoldyX);
 		Walk(1, () => X > 4);
 		Until(() => Count(anim, "Toss") > 0);
-		float end = MX;
+		float end = MoldyX;
 		Assert.True(end >= 14);
 		Wait(0.9f);
-		Assert.Equal(end, MX);
+		Assert.Equal(end, MoldyX);
 		Wait(0.2f);
-		Assert.True(MX < end);
+		Assert.True(MoldyX < end);
 
 		for (int i = 0; i < 4; i++) { Fire(); Wait(1.3f); }
 		Assert.All(switches, s => Assert.True(s.on && !s.GetComponent<BoxCollider2D>().enabled));
@@ -129,15 +129,15 @@ public class BossTests : Scene
 		moldy.moldyGO.GetComponentInChildren<BoxCollider2D>().size = new Vector2(20, 4);
 		Walk(1, () => X > 4);
 		Walk(-1, () => X < 2);
-		float at = MX;
+		float at = MoldyX;
 		Wait(1);
-		Assert.Equal(at, MX);
+		Assert.Equal(at, MoldyX);
 
 		Walk(1, () => Count(anim, "Stomp") > 0);
-		at = MX;
+		at = MoldyX;
 		float t = Time.time;
 		Wait(1);
-		Assert.Equal(at, MX);
+		Assert.Equal(at, MoldyX);
 		Until(() => Count(anim, "Stomp") > 1);
 		Assert.InRange(Time.time - t, 2.55f, 2.7f);
 	}
@@ -163,17 +163,17 @@ public class BossTests : Scene
 	static ChimeraFight fight;
 	static GameObject large;
 
-	static void ChimeraLab(Transform ph)
+	static void ChimeraLab(Transform phase)
 	{
 		fight = level.GetComponent<ChimeraFight>();
 		large = Bullet("BananaBulletLarge");
-		boss = Box<chimeraAI>("Chimera", ph, 10, 1.5f, 2, 3, false, typeof(Rigidbody2D), typeof(Animator), typeof(DetectProjectile));
+		boss = Box<chimeraAI>("Chimera", phase, 10, 1.5f, 2, 3, false, typeof(Rigidbody2D), typeof(Animator), typeof(DetectProjectile));
 		boss.GetComponent<Rigidbody2D>().isKinematic = true;
 		boss.GetComponent<DetectProjectile>().sendUpward = true;
 		boss.anim = boss.GetComponent<Animator>();
-		boss.flySpots = new[] { Spot(ph, 10, 1.5f), Spot(ph, 13, 1.5f) };
-		boss.endSpot = Spot(ph, 25, 8);
-		boss.inRange = fight.playerInBossArea = Box<PlayerInTrigger>("BossArea", ph, 11.5f, 3, 17, 10, true);
+		boss.flySpots = new[] { Spot(phase, 10, 1.5f), Spot(phase, 13, 1.5f) };
+		boss.endSpot = Spot(phase, 25, 8);
+		boss.inRange = fight.playerInBossArea = Box<PlayerInTrigger>("BossArea", phase, 11.5f, 3, 17, 10, true);
 		boss.cFight = fight;
 		boss.mouthCannon = boss.grapeSpawner = Make("Mouth", Make("Head", boss.transform).transform);
 		boss.shotArray = new[] { Prefab("Shot", typeof(Rigidbody2D)) };
@@ -181,12 +181,12 @@ public class BossTests : Scene
 		boss.squawk = boss.grapeBurp = new AudioClip[1];
 		boss.flySpeed = 2; boss.startWait = 0.5f; boss.spawnWait = 1;
 		fight.chimera = boss;
-		fight.doorAnim = Add<Animator>("Door", ph);
-		fight.monitors = Enumerable.Range(0, 4).Select(i => Add<Animator>("Monitor" + i, ph)).ToArray();
-		fight.camOnEnter = Box<ChangeCameraOnEnter>("BossCamera", ph, 40, 10, 1, 1, true);
+		fight.doorAnim = Add<Animator>("Door", phase);
+		fight.monitors = Enumerable.Range(0, 4).Select(i => Add<Animator>("Monitor" + i, phase)).ToArray();
+		fight.camOnEnter = Box<ChangeCameraOnEnter>("BossCamera", phase, 40, 10, 1, 1, true);
 		fight.camOnEnter.camSetting = new CamSetting { camBoundry = new CamBoundry() };
-		fight.scientistWorking = Make("Working", ph); fight.scientistAttacked = Make("Attacked", ph);
-		Box<DamageCollider>("Spikes", ph, -4, 0.5f, 2, 1, true);
+		fight.scientistWorking = Make("Working", phase); fight.scientistAttacked = Make("Attacked", phase);
+		Box<DamageCollider>("Spikes", phase, -4, 0.5f, 2, 1, true);
 	}
 
 	static int Shots() => level.GetComponentsInChildren<Rigidbody2D>().Count(r => r.name == "Shot(Clone)");
@@ -356,19 +356,19 @@ public class BossTests : Scene
 	{
 		OldLair(false);
 		var rb = hero.GetComponent<Rigidbody2D>();
-		var hp = hero.GetComponent<heroHealth>();
+		var health = hero.GetComponent<heroHealth>();
 		Wait(2);   // past the hero's first grace window
 		Step(-3);
 		float hit = old.transform.Find("StompHit").position.x + 0.5f;
 		Step(hit);
-		Assert.Equal(2, hp.hp);
+		Assert.Equal(2, health.hp);
 		Assert.Equal(2.6f, rb.velocity.x, 3);
 		EngineLoop.Frame();
 		Assert.Contains("Stomp", oldAnim.triggers);   // the hero inside Moldy's own trigger
 		rb.velocity = Vector2.zero;
 		Step(-3);
 		Step(hit);
-		Assert.Equal(2, hp.hp);
+		Assert.Equal(2, health.hp);
 		Assert.Equal(2f, rb.velocity.x, 3);
 
 		rb.velocity = Vector2.zero;

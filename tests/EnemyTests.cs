@@ -7,7 +7,7 @@ using Xunit;
 /// <summary>Enemies, shot with the player's own gun.</summary>
 public class EnemyTests : Scene
 {
-    const int Ground = 8, PlayerLayer = 9, EnemyLayer = 10;
+    const int GroundLayer = 8, PlayerLayer = 9, EnemyLayer = 10;
     GameObject player, level, impact;
     Transform phase;
 
@@ -24,7 +24,7 @@ public class EnemyTests : Scene
             level = Make("Level", null);
             phase = Make("Phase0", level.transform).transform;
             gm.spawnPoint = Child("Spawn", phase.gameObject, playerX, 1);
-            Box("Ground", phase, V(0, -0.5f), V(60, 1)).layer = Ground;
+            Box("Ground", phase, V(0, -0.5f), V(60, 1)).layer = GroundLayer;
             var l = level.AddComponent<Level>();
             l.phases = new[] { phase.gameObject };
             l.camSettings = new[] { new CamSetting { camBoundry = new CamBoundry() } };
@@ -80,7 +80,7 @@ public class EnemyTests : Scene
             typeof(StrawberryPunk), typeof(AIMover), typeof(DetectProjectile), typeof(EnemyAnimationControl), typeof(SoundControl));
         foreach (Type t in extra) go.AddComponent(t);
         go.GetComponent<AIMover>().moveSpeed = 1;
-        go.GetComponent<GroundCheck>().whatIsGround = 1 << Ground;
+        go.GetComponent<GroundCheck>().whatIsGround = 1 << GroundLayer;
         go.GetComponent<GroundCheck>().xOffset = 0.6f;
         go.GetComponent<SoundControl>().stunSound1 = new AudioClip("Stun", 1);
         var punk = go.GetComponent<StrawberryPunk>();
@@ -102,31 +102,31 @@ public class EnemyTests : Scene
             Box("Arrest", walker.transform, V(-20, 1), V(1.4f, 2), typeof(Arrest)).GetComponent<Collider2D>().isTrigger = true;
         });
         punk.GetComponent<DetectPlayer>().whatIsPlayer = 1 << PlayerLayer;
-        F(3);
+        Frames(3);
         Move(3);
-        F(3);
+        Frames(3);
         Assert.Equal(-8, Vx(punk), 3);
         Move(0);
-        F(3);
+        Frames(3);
         Assert.Equal(-1, Vx(punk), 3);
         Assert.True(Count(punk, "Detected") == 1 && Count(punk, "Undetected") == 1);
 
         Move(3);
         Fire();
-        for (int i = 0; i < 30 && !punk.IsStunned; i++) F();
-        F();
+        for (int i = 0; i < 30 && !punk.IsStunned; i++) Frames();
+        Frames();
         Assert.True(Vx(punk) == 0 && Count(punk, "Stun") == 1);
         Assert.Equal("Stun", GameObject.Find("TempAudio").GetComponent<AudioSource>().clip.name);
-        F(45);
+        Frames(45);
         Assert.Equal(2, Count(punk, "Detected"));
-        F(7);
+        Frames(7);
         Assert.True(Count(punk, "Free") == 1 && Count(punk, "Detected") == 3);
         Assert.Equal(-8, Vx(punk), 3);
 
         Move(X(walker) - 1.1f); // arrested through its trigger, a walking enemy stops
-        F(2);
+        Frames(2);
         float x = X(walker);
-        F(10);
+        Frames(10);
         Assert.True(walker.arrested && X(walker) == x);
     }
 
@@ -140,24 +140,24 @@ public class EnemyTests : Scene
             punk.stunLength = 2;
             held = Punk(-6, typeof(DetectWall));
             held.facingRight = false;
-            held.GetComponent<DetectWall>().whatIsWall = 1 << Ground;
-            Box("Wall", phase, V(-10, 2), V(1, 4)).layer = Ground;
+            held.GetComponent<DetectWall>().whatIsWall = 1 << GroundLayer;
+            Box("Wall", phase, V(-10, 2), V(1, 4)).layer = GroundLayer;
         });
-        F(3);
+        Frames(3);
         Assert.True(held.direction == -1 && held.transform.localScale.x == -1);
         Fire();
-        F(60);
+        Frames(60);
         Fire();
-        F(90);
+        Frames(90);
         Assert.True(punk.IsStunned);
-        F(20);
+        Frames(20);
         Assert.Equal(1, Count(punk, "Free"));
 
         Assert.True(held.direction == 1 && held.transform.localScale.x == 1);
         held.SendMessage("Arrest"); // as Arrest sends it
         player.transform.localScale = new Vector3(-1, 1, 1);
         Fire();
-        F(30);
+        Frames(30);
         Assert.True(!held.IsStunned && Count(held, "Stun") == 0);
     }
 
@@ -172,21 +172,21 @@ public class EnemyTests : Scene
         }, typeof(ConstructionSite));
         var site = level.GetComponent<ConstructionSite>();
         site.phaseOneEnemies.Add(punk.gameObject);
-        F(30);
+        Frames(30);
         Assert.Equal(1, punk.direction);
-        F(60);
+        Frames(60);
         float x = X(punk);
-        F(10);
+        Frames(10);
         Assert.True(punk.direction == -1 && X(punk) < x && x < 30);
         Assert.Single(site.phaseOneEnemies);
 
         // The player walks up to it holding the cuffs.
         player.transform.position = punk.transform.position + new Vector3(-1, 0, 0);
-        F(2);
+        Frames(2);
         Assert.True(Count(player.transform, "Arrest") == 1 && Vx(punk) == 0 && punk.GetComponent<AIMover>() == null);
-        F(70);
+        Frames(70);
         Assert.True(punk);
-        F(8);
+        Frames(8);
         Assert.False(punk);
         Assert.Empty(site.phaseOneEnemies);
         Assert.True(Progress._Progress.checkpoints[0].completed);
@@ -210,26 +210,26 @@ public class EnemyTests : Scene
     {
         StrawberryHitman h = null;
         World(0, () => h = Hitman(8, false));
-        F(3);
+        Frames(3);
         Assert.Equal(1, Count(h, "shoot"));
 
         h.FireGun(); // animation event of the shoot animation
         EnemyProjectile shot = h.GetComponentInChildren<EnemyProjectile>();
-        F();
+        Frames();
         Assert.Same(level.transform, shot.transform.parent);
         Rigidbody2D rb = shot.GetComponent<Rigidbody2D>();
         Assert.Equal(-20, rb.velocity.x, 3);
         float lowest = rb.velocity.y;
-        for (int i = 0; i < 30 && shot; i++) { lowest = Math.Min(lowest, rb.velocity.y); F(); }
+        for (int i = 0; i < 30 && shot; i++) { lowest = Math.Min(lowest, rb.velocity.y); Frames(); }
         Assert.True(lowest < 0);
         Assert.False(shot);
         Assert.Equal(2, player.GetComponent<PlayerHealth>().hp);
         Assert.NotNull(player.transform.Find("Impact(Clone)"));
 
         h.FireGun(); // the player is still hurt
-        F(30);
+        Frames(30);
         Assert.Equal(2, player.GetComponent<PlayerHealth>().hp);
-        F(70);
+        Frames(70);
         Assert.Equal(2, Count(h, "shoot"));
     }
 
@@ -238,26 +238,26 @@ public class EnemyTests : Scene
     {
         StrawberryHitman front = null, hit = null, turner = null;
         World(0, () => { front = Hitman(6, false); hit = Hitman(-6, false, false); turner = Hitman(-12, false, false); });
-        F(3);
+        Frames(3);
         Assert.True(front.shooting && hit.turning && turner.turning);
         Assert.Equal(1, Count(turner, "turn"));
         Fire();
-        for (int i = 0; i < 30 && !front.IsStunned; i++) F();
+        for (int i = 0; i < 30 && !front.IsStunned; i++) Frames();
         Assert.False(front.shooting);
-        F(45);
+        Frames(45);
         Assert.Equal(1, Count(front, "shoot"));
         player.transform.localScale = new Vector3(-1, 1, 1);
         Fire();
-        for (int i = 0; i < 30 && hit.turning; i++) F();
+        for (int i = 0; i < 30 && hit.turning; i++) Frames();
         Assert.Equal(2, Count(front, "shoot"));
-        F(50);
+        Frames(50);
         Assert.True(hit.transform.localScale.x == -1 && !hit.turning && turner.transform.localScale.x == 1);
         Assert.Equal(1, Count(turner, "shoot"));
 
         front.SendMessage("Arrest"); // as Arrest sends it
-        F(74);
+        Frames(74);
         Assert.True(front);
-        F(2);
+        Frames(2);
         Assert.False(front);
     }
 
@@ -279,18 +279,18 @@ public class EnemyTests : Scene
     {
         Tosser t = null;
         World(0, () => t = MakeTosser(8));
-        F(2);
+        Frames(2);
         t.TossProjectile(); // animation event of the toss animation
         Rigidbody2D toss = GameObject.Find("Toss(Clone)").GetComponent<Rigidbody2D>();
         Assert.Equal(new Vector3(8, 1.5f, 0), toss.transform.position);
-        F();
+        Frames();
         Assert.Same(level.transform, toss.transform.parent);
         Vector2 aimed = toss.velocity;
         Assert.Equal(V(-8, -0.5f).normalized * 7, aimed);
-        F(10);
+        Frames(10);
         Assert.Equal(aimed, toss.velocity);
         Assert.Equal(8 + aimed.x * 0.22f, X(toss), 3);
-        F(60);
+        Frames(60);
         Assert.False(toss);
         Assert.NotNull(player.transform.Find("Impact(Clone)"));
 
@@ -298,16 +298,16 @@ public class EnemyTests : Scene
         t.TossProjectile();
         int thrown = EngineLoop.frameCount;
         toss = GameObject.Find("Toss(Clone)").GetComponent<Rigidbody2D>();
-        F(20);
+        Frames(20);
         Fire();
-        for (int i = 0; i < 20 && toss.gravityScale == 0; i++) F();
+        for (int i = 0; i < 20 && toss.gravityScale == 0; i++) Frames();
         Assert.Equal(1, toss.gravityScale);
         Move(-25);
-        F(10);
+        Frames(10);
         Assert.True(toss.velocity.y < -1);
-        while (EngineLoop.frameCount < thrown + 149) F();
+        while (EngineLoop.frameCount < thrown + 149) Frames();
         Assert.True(toss);
-        F(2);
+        Frames(2);
         Assert.False(toss);
     }
 
@@ -320,7 +320,7 @@ public class EnemyTests : Scene
         m.groundCheck = Child("Feet", go, 0, -0.95f);
         m.startWallCheck = Child("Nose", go, 0.8f, 0);
         m.wallCheck = Child("Reach", go, 1.3f, 0);
-        m.whatIsGround = m.whatIsWall = 1 << Ground;
+        m.whatIsGround = m.whatIsWall = 1 << GroundLayer;
         m.jumpPauseTime = 1;
         m.jumpForce = 300;
         m.forwardForce = 100;
@@ -335,41 +335,41 @@ public class EnemyTests : Scene
         World(-3, () =>
         {
             m = Jumper(0);
-            Box("Wall", phase, V(6, 2), V(1, 4)).layer = Ground;
+            Box("Wall", phase, V(6, 2), V(1, 4)).layer = GroundLayer;
             fenced = Jumper(-20);
             Box("ForceField", phase, V(-17.5f, 1), V(1, 2)).layer = 13;
             (blasted = Jumper(20)).jumpPauseTime = 100;
             big = Prefab("BananaBulletLarge", typeof(Projectile));
         });
-        F(45);
+        Frames(45);
         Assert.Equal(0, X(m), 3);
-        F(15);
+        Frames(15);
         Assert.True(m.transform.position.y > 1 && Vx(m) > 0);
-        F(60);
+        Frames(60);
         float landed = X(m);
-        F(40);
+        Frames(40);
         Assert.True(landed > 2 && X(m) == landed);
-        F(120);
+        Frames(120);
         Assert.Equal(-1, m.transform.localScale.x);
-        for (int i = 0; i < 300 && !(m.grounded && m.jumping && X(m) < landed); i++) F();
+        for (int i = 0; i < 300 && !(m.grounded && m.jumping && X(m) < landed); i++) Frames();
         Assert.True(X(m) < landed);
 
         Fire();
-        for (int i = 0; i < 20 && !m.dead; i++) F();
-        F();
+        for (int i = 0; i < 20 && !m.dead; i++) Frames();
+        Frames();
         Assert.Equal(1, Count(m, "die"));
-        F(48);
+        Frames(48);
         Assert.True(m);
-        F(2);
+        Frames(2);
         Assert.False(m || fenced);
 
         Move(17);
         player.GetComponentInChildren<PlayerGun>().Fire(big); // a custom-bullet shot, as its caller fires it
-        for (int i = 0; i < 20 && !blasted.dead; i++) F();
+        for (int i = 0; i < 20 && !blasted.dead; i++) Frames();
         Assert.True(blasted.tag == "projectile" && blasted.name.Contains("BananaBulletLarge"));
-        F();
+        Frames();
         Assert.True(Vx(blasted) > 50);
-        F(100);
+        Frames(100);
         Assert.False(blasted);
     }
 
@@ -387,17 +387,17 @@ public class EnemyTests : Scene
             path.speed = 2;
         });
         var f = path.platform.GetComponent<mutantFlyer>();
-        F(10);
+        Frames(10);
         Assert.True(X(f) > 2.05f);
         Fire();
-        for (int i = 0; i < 20 && !f.dead; i++) F();
-        F();
+        for (int i = 0; i < 20 && !f.dead; i++) Frames();
+        Frames();
         Assert.True(!path.enabled && f.GetComponent<WeaponCollider>() == null && Count(f, "die") == 1);
         float x = X(f);
-        F(20);
+        Frames(20);
         Assert.Equal(x, X(f), 3);
         Assert.True(f.transform.position.y < 1.4f);
-        F(80);
+        Frames(80);
         Assert.False(f);
     }
 }

@@ -7,12 +7,12 @@ using Xunit;
 /// <summary>The older hero and the old strawberries, joined as the old scenes join them.</summary>
 public class HeroTests : Scene
 {
-	const int G = 8, H = 9;
+	const int GroundLayer = 8, HeroLayer = 9;
 	GameObject hero, lvl1, lvl2, ground;
 	Transform phase;
 	BananaControl ctrl; heroHealth hh; Rigidbody2D rb; progressStorage ps; CameraFollow follow; guiManager gui;
 
-	static T C<T>(GameObject g) => g.GetComponent<T>();
+	static T Get<T>(GameObject g) => g.GetComponent<T>();
 	static AudioClip[] None => new AudioClip[0];
 
 	// Ground 8 wide under the spawn (0,0) of level "levelpoliceStationFront"; a second level "levelPoliceStation".
@@ -22,9 +22,9 @@ public class HeroTests : Scene
 		{
 			ps = Add<progressStorage>("progress");
 			var cam = Make("CameraMain", null, typeof(Camera), typeof(CameraFollow), typeof(Fader), typeof(AudioSource));
-			C<Fader>(cam).screenOverlay = Add<Image>("Overlay");
-			Add<cameraStorage>("camStor").camFollow = follow = C<CameraFollow>(cam);
-			var gm = C<GameManagement>(Make("GM", null, typeof(GameManagement), typeof(SoundManager)));
+			Get<Fader>(cam).screenOverlay = Add<Image>("Overlay");
+			Add<cameraStorage>("camStor").camFollow = follow = Get<CameraFollow>(cam);
+			var gm = Get<GameManagement>(Make("GM", null, typeof(GameManagement), typeof(SoundManager)));
 			gm.cameraObj = cam;
 			gm.enabled = false; // there for Level's camera lookup; its Start places the newer player
 			gui = Add<guiManager>("gui");
@@ -40,44 +40,44 @@ public class HeroTests : Scene
 			phase = Make("phase", lvl1.transform).transform;
 			ps.spawnPoint = Make("spawn", phase).transform;
 			ground = Box("ground", phase, 0, -0.5f, 8, 1, false);
-			ground.layer = G;
+			ground.layer = GroundLayer;
 			if (moving) { var b = ground.AddComponent<Rigidbody2D>(); b.isKinematic = true; b.velocity = new Vector2(2, 0); }
 			ps.currentLevel = gm.currentLevel = lvl1;
 
 			hero = Make("hero", null, typeof(Rigidbody2D), typeof(Animator), typeof(SpriteRenderer), typeof(ParticleSystem));
-			hero.tag = "Player"; hero.layer = H;
+			hero.tag = "Player"; hero.layer = HeroLayer;
 			hero.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
 			Transform t = hero.transform;
 			foreach (string n in new[] { "accessories_1", "cuffs", "jetpackObj", "vest" }) Make(n, t);
-			var gun = C<BananaGun>(Make("bananaGun", t, typeof(ParticleSystem), typeof(BananaGun)));
+			var gun = Get<BananaGun>(Make("bananaGun", t, typeof(ParticleSystem), typeof(BananaGun)));
 			gun.transform.localPosition = new Vector3(0.8f, 0, 0);
 			var ban = Make("banana", null, typeof(Rigidbody2D), typeof(bananaShot));
 			var round = ban.AddComponent<CircleCollider2D>(); round.radius = 0.2f; round.isTrigger = true;
-			var shot = C<bananaShot>(ban);
+			var shot = Get<bananaShot>(ban);
 			shot.bananaSprite = Add<SpriteRenderer>("sprite", ban.transform);
 			shot.splat = Make("splat", null, typeof(SpriteRenderer), typeof(bananaSplat));
-			C<bananaSplat>(shot.splat).splatClips = gun.shotClips = None;
+			Get<bananaSplat>(shot.splat).splatClips = gun.shotClips = None;
 			shot.splat.KeepOutOfScene();
 			ban.KeepOutOfScene();
-			gun.banana = C<Rigidbody2D>(ban);
+			gun.banana = Get<Rigidbody2D>(ban);
 
 			ctrl = hero.AddComponent<BananaControl>();
 			ctrl.groundCheck = Child("groundCheck", hero, 0, -1.1f);
 			ctrl.groundCheck2 = Child("groundCheck2", hero, 0.45f, -1.1f);
-			ctrl.whatIsGround = 1 << G;
+			ctrl.whatIsGround = 1 << GroundLayer;
 			ctrl.jumpClips = new[] { new AudioClip("jump", 0.1f) };
 			ctrl.stepLeft = Add<AudioSource>("stepL", t);
 			ctrl.stepRight = Add<AudioSource>("stepR", t);
 			ctrl.JetpackInc = Make("JetpackInc", t);
 			ctrl.jetpackInicatorLight = Add<SpriteRenderer>("light", t);
 			hh = hero.AddComponent<heroHealth>();
-			hh.badge2 = C<Animator>(Make("badge", t, typeof(SpriteRenderer), typeof(Animator)));
+			hh.badge2 = Get<Animator>(Make("badge", t, typeof(SpriteRenderer), typeof(Animator)));
 			hh.badge = hh.badge2.transform;
 			hh.vest = Part("vest");
 			hh.hurtClips = None;
 			more?.Invoke();
 		});
-		rb = C<Rigidbody2D>(hero);
+		rb = Get<Rigidbody2D>(hero);
 		follow.followObject = hero.transform;
 	}
 
@@ -90,8 +90,8 @@ public class HeroTests : Scene
 	static bool Trig(Component c, string t) => Anim(c).triggers.Contains(t);
 	static float Vx(Component c) => c.GetComponent<Rigidbody2D>().velocity.x;
 	static float Sx(Component c) => c.transform.localScale.x;
-	static void Hold(float x, int n) { Input.SetAxis("Horizontal", x); F(n); Input.SetAxis("Horizontal", 0); }
-	static void Until(Func<bool> done, int max = 60) { for (int i = 0; i < max && !done(); i++) F(); Assert.True(done()); }
+	static void Hold(float x, int n) { Input.SetAxis("Horizontal", x); Frames(n); Input.SetAxis("Horizontal", 0); }
+	static void Until(Func<bool> done, int max = 60) { for (int i = 0; i < max && !done(); i++) Frames(); Assert.True(done()); }
 	int Bananas() => lvl1.GetComponentsInChildren<bananaShot>().Length;
 	bool AtSpawn() => Vector3.Distance(new Vector3(0, 1, 0), hero.transform.position) < 0.05f;
 
@@ -100,8 +100,8 @@ public class HeroTests : Scene
 		var b = Box("berry", phase, x, 1, 1, 2, false, typeof(Rigidbody2D), typeof(Animator), typeof(AI_Strawberry));
 		b.tag = "BadStrawberry";
 		b.transform.localScale = new Vector3(face, 1, 1);
-		var ai = C<AI_Strawberry>(b);
-		ai.groundLayers = 1 << G; ai.heroLayer = 1 << H; ai.attackClips = None;
+		var ai = Get<AI_Strawberry>(b);
+		ai.groundLayers = 1 << GroundLayer; ai.heroLayer = 1 << HeroLayer; ai.attackClips = None;
 		Child("edgeCheck", b, -0.7f, -1.2f); Child("heroCheck", b, -5, 0); Child("groundCheck", b, 0, -1.1f);
 		Side(b, "frontAttack", -0.7f, typeof(strawberryAttack));
 		Side(b, "backCatch", 0.7f, typeof(arrestStrawberry));
@@ -114,33 +114,33 @@ public class HeroTests : Scene
 		var s = Make(n, b.transform, t);
 		s.transform.localPosition = new Vector3(x, 0.7f, 0);
 		s.AddComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.4f);
-		if (C<arrestStrawberry>(s) is arrestStrawberry a) a.cuffClips = a.arrestClips = None;
+		if (Get<arrestStrawberry>(s) is arrestStrawberry a) a.cuffClips = a.arrestClips = None;
 	}
 
 	[Fact]
 	public void HeroTakesGearWalksJumpsCutsTheRiseAndJetpacksOnce()
 	{
 		Build(() => { ps.gun = ps.cuffs = ps.jetpack = true; });
-		F();
+		Frames();
 		Assert.True(ctrl.doorWait && ctrl.gunOut && On("bananaGun") && !On("accessories_1") && On("cuffs") && On("jetpackObj") && ctrl.JetpackInc.activeSelf);
 		Hold(-1, 4);
 		Assert.Equal(-2f, rb.velocity.x, 3);
 		Assert.True(!ctrl.facingRight && Sx(rb) == -1);
 		Input.SetButton("Jump", true);
-		F(3);
+		Frames(3);
 		Assert.True(rb.velocity.y > 15 && !ctrl.grounded);
 		Input.SetButton("Jump", false);
-		F();
+		Frames();
 		Assert.Equal(0f, rb.velocity.y, 1);
 		Press("Jump");
-		F();
+		Frames();
 		Assert.True(ctrl.doubleJump && rb.velocity.y > 19 && ctrl.jetpackInicatorLight.enabled && !ctrl.JetpackInc.activeSelf && Trig(rb, "Jetpack"));
 		float vy = rb.velocity.y;
 		Press("Jump");
-		F();
+		Frames();
 		Assert.True(rb.velocity.y < vy);
 		Until(() => ctrl.grounded, 300);
-		F();
+		Frames();
 		Assert.True(!ctrl.doubleJump && ctrl.JetpackInc.activeSelf && !ctrl.jetpackInicatorLight.enabled && !ctrl.doorWait);
 	}
 
@@ -148,9 +148,9 @@ public class HeroTests : Scene
 	public void HeroRidesAMovingPlatform()
 	{
 		Build(null, true);
-		F(5);
+		Frames(5);
 		float x = X, p = ground.transform.position.x;
-		F(50);
+		Frames(50);
 		Assert.True(ground.transform.position.x - p > 1.9f && ctrl.grounded);
 		Assert.Equal(ground.transform.position.x - p, X - x, 1);
 	}
@@ -158,16 +158,16 @@ public class HeroTests : Scene
 	[Fact]
 	public void NoTransferWithinTheGraceTime()
 	{
-		Build(() => C<transferCharacter>(Box("pad", phase, 2, 1, 1, 2, true, typeof(transferCharacter))).transferPoint = Child("dest", lvl1, -2, 1));
-		F(51);
+		Build(() => Get<transferCharacter>(Box("pad", phase, 2, 1, 1, 2, true, typeof(transferCharacter))).transferPoint = Child("dest", lvl1, -2, 1));
+		Frames(51);
 		Input.SetAxis("Vertical", 1);
 		Input.SetAxis("Horizontal", 1);
 		Until(() => X < 0);
 		Assert.False(ctrl.canTransfer);
-		F(30);
+		Frames(30);
 		Assert.True(X > 3 && !ctrl.canTransfer);
 		Input.SetAxis("Horizontal", 0);
-		F(25);
+		Frames(25);
 		Assert.True(ctrl.canTransfer);
 	}
 
@@ -181,21 +181,21 @@ public class HeroTests : Scene
 			(invis = Box("invis", phase, 2, 1, 0.5f, 2, true)).tag = "invisWall";
 			(t = Box("toon", phase, 6, 1.5f, 1, 3, false, typeof(toon))).layer = 12;
 		});
-		F();
+		Frames();
 		Press("Fire1");
 		var shot = lvl1.GetComponentInChildren<bananaShot>();
 		Assert.Equal(20f, Vx(shot));
-		Assert.True(Trig(rb, "Shoot") && C<ParticleSystem>(Part("bananaGun")).playCount == 1);
-		F(20);
+		Assert.True(Trig(rb, "Shoot") && Get<ParticleSystem>(Part("bananaGun")).playCount == 1);
+		Frames(20);
 		var splat = t.GetComponentInChildren<bananaSplat>();
-		Assert.True(!shot && C<toon>(t).dead && splat && invis.transform.childCount == 0);
-		F(50);
+		Assert.True(!shot && Get<toon>(t).dead && splat && invis.transform.childCount == 0);
+		Frames(50);
 		Assert.True(splat.GetComponent<SpriteRenderer>().color.a < 0.8f);
-		F(160);
+		Frames(160);
 		Assert.False(splat);
 		// a banana falling onto the hero
-		UnityEngine.Object.Instantiate(C<BananaGun>(Part("bananaGun")).banana, new Vector3(0, 3, 0), Quaternion.identity);
-		F(40);
+		UnityEngine.Object.Instantiate(Get<BananaGun>(Part("bananaGun")).banana, new Vector3(0, 3, 0), Quaternion.identity);
+		Frames(40);
 		Assert.True(hh.dead);
 	}
 
@@ -203,7 +203,7 @@ public class HeroTests : Scene
 	public void GunHoldsFireOrPausedMirrorsLeftBuffersAPressAndShotsExpire()
 	{
 		Build(() => ps.gun = true);
-		F();
+		Frames();
 		ctrl.holdFire = true;
 		Press("Fire1");
 		ctrl.holdFire = false;
@@ -217,13 +217,13 @@ public class HeroTests : Scene
 		Press("Fire1");
 		var shot = lvl1.GetComponentInChildren<bananaShot>();
 		Assert.True(Sx(shot) == -1 && Vx(shot) == -20);
-		F(25);
+		Frames(25);
 		Press("Fire1");
-		F(20);
+		Frames(20);
 		Assert.Equal(1, Bananas());
-		F(10);
+		Frames(10);
 		Assert.Equal(2, Bananas());
-		F(250);
+		Frames(250);
 		Assert.Equal(0, Bananas());
 	}
 
@@ -238,24 +238,24 @@ public class HeroTests : Scene
 			hero.transform.position = new Vector3(50, 5, 0);
 			Box("spikes", phase, 2.5f, 1, 1, 2, false, typeof(hurtOnCollide));
 		});
-		F();
+		Frames();
 		Assert.True(AtSpawn() && !lvl2.activeSelf && ps.currentLevel == lvl1 && follow.GetDepth() == -10);
-		Assert.Same(C<Level>(lvl1).camSettings[0].camBoundry, follow.cameraBounds);
-		F(100);
+		Assert.Same(Get<Level>(lvl1).camSettings[0].camBoundry, follow.cameraBounds);
+		Frames(100);
 		Hold(1, 20);
-		var sprite = C<SpriteRenderer>(hero);
+		var sprite = Get<SpriteRenderer>(hero);
 		Assert.True(hh.hp == 1 && hh.hurt && !Badge && Trig(hh.badge2, "badgeFall") && rb.velocity.y > 4);
 		Hold(-1, 12);
 		Hold(1, 20);
 		Assert.True(hh.hp == 1 && sprite.color.a < 0.7f);
-		F(100);
+		Frames(100);
 		Assert.Equal(1f, sprite.color.a);
 		Hold(-1, 12);
 		Hold(1, 20);
 		Assert.True(hh.dead && !ctrl.enabled && !ctrl.gunOut && !On("cuffs") && !sprite.enabled && !Anim(rb).enabled);
-		F(100);
+		Frames(100);
 		Assert.True(hh.dead);
-		F(30);
+		Frames(30);
 		Assert.True(!hh.dead && hh.hp == 2 && ctrl.enabled && ctrl.doorWait && ctrl.gunOut && On("cuffs") && AtSpawn());
 		Assert.True(Badge && sprite.enabled && Anim(rb).enabled);
 	}
@@ -266,7 +266,7 @@ public class HeroTests : Scene
 		var kinds = new[] { typeof(badgePickup), typeof(vestPickup), typeof(bananaGunPickup), typeof(cuffPickup), typeof(jetpackPickup) };
 		GameObject[] items = null;
 		Build(() => items = kinds.Select((k, i) => Box(k.Name, phase, 1.2f + 0.6f * i, 1, 0.4f, 1, true, k)).ToArray());
-		F();
+		Frames();
 		Assert.True(hh.hp == 1 && !hh.vest.activeSelf && !Badge);
 		Assert.True(On("accessories_1") && !On("bananaGun") && !On("cuffs") && !On("jetpackObj"));
 		Hold(1, 25);
@@ -283,12 +283,12 @@ public class HeroTests : Scene
 		Build(() =>
 		{
 			Armour();
-			C<hurtOnCollide>(Box("spikes", phase, 2.5f, 1, 1, 2, false, typeof(hurtOnCollide))).On = false;
+			Get<hurtOnCollide>(Box("spikes", phase, 2.5f, 1, 1, 2, false, typeof(hurtOnCollide))).On = false;
 			Box("flame", phase, -2.2f, 1, 1, 2, true, typeof(flamethrower));
 			Box("remover", phase, -4.3f, 1.5f, 0.6f, 3, true, typeof(Remover));
 			crate = Box("crate", phase, -4.3f, 4, 0.5f, 0.5f, false, typeof(Rigidbody2D));
 		});
-		F(101);
+		Frames(101);
 		Hold(1, 20);
 		Assert.Equal(3, hh.hp);
 		Hold(-1, 25);
@@ -302,23 +302,23 @@ public class HeroTests : Scene
 	{
 		AI_Strawberry ai = null;
 		Build(() => { Armour(); ps.gun = true; ai = Berry(3.5f, 1); ai.gameObject.SetActive(false); });
-		F(101); // past graceTime from the game's start, then its phase turns on
+		Frames(101); // past graceTime from the game's start, then its phase turns on
 		ai.gameObject.SetActive(true);
-		F(2);
+		Frames(2);
 		Assert.Equal(-5f, Vx(ai));
 		Until(() => Trig(ai, "Attack"));
-		F();
+		Frames();
 		Assert.True(hh.hp == 2 && Vx(ai) == 0);
-		F(39);
+		Frames(39);
 		Assert.Equal(-1f, Sx(ai));
-		F();
+		Frames();
 		Assert.Equal(2f, Vx(ai));
 		Press("Fire1");
 		Until(() => Trig(ai, "stun"), 10);
 		var front = ai.transform.Find("frontAttack").gameObject;
-		F(141);
+		Frames(141);
 		Assert.True(!front.activeSelf && Vx(ai) == 0);
-		F(10);
+		Frames(10);
 		Assert.True(front.activeSelf && Trig(ai, "free") && Vx(ai) != 0);
 	}
 
@@ -327,11 +327,11 @@ public class HeroTests : Scene
 	{
 		AI_Strawberry ai = null;
 		Build(() => { Box("barrier", phase, 1.5f, 1.5f, 0.2f, 3, false).tag = "barrier"; ai = Berry(2.8f, -1); });
-		F(2);
+		Frames(2);
 		Assert.Equal(2f, Vx(ai));
 		Until(() => Sx(ai) == 1);
 		Assert.True(ai.transform.position.x > 3.2f);
-		F();
+		Frames();
 		Assert.Equal(-5f, Vx(ai));
 		Until(() => Sx(ai) == -1);
 		Assert.True(ai.transform.position.x < 2.7f);
@@ -341,7 +341,7 @@ public class HeroTests : Scene
 	public void CuffedHeroArrestsAStrawberry()
 	{
 		AI_Strawberry ai = null, other = null;
-		var lc = C<levelController>(Make("levelController", null, typeof(levelController)));
+		var lc = Get<levelController>(Make("levelController", null, typeof(levelController)));
 		lc.totalEnemies = 1;
 		Build(() => { ps.cuffs = true; ai = Berry(2.2f, -1); ai.lControl = lc; other = Berry(-3, 1); });
 		other.Arrested(); // the "Arrested" animation's event
@@ -350,16 +350,16 @@ public class HeroTests : Scene
 		Input.SetAxis("Horizontal", 0);
 		Assert.True(Trig(ai, "Arrested"));
 		ai.Arrested(); // the "Arrested" animation's event
-		F();
+		Frames();
 		Assert.Equal(0f, Vx(ai));
 		Assert.False(ai.transform.Find("backCatch").gameObject.activeSelf || ai.transform.Find("frontAttack").gameObject.activeSelf);
-		F(80);
+		Frames(80);
 		Assert.True(ai && !lc.enemiesCleared);
-		F(20);
+		Frames(20);
 		Assert.True(!ai && lc.enemiesCleared);
 		other.gameObject.SetActive(false); // its phase turned off, then on
 		other.gameObject.SetActive(true);
-		F();
+		Frames();
 		Assert.False(other);
 	}
 
@@ -371,39 +371,39 @@ public class HeroTests : Scene
 		{
 			ps.gun = true;
 			Armour();
-			(man = Hitman(-2.5f)).heroLayer = 1 << H;
+			(man = Hitman(-2.5f)).heroLayer = 1 << HeroLayer;
 			idle = Hitman(2.5f); // sees nothing: it only shoots when told
 		});
-		F();
+		Frames();
 		Assert.True(Trig(man, "turn"));
-		F(98);
+		Frames(98);
 		Assert.Equal(1f, Sx(man));
-		F(3);
+		Frames(3);
 		Assert.Equal(-1f, Sx(man));
 		Assert.Single(Anim(man).triggers, "shoot");
 		man.SendMessage("playFire"); // the shoot animation's event
-		F(5);
+		Frames(5);
 		Assert.Equal(2, hh.hp);
 		Hold(-1, 1);
 		Press("Fire1");
 		Until(() => man.stunned, 10);
 		var at = hero.transform.position;
 		hero.transform.position = new Vector3(-4.5f, 1, 0); // behind the stunned hitman: no turn
-		F(5);
+		Frames(5);
 		Assert.Single(Anim(man).triggers, "turn");
 		hero.transform.position = at;
-		F(125);
+		Frames(125);
 		Assert.Single(Anim(man).triggers, "shoot");
-		F(30);
+		Frames(30);
 		Assert.True(!man.stunned && Trig(man, "free"));
 		Assert.Equal(2, Anim(man).triggers.Count(t => t == "shoot"));
 		man.Arrested(); // the "Arrested" animation's event
-		F(99);
+		Frames(99);
 		Assert.True(man && !man.transform.Find("backCatch").gameObject.activeSelf);
-		F(2);
+		Frames(2);
 		Assert.False(man);
 		idle.SendMessage("playFire"); // facing left, at the hero
-		F(5);
+		Frames(5);
 		Assert.Equal(1, hh.hp);
 	}
 
@@ -411,7 +411,7 @@ public class HeroTests : Scene
 	{
 		var h = Box("hitman", phase, x, 1, 1, 2, false, typeof(Rigidbody2D), typeof(Animator), typeof(strawberryHitman));
 		h.tag = "StrawberryHitman";
-		var man = C<strawberryHitman>(h);
+		var man = Get<strawberryHitman>(h);
 		man.facingRight = false; // its art faces left, where its shootHero point is
 		Child("behindYou", h, 3, 0); Child("shootHero", h, -5, 0);
 		Child("Gun", h, -0.8f, 0).gameObject.AddComponent<strawGun>().shot = hero.GetComponentInChildren<BananaGun>().banana;

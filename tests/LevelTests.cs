@@ -13,26 +13,26 @@ public class LevelTests : Scene
     GameObject cam, player, pause, settings, resume;
     Image overlay;
 
-    static GameObject M(string n, GameObject parent = null, params Type[] t) { return Make(n, parent ? parent.transform : null, t); }
-    static T C<T>(string n, GameObject parent = null, params Type[] t) where T : Component { return M(n, parent, t).AddComponent<T>(); }
+    static GameObject MakeUnder(string n, GameObject parent = null, params Type[] t) { return Make(n, parent ? parent.transform : null, t); }
+    static T AddUnder<T>(string n, GameObject parent = null, params Type[] t) where T : Component { return MakeUnder(n, parent, t).AddComponent<T>(); }
 
     // The Main scene's core, built as the example builds it
     void Core(Action more = null)
     {
         EngineLoop.Build(() =>
         {
-            C<EventSystem>("ES");
-            progress = C<Progress>("Save", null, typeof(SaveSystem));
+            AddUnder<EventSystem>("ES");
+            progress = AddUnder<Progress>("Save", null, typeof(SaveSystem));
             progress.checkpoints = new[] { new CheckPoint(), new CheckPoint(), new CheckPoint() };
-            (pause, settings, resume) = (M("PauseMenu"), M("SettingsMenu"), M("Resume", null, typeof(Button)));
+            (pause, settings, resume) = (MakeUnder("PauseMenu"), MakeUnder("SettingsMenu"), MakeUnder("Resume", null, typeof(Button)));
             pause.SetActive(false);
             settings.SetActive(false);
-            overlay = C<Image>("Overlay");
-            cam = M("Main Camera", null, typeof(Camera), typeof(CameraFollow), typeof(Fader), typeof(AudioSource));
+            overlay = AddUnder<Image>("Overlay");
+            cam = MakeUnder("Main Camera", null, typeof(Camera), typeof(CameraFollow), typeof(Fader), typeof(AudioSource));
             cam.GetComponent<Fader>().screenOverlay = overlay;
-            player = M("Player", null, typeof(PlayerStatic));
+            player = MakeUnder("Player", null, typeof(PlayerStatic));
             (cam.GetComponent<CameraFollow>().followObject, cam.GetComponent<CameraFollow>().dampTime) = (player.transform, 0.3f);
-            gm = C<GameManagement>("GM");
+            gm = AddUnder<GameManagement>("GM");
             (gm.PauseMenu, gm.settingsMenu, gm.cameraObj) = (pause, settings, cam);
             gm.gameObject.AddComponent<GUIManager>().resumeButton = resume.GetComponent<Button>();
             more?.Invoke();
@@ -42,8 +42,8 @@ public class LevelTests : Scene
     // A level with 3 phases; camera setting i has depth -10-i
     static Level NewLevel(int settings = 1, Type custom = null)
     {
-        var level = C<Level>("Level");
-        level.phases = new[] { M("P", level.gameObject), M("P", level.gameObject), M("P", level.gameObject) };
+        var level = AddUnder<Level>("Level");
+        level.phases = new[] { MakeUnder("P", level.gameObject), MakeUnder("P", level.gameObject), MakeUnder("P", level.gameObject) };
         level.camSettings = new CamSetting[settings];
         for (int i = 0; i < settings; i++) level.camSettings[i] = new CamSetting { depth = -10 - i, camBoundry = new CamBoundry { xMax = 60, yMax = 9 } };
         level.musicClips = new AudioClip[0];
@@ -64,8 +64,8 @@ public class LevelTests : Scene
         Level a = null, b = null;
         Core(() =>
         {
-            C<LevelControl>("Levels").levels = new[] { a = NewLevel(), b = NewLevel() };
-            gm.spawnPoint = M("Spawn", b.phases[0]).transform;
+            AddUnder<LevelControl>("Levels").levels = new[] { a = NewLevel(), b = NewLevel() };
+            gm.spawnPoint = MakeUnder("Spawn", b.phases[0]).transform;
             gm.spawnPoint.position = new Vector3(52, 3, 0);
         });
         EngineLoop.Frame();
@@ -84,7 +84,7 @@ public class LevelTests : Scene
     [Fact]
     public void PauseButtonPausesClosesSettingsFirstAndSaveAndExitWritesTheSlot()
     {
-        SceneManager.Register(0, () => M("Title"));
+        SceneManager.Register(0, () => MakeUnder("Title"));
         Core();
         EngineLoop.Frame();
         Press("Pause");
@@ -108,15 +108,15 @@ public class LevelTests : Scene
     [Fact]
     public void OldGuiManagerPausesWithTheMissionTextAndRunsItsButtons()
     {
-        SceneManager.Register(0, () => M("Title"));
+        SceneManager.Register(0, () => MakeUnder("Title"));
         guiManager gui = null;
         EngineLoop.Build(() =>
         {
-            C<EventSystem>("ES");
-            C<AudioSource>("CameraMain");
-            M("_GUI", null, typeof(_guiTextStorage), typeof(progressStorage));
-            gui = C<guiManager>("Canvas");
-            (gui.pausePanel, gui.resumeButton, gui.MissionText) = (M("panel"), M("resume"), C<Text>("text"));
+            AddUnder<EventSystem>("ES");
+            AddUnder<AudioSource>("CameraMain");
+            MakeUnder("_GUI", null, typeof(_guiTextStorage), typeof(progressStorage));
+            gui = AddUnder<guiManager>("Canvas");
+            (gui.pausePanel, gui.resumeButton, gui.MissionText) = (MakeUnder("panel"), MakeUnder("resume"), AddUnder<Text>("text"));
         });
         EngineLoop.Frame();
         // pauseGame, resumeGame, restartGame, quitGame, toggleMusic: the pause panel's UI buttons
@@ -144,7 +144,7 @@ public class LevelTests : Scene
         {
             site = NewLevel(2, typeof(ConstructionSite));
             site.musicClips = clips;
-            punk = C<StrawberryPunk>("Punk", site.phases[0], typeof(Rigidbody2D));
+            punk = AddUnder<StrawberryPunk>("Punk", site.phases[0], typeof(Rigidbody2D));
             site.GetComponent<ConstructionSite>().phaseOneEnemies.Add(punk.gameObject);
         });
         var (follow, audio) = (cam.GetComponent<CameraFollow>(), cam.GetComponent<AudioSource>());
@@ -184,12 +184,12 @@ public class LevelTests : Scene
         Core(() =>
         {
             foreach (char c in done) progress.checkpoints[c - '0'].completed = true;
-            gm.car = car = C<Car>("Car", null, typeof(Rigidbody2D), typeof(BoxCollider2D));
-            (car.indicator, car.carSpawnPoints) = (M("I"), new[] { M("S").transform, M("S").transform });
+            gm.car = car = AddUnder<Car>("Car", null, typeof(Rigidbody2D), typeof(BoxCollider2D));
+            (car.indicator, car.carSpawnPoints) = (MakeUnder("I"), new[] { MakeUnder("S").transform, MakeUnder("S").transform });
             car.carSpawnPoints[Math.Max(carSpawn, 0)].position = new Vector3(30, 0, 0);
             car.gameObject.SetActive(false);
             level = NewLevel(1, type);
-            if (level.GetComponent<ConstructionSite>() is ConstructionSite site) site.phaseOneEnemies.Add(M("Punk"));
+            if (level.GetComponent<ConstructionSite>() is ConstructionSite site) site.phaseOneEnemies.Add(MakeUnder("Punk"));
         });
         EngineLoop.Frame();
         Assert.Equal(state, level.State);
@@ -212,37 +212,37 @@ public class LevelTests : Scene
         enterArea street = null;
         EngineLoop.Build(() =>
         {
-            C<Camera>("CameraMain");
-            var p = C<progressStorage>("_GUI", null, typeof(_characterStorage));
-            (p.cuffs, p.car, p.carSpawn, p.carSpawnStraw) = (true, car = M("Car"), M("a").transform, M("b").transform);
+            AddUnder<Camera>("CameraMain");
+            var p = AddUnder<progressStorage>("_GUI", null, typeof(_characterStorage));
+            (p.cuffs, p.car, p.carSpawn, p.carSpawnStraw) = (true, car = MakeUnder("Car"), MakeUnder("a").transform, MakeUnder("b").transform);
             p.carSpawnStraw.position = new Vector3(80, 0, 0);
             car.SetActive(false);
-            road = C<roadToStrawberry>("Road");
+            road = AddUnder<roadToStrawberry>("Road");
             road.totalEnemies = 2;
-            (road.workers1, road.enemies1, road.phase1, road.phase2, road.phase3) = (M("w"), M("e"), M("1"), M("2"), M("3"));
+            (road.workers1, road.enemies1, road.phase1, road.phase2, road.phase3) = (MakeUnder("w"), MakeUnder("e"), MakeUnder("1"), MakeUnder("2"), MakeUnder("3"));
             for (int i = 0; i < 2; i++)
             {
-                var berry = M("Berry", road.enemies1, typeof(Rigidbody2D), typeof(Animator));
-                foreach (string n in new[] { "edgeCheck", "heroCheck", "groundCheck", "backCatch" }) M(n, berry);
+                var berry = MakeUnder("Berry", road.enemies1, typeof(Rigidbody2D), typeof(Animator));
+                foreach (string n in new[] { "edgeCheck", "heroCheck", "groundCheck", "backCatch" }) MakeUnder(n, berry);
                 (berries[i] = berry.AddComponent<AI_Strawberry>()).lControl = road;
             }
-            lair = C<moldyLair>("Lair");
-            (street = C<enterArea>("street")).locked = true;
-            (lair.toStrawStreet, lair.toStrawBuild) = (street.gameObject, M("build", null, typeof(enterArea)));
-            lair.wallSwitch = M("wallSwitch", null, typeof(Animator));
-            s = C<Switch>("switch", null, typeof(BoxCollider2D));
-            (s.switchOff, s.switchOn) = (M("off").transform, M("on").transform);
+            lair = AddUnder<moldyLair>("Lair");
+            (street = AddUnder<enterArea>("street")).locked = true;
+            (lair.toStrawStreet, lair.toStrawBuild) = (street.gameObject, MakeUnder("build", null, typeof(enterArea)));
+            lair.wallSwitch = MakeUnder("wallSwitch", null, typeof(Animator));
+            s = AddUnder<Switch>("switch", null, typeof(BoxCollider2D));
+            (s.switchOff, s.switchOn) = (MakeUnder("off").transform, MakeUnder("on").transform);
             lair.switch1 = lair.switch2 = lair.switch3 = s.gameObject;
             s.switchOff.gameObject.SetActive(false);
             s.GetComponent<BoxCollider2D>().enabled = false;
-            (lair.moldAI = C<modlyStrawberryAI>("Moldy")).enabled = false; // the lair reads only its hp
-            go = M("PoliceStation");
-            foreach (string n in new[] { "_pickupBadge", "_pickupCuffs", "_pickupBananaGun", "strawberryBaddie", "strawberryMoldy" }) M(n, go);
+            (lair.moldAI = AddUnder<modlyStrawberryAI>("Moldy")).enabled = false; // the lair reads only its hp
+            go = MakeUnder("PoliceStation");
+            foreach (string n in new[] { "_pickupBadge", "_pickupCuffs", "_pickupBananaGun", "strawberryBaddie", "strawberryMoldy" }) MakeUnder(n, go);
             var station = go.AddComponent<PoliceStation>();
-            (station.vest, station.Roger, station.Marty, station.Sally) = (M("vest", go), M("Roger", go), M("Marty", go), M("Sally", go));
+            (station.vest, station.Roger, station.Marty, station.Sally) = (MakeUnder("vest", go), MakeUnder("Roger", go), MakeUnder("Marty", go), MakeUnder("Sally", go));
             // talk scripts off: only their forceConv is read
-            (station.cheifText = C<textOverhead>("Chief")).enabled = false;
-            C<textOverhead>("talk", station.Sally).enabled = false;
+            (station.cheifText = AddUnder<textOverhead>("Chief")).enabled = false;
+            AddUnder<textOverhead>("talk", station.Sally).enabled = false;
             station.vest.SetActive(false);
             station.Sally.SetActive(false);
         });

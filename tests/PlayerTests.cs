@@ -10,7 +10,7 @@ using static Xunit.Assert;
 /// <summary>The player in a Main scene built as the example builds it.</summary>
 public class PlayerTests : Scene
 {
-	const int Ground = 8;
+	const int GroundLayer = 8;
 	GameManagement gm;
 	Progress progress;
 	GameObject player;
@@ -40,7 +40,7 @@ public class PlayerTests : Scene
 			{
 				GameObject level = Make("Level" + i, null), p = Make("Phase", level.transform);
 				Make("Spawn", p.transform).transform.position = new Vector3(100 * i, 1.5f);
-				Box("Ground", p.transform, 100 * i, -0.5f, 60, 1, false).layer = Ground;
+				Box("Ground", p.transform, 100 * i, -0.5f, 60, 1, false).layer = GroundLayer;
 				levels[i] = level.AddComponent<Level>();
 				levels[i].phases = new[] { p };
 				levels[i].camSettings = new[] { new CamSetting { camBoundry = new CamBoundry() } };
@@ -53,16 +53,16 @@ public class PlayerTests : Scene
 			player.tag = "Player";
 			player.AddComponent<BoxCollider2D>().size = new Vector2(1, 2.2f);
 			player.AddComponent<CircleCollider2D>().offset = new Vector2(0, -1);
-			P<DualGroundCheck>().whatIsGround = 1 << Ground;
+			OnPlayer<DualGroundCheck>().whatIsGround = 1 << GroundLayer;
 			cam.GetComponent<CameraFollow>().followObject = player.transform;
 			var inventory = Add<InventoryControl>("Inventory");
 			icons = inventory.inventory = Enumerable.Range(0, 5).Select(i => Make("Icon" + i, inventory.transform, typeof(Image))).ToArray();
 			foreach (GameObject icon in icons) icon.SetActive(false);
 			extra?.Invoke();
 		});
-		body = P<Rigidbody2D>();
-		health = P<PlayerHealth>();
-		anim = P<Animator>();
+		body = OnPlayer<Rigidbody2D>();
+		health = OnPlayer<PlayerHealth>();
+		anim = OnPlayer<Animator>();
 		Frames(3);
 	}
 
@@ -80,7 +80,7 @@ public class PlayerTests : Scene
 	static void Hold(float x) => Input.SetAxis("Horizontal", x);
 	static void Jump(bool down) => Input.SetButton("Jump", down);
 	static GameObject Find(string name) => GameObject.Find(name);
-	T P<T>() => player.GetComponent<T>();
+	T OnPlayer<T>() => player.GetComponent<T>();
 
 	/// <summary>Holds left (-1) or right (1) until done.</summary>
 	static void Walk(float dir, Func<bool> done) { Hold(dir); Until(done); Hold(0); }
@@ -93,13 +93,13 @@ public class PlayerTests : Scene
 
 	float X => player.transform.position.x;
 	float Y => player.transform.position.y;
-	bool Grounded => P<DualGroundCheck>().grounded;
+	bool Grounded => OnPlayer<DualGroundCheck>().grounded;
 
 	[Fact]
 	public void WalkRampsFlipsAndStopsAJumpIsCutOnReleaseAndLands()
 	{
 		var land = new AudioClip("land", 0.5f);
-		World(() => { var g = P<DualGroundCheck>(); g.landSound1 = land; g.landSound2 = new AudioClip(); });
+		World(() => { var g = OnPlayer<DualGroundCheck>(); g.landSound1 = land; g.landSound2 = new AudioClip(); });
 		Hold(1);
 		Frames(3);
 		float v = body.velocity.x;
@@ -138,7 +138,7 @@ public class PlayerTests : Scene
 	public void GroundCheckMarksLandingOnTheAirToGroundChange()
 	{
 		GroundCheck check = null;
-		World(() => { check = Add<GroundCheck>("Walker"); check.whatIsGround = 1 << Ground; });
+		World(() => { check = Add<GroundCheck>("Walker"); check.whatIsGround = 1 << GroundLayer; });
 		check.transform.position = new Vector3(-5, 6);
 		Frames(2);
 		False(check.grounded || check.landed);
@@ -151,7 +151,7 @@ public class PlayerTests : Scene
 	static GameObject Platform(Type mover, float x, float y, float toX, float toY)
 	{
 		GameObject platform = Box("Platform", null, x, y, 3, 1, false, typeof(Rigidbody2D));
-		platform.layer = Ground;
+		platform.layer = GroundLayer;
 		platform.GetComponent<Rigidbody2D>().isKinematic = true;
 		dynamic m = Make(mover.Name, null, mover).GetComponent(mover);
 		m.platform = platform;
@@ -374,7 +374,7 @@ public class PlayerTests : Scene
 	[Fact]
 	public void AShotLeftThatHitsNothingIsGoneAfterFiveSeconds()
 	{
-		Gun(() => Box("Ledge", null, 0, 49.5f, 1, 1, false).layer = Ground);
+		Gun(() => Box("Ledge", null, 0, 49.5f, 1, 1, false).layer = GroundLayer);
 		player.transform.position = new Vector3(0, 51.5f);
 		Hold(-1);
 		Frames(2);
@@ -407,7 +407,7 @@ public class PlayerTests : Scene
 		Walk(-1, () => health.hurt);
 		Equal(2, health.hp);
 		Equal(new Vector2(0.6f, 0.2f), body.velocity);
-		Equal(0.6f, P<SpriteRenderer>().color.a);
+		Equal(0.6f, OnPlayer<SpriteRenderer>().color.a);
 		False(icons[4].activeSelf);
 		Frames(95);
 		Equal(2, health.hp);
@@ -420,8 +420,8 @@ public class PlayerTests : Scene
 		gm.currentLevel = levels[1].gameObject;
 		player.transform.position = new Vector3(103, 1.5f);
 		Frames(100);
-		True(health.dead && body.isKinematic && !P<InputReader>().enabled);
-		False(P<SpriteRenderer>().enabled || P<BoxCollider2D>().enabled);
+		True(health.dead && body.isKinematic && !OnPlayer<InputReader>().enabled);
+		False(OnPlayer<SpriteRenderer>().enabled || OnPlayer<BoxCollider2D>().enabled);
 		DoesNotContain(icons, i => i.activeSelf);
 		Frames(100);
 		False(health.dead || body.isKinematic);
@@ -430,7 +430,7 @@ public class PlayerTests : Scene
 		Same(levels[0].gameObject, gm.currentLevel);
 		False(levels[1].gameObject.activeSelf);
 		True(icons[2].activeSelf && icons[4].activeSelf);
-		Equal(1, P<SpriteRenderer>().color.a);
+		Equal(1, OnPlayer<SpriteRenderer>().color.a);
 	}
 
 	[Fact]

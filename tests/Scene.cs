@@ -49,7 +49,7 @@ public abstract class Scene : IDisposable
     }
 
     /// <summary>Runs n frames.</summary>
-    protected static void F(int n = 1) { EngineLoop.Frames(n); }
+    protected static void Frames(int n = 1) { EngineLoop.Frames(n); }
 
     /// <summary>Holds the button through one frame.</summary>
     protected static void Press(string button) { Input.SetButton(button, true); EngineLoop.Frame(); Input.SetButton(button, false); }

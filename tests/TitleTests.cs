@@ -149,12 +149,12 @@ public class TitleTests : Scene
         Add<GameControl>("GameControl");
         Add<EventSystem>("EventSystem");
         old = Add<titleGUI>("Canvas");
-        var p = new[] { "Start", "Slots", "Delete", "Loading", "Confirm" }.Select(n => Make(n, old.transform)).ToArray();
-        foreach (GameObject panel in p) panel.SetActive(false);
-        (old.startPanel, old.slotPanel, old.deletePanel, old.loadingPanel, old.confirmPanel) = (p[0], p[1], p[2], p[3], p[4]);
-        var i = new[] { "Badge", "Cuffs", "Gun", "Jetpack" }.Select(n => Add<Image>(n, p[4].transform)).ToArray();
-        (old.imgBadge, old.imgCuffs, old.imgGun, old.imgJetPack) = (i[0], i[1], i[2], i[3]);
-        old.confirmText = Add<Text>("Text", p[4].transform);
+        var panels = new[] { "Start", "Slots", "Delete", "Loading", "Confirm" }.Select(n => Make(n, old.transform)).ToArray();
+        foreach (GameObject panel in panels) panel.SetActive(false);
+        (old.startPanel, old.slotPanel, old.deletePanel, old.loadingPanel, old.confirmPanel) = (panels[0], panels[1], panels[2], panels[3], panels[4]);
+        var images = new[] { "Badge", "Cuffs", "Gun", "Jetpack" }.Select(n => Add<Image>(n, panels[4].transform)).ToArray();
+        (old.imgBadge, old.imgCuffs, old.imgGun, old.imgJetPack) = (images[0], images[1], images[2], images[3]);
+        old.confirmText = Add<Text>("Text", panels[4].transform);
     }
 
     void BuildOldMain()
@@ -316,7 +316,7 @@ public class TitleTests : Scene
         Assert.Equal(("Tick", 1f, new Vector3(0, 0, -10)), (a.clip.name, a.volume, a.transform.position));
     }
 
-    static void Rect(Camera cam, float x, float y, float w, float h)
+    static void AssertRect(Camera cam, float x, float y, float w, float h)
     {
         foreach (var (want, got) in new[] { (x, cam.rect.x), (y, cam.rect.y), (w, cam.rect.width), (h, cam.rect.height) })
             Assert.InRange(got, want - 1e-4f, want + 1e-4f);
@@ -331,12 +331,12 @@ public class TitleTests : Scene
         {
             (Screen.width, Screen.height) = (1024, 768);
             EngineLoop.Frame();
-            Rect(cam, 0, 0.125f, 1, 0.75f);
+            AssertRect(cam, 0, 0.125f, 1, 0.75f);
             // 2560x1080: 3/4 of the width, centred, from the next Update.
             (Screen.width, Screen.height) = (2560, 1080);
-            Rect(cam, 0, 0.125f, 1, 0.75f);
+            AssertRect(cam, 0, 0.125f, 1, 0.75f);
             EngineLoop.Frame();
-            Rect(cam, 0.125f, 0, 0.75f, 1);
+            AssertRect(cam, 0.125f, 0, 0.75f, 1);
         }
         finally { (Screen.width, Screen.height) = (1920, 1080); }
     }
