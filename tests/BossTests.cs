@@ -13,7 +13,7 @@ public class BossTests : Scene
 
 	static Transform Spot(Transform parent, float x, float y, string name = "Spot") { var t = Make(name, parent).transform; t.position = new Vector3(x, y, 0); return t; }
 	static GameObject Prefab(string name, params Type[] types) { var go = Make(name, null, types); go.KeepOutOfScene(); return go; }
-	static void Wait(float s) { EngineLoop.Frames((int)Math.Round(s / 0.02f)); }
+	static void Wait(float s) { EngineLoop.Frames((int)Math.Round(s / Time.fixedDeltaTime)); }
 	static void Until(Func<bool> done) { for (int i = 0; i < 500 && !done(); i++) EngineLoop.Frame(); }
 	static void Walk(int dir, Func<bool> done) { Input.SetAxis("Horizontal", dir); Until(done); Input.SetAxis("Horizontal", 0); EngineLoop.Frame(); }
 	static void Fire() { Press("Fire1"); }

@@ -56,13 +56,13 @@ namespace UnityEngine
 
     public static class Application
     {
-        static string dataPath;
+        static string persistentPath;
 
         /// <summary>Set by the host; by default a folder under the user's home. The folder is made when it is set.</summary>
         public static string persistentDataPath
         {
-            get { return dataPath ?? (persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "platformer")); }
-            set { dataPath = value; Directory.CreateDirectory(value); }
+            get { return persistentPath ?? (persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "platformer")); }
+            set { persistentPath = value; Directory.CreateDirectory(value); }
         }
 
         /// <summary>Host side: set once Quit was called; the host's loop ends then.</summary>

@@ -40,7 +40,7 @@ namespace UnityEngine
         {
             frameCount++;
             realtime += 0.02;
-            deltaTime = 0.02f * Time.timeScale;
+            deltaTime = Time.fixedDeltaTime * Time.timeScale;
             time += deltaTime;
             if (Time.timeScale > 0)
             {
@@ -117,9 +117,8 @@ namespace UnityEngine
         {
             MethodInfo m = FindMethod(c.GetType(), name);
             if (m == null) return false;
-            ParameterInfo[] ps = m.GetParameters();
             object result;
-            try { result = m.Invoke(c, ps.Length == 0 ? null : new[] { value }); }
+            try { result = m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value }); }
             catch (TargetInvocationException e)
             {
                 Debug.LogError(e.InnerException.GetType().Name + " in " + c.GetType().Name + "." + name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace);

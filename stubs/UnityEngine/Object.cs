@@ -17,8 +17,8 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return Alive(o); }
         public static bool operator ==(Object a, Object b)
         {
-            bool aa = Alive(a), ba = Alive(b);
-            return aa && ba ? ReferenceEquals(a, b) : aa == ba;
+            bool aAlive = Alive(a), bAlive = Alive(b);
+            return aAlive && bAlive ? ReferenceEquals(a, b) : aAlive == bAlive;
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public override bool Equals(object o) { return o is Object ob ? this == ob : (o == null && !Alive(this)); }

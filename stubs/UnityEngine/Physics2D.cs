@@ -230,10 +230,10 @@ namespace UnityEngine
                 for (int j = i + 1; j < cols.Count; j++)
                 {
                     Collider2D a = cols[i], b = cols[j];
-                    Rigidbody2D ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
-                    if ((ra == null && rbb == null) || (ra != null && ra == rbb) || ignored.Contains((a, b))) continue;
+                    Rigidbody2D bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
+                    if ((bodyA == null && bodyB == null) || (bodyA != null && bodyA == bodyB) || ignored.Contains((a, b))) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
-                    if (!trigger && !Dynamic(ra) && !Dynamic(rbb)) continue;
+                    if (!trigger && !Dynamic(bodyA) && !Dynamic(bodyB)) continue;
                     a.Bounds(out Vector2 amin, out Vector2 amax);
                     b.Bounds(out Vector2 bmin, out Vector2 bmax);
                     float ox = Math.Min(amax.x, bmax.x) - Math.Max(amin.x, bmin.x), oy = Math.Min(amax.y, bmax.y) - Math.Max(amin.y, bmin.y);
