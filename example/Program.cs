@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Panels = TitleGui.Panels;
 
 static class Program
 {
@@ -56,7 +57,7 @@ static class Program
     static string State()
     {
         string s = "scene=" + SceneManager.loadedSceneIndex;
-        if (SceneManager.loadedSceneIndex == 0)
+        if (SceneManager.loadedSceneIndex == (int)GameManagement.Scenes.Title)
         {
             TitleGui gui = GameObject.Find("Canvas")?.GetComponent<TitleGui>();
             if (gui == null) return s;
@@ -113,13 +114,13 @@ static class Program
         GameObject canvas = Make("Canvas", null);
         var gui = canvas.AddComponent<TitleGui>();
         gui.es = es;
-        gui.currentPanel = TitleGui.Panels.Title;
+        gui.currentPanel = Panels.Title;
         gui.panels = Enum.GetNames(typeof(TitleGui.Panels)).Select(n => Make(n, canvas.transform)).ToArray();
         gui.buttons = new GameObject[7];
-        Transform start = gui.panels[0].transform, saves = gui.panels[1].transform, delete = gui.panels[2].transform;
-        gui.buttons[0] = Button(start, "LoadGame", () => gui.ShowPanel(1)).gameObject;
-        Button(start, "DeleteGame", () => gui.ShowPanel(2));
-        Button(start, "SettingsButton", () => gui.ShowPanel(5));
+        Transform start = gui.panels[(int)Panels.Start].transform, saves = gui.panels[(int)Panels.Saves].transform, delete = gui.panels[(int)Panels.Delete].transform;
+        gui.buttons[(int)Panels.Start] = Button(start, "LoadGame", () => gui.ShowPanel((int)Panels.Saves)).gameObject;
+        Button(start, "DeleteGame", () => gui.ShowPanel((int)Panels.Delete));
+        Button(start, "SettingsButton", () => gui.ShowPanel((int)Panels.Settings));
         Button(start, "Quit", gui.ExitGame);
         var slots = saves.gameObject.AddComponent<SlotPanel>();
         slots.slotNames = new[] { "Apple", "Banana", "Cherry" };
@@ -130,14 +131,14 @@ static class Program
             Button load = Button(saves, "Slot" + i, () => gui.ConfirmLoadSelection(slot));
             slots.slotText[i] = load.GetComponentInChildren<Text>();
             Button remove = Button(delete, "DeleteSlot" + i, () => gui.ConfirmDeleteSelection(slot));
-            if (i == 0) { gui.buttons[1] = load.gameObject; gui.buttons[2] = remove.gameObject; }
+            if (i == 0) { gui.buttons[(int)Panels.Saves] = load.gameObject; gui.buttons[(int)Panels.Delete] = remove.gameObject; }
         }
-        Transform confirm = gui.panels[4].transform;
+        Transform confirm = gui.panels[(int)Panels.Confirm].transform;
         gui.confirmText = Make("ConfirmText", confirm, typeof(Text)).GetComponent<Text>();
         gui.items = items.Select(n => Make(n, confirm, typeof(Image)).GetComponent<Image>()).ToArray();
-        gui.buttons[4] = Button(confirm, "Yes", gui.ConfirmGame).gameObject;
-        Button(confirm, "No", () => gui.ShowPanel(gui.delete ? 2 : 1));
-        Make("TitleText", gui.panels[6].transform, typeof(Text)).GetComponent<Text>().text = "Press return";
+        gui.buttons[(int)Panels.Confirm] = Button(confirm, "Yes", gui.ConfirmGame).gameObject;
+        Button(confirm, "No", () => gui.ShowPanel((int)(gui.delete ? Panels.Delete : Panels.Saves)));
+        Make("TitleText", gui.panels[(int)Panels.Title].transform, typeof(Text)).GetComponent<Text>().text = "Press return";
     }
 
     static void BuildMain()

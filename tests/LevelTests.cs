@@ -84,7 +84,7 @@ public class LevelTests : Scene
     [Fact]
     public void PauseButtonPausesClosesSettingsFirstAndSaveAndExitWritesTheSlot()
     {
-        SceneManager.Register(0, () => MakeUnder("Title"));
+        SceneManager.Register((int)GameManagement.Scenes.Title, () => MakeUnder("Title"));
         Core();
         EngineLoop.Frame();
         Press("Pause");
@@ -108,7 +108,7 @@ public class LevelTests : Scene
     [Fact]
     public void OldGuiManagerPausesWithTheMissionTextAndRunsItsButtons()
     {
-        SceneManager.Register(0, () => MakeUnder("Title"));
+        SceneManager.Register((int)GameManagement.Scenes.Title, () => MakeUnder("Title"));
         guiManager gui = null;
         EngineLoop.Build(() =>
         {

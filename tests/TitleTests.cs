@@ -24,7 +24,7 @@ public class TitleTests : Scene
     // Scene 0 as the example builds it.
     void BuildTitle()
     {
-        SceneManager.Register(1, () => { });
+        SceneManager.Register((int)GameManagement.Scenes.Main, () => { });
         EngineLoop.Build(() =>
         {
             Make("Settings", null, typeof(Settings), typeof(SaveSystem));
@@ -37,11 +37,11 @@ public class TitleTests : Scene
             gui.currentPanel = P.Title;
             gui.panels = Enum.GetNames(typeof(P)).Select(n => Make(n, canvas.transform)).ToArray();
             gui.buttons = new GameObject[7];
-            var slots = gui.panels[1].AddComponent<SlotPanel>();
+            var slots = gui.panels[(int)P.Saves].AddComponent<SlotPanel>();
             slots.slotNames = new[] { "Apple", "Banana", "Cherry" };
             slots.slotText = slots.slotNames.Select(n => Add<Text>(n, slots.transform)).ToArray();
-            gui.confirmText = Add<Text>("ConfirmText", gui.panels[4].transform);
-            gui.items = progress.inventory.Select(i => Add<Image>("Item", gui.panels[4].transform)).ToArray();
+            gui.confirmText = Add<Text>("ConfirmText", gui.panels[(int)P.Confirm].transform);
+            gui.items = progress.inventory.Select(i => Add<Image>("Item", gui.panels[(int)P.Confirm].transform)).ToArray();
         });
         EngineLoop.Frame();
     }
@@ -69,8 +69,8 @@ public class TitleTests : Scene
         Cursor.visible = false;
 
         Press("return");
-        Assert.True(gui.panels[0].activeSelf && !gui.panels[6].activeSelf && module.enabled && Cursor.visible);
-        gui.ShowPanel(1);
+        Assert.True(gui.panels[(int)P.Start].activeSelf && !gui.panels[(int)P.Title].activeSelf && module.enabled && Cursor.visible);
+        gui.ShowPanel((int)P.Saves);
         Press("Jump");
         Assert.Equal(P.Saves, gui.currentPanel);
 
@@ -82,9 +82,9 @@ public class TitleTests : Scene
         Assert.Equal(new[] { false, false, true, false, false }, gui.items.Select(i => i.enabled));
 
         gui.ConfirmGame();
-        Assert.True(gui.panels[3].activeSelf && progress.inventory[2].active && progress.checkpoints[1].completed);
+        Assert.True(gui.panels[(int)P.Loading].activeSelf && progress.inventory[2].active && progress.checkpoints[1].completed);
         EngineLoop.Frame();
-        Assert.Equal(1, SceneManager.loadedSceneIndex);
+        Assert.Equal((int)GameManagement.Scenes.Main, SceneManager.loadedSceneIndex);
     }
 
     [Fact]
@@ -94,9 +94,9 @@ public class TitleTests : Scene
         SaveSlot(0, new[] { 0 });
         Back(P.Title);
         Press("Fire1");
-        gui.ShowPanel(5);
+        gui.ShowPanel((int)P.Settings);
         Back(P.Start);
-        gui.ShowPanel(2);
+        gui.ShowPanel((int)P.Delete);
         Back(P.Saves);
         gui.ConfirmDeleteSelection(0);
         Assert.Equal("Are you sure you want to delete this file?", gui.confirmText.text);
@@ -117,7 +117,7 @@ public class TitleTests : Scene
         gui.ConfirmGame();
         Assert.Equal(P.Loading, gui.currentPanel);
         EngineLoop.Frame();
-        Assert.Equal(1, SceneManager.loadedSceneIndex);
+        Assert.Equal((int)GameManagement.Scenes.Main, SceneManager.loadedSceneIndex);
         Assert.DoesNotContain(progress.inventory, i => i.active);
     }
 
@@ -127,18 +127,18 @@ public class TitleTests : Scene
         BuildTitle();
         SaveSlot(1, new[] { 0 }, 2);
         Press("return");
-        gui.ShowPanel(1);
-        Text[] texts = gui.panels[1].GetComponent<SlotPanel>().slotText;
+        gui.ShowPanel((int)P.Saves);
+        Text[] texts = gui.panels[(int)P.Saves].GetComponent<SlotPanel>().slotText;
         Assert.Equal(new[] { "Case File: Apple 0%", "Case File: Banana 25%", "Case File: Cherry 0%" }, texts.Select(t => t.text));
-        gui.ShowPanel(0);
+        gui.ShowPanel((int)P.Start);
         SaveSlot(1, new[] { 0, 1, 2 }, 2);
-        gui.ShowPanel(1);
+        gui.ShowPanel((int)P.Saves);
         Assert.Equal("Case File: Banana 50%", texts[1].text);
         SaveSystem.saveSys.currentSaveId = 2;
         SaveSystem.saveSys.Save(); // the empty slot writes an empty file, which reads as no save
-        gui.ShowPanel(0);
+        gui.ShowPanel((int)P.Start);
         texts[2].text = "";
-        gui.ShowPanel(1);
+        gui.ShowPanel((int)P.Saves);
         Assert.Equal("Case File: Cherry 0%", texts[2].text);
         gui.ConfirmSelection(2);
         Assert.Equal("Start a new game?", gui.confirmText.text);
