@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
+using static UnityEngine.EngineLoop;
 using Xunit;
 
 public class DoorCameraTests : Scene
@@ -11,7 +12,7 @@ public class DoorCameraTests : Scene
     Sprite arrow = new Sprite(), lockSpr = new Sprite();
 
     // The example's main scene; old: with the older hero.
-    void Build(bool old, Action more) { EngineLoop.Build(() => { Setup(old); more?.Invoke(); }); Frames(); }
+    void Build(bool old, Action more) { EngineLoop.Build(() => { Setup(old); more?.Invoke(); }); Frame(); }
 
     void Setup(bool old)
     {
@@ -92,14 +93,14 @@ public class DoorCameraTests : Scene
             e.heroNextSpawnPoint = spawns[0]; e.nextLevelObject = levels[0].gameObject; e.currentLevelObject = levels[1].gameObject;
         });
         var rb = player.GetComponent<Rigidbody2D>(); rb.velocity = Vector2.one;
-        Up(true); Frames();
+        Up(true); Frame();
         Eq(spawns[1].position, At); On(1);
         Eq(new Vector2(100, 0), (Vector2)cam.transform.position); Eq(Vector2.zero, rb.velocity);
         Frames(90); Eq(spawns[1].position, At); // the door cooldown
         Frames(15); Eq(spawns[0].position, At); On(0);
         var car = Body("Car", 10, 0); // zone edge
-        Frames(); Eq(spawns[1].position, car.transform.position); On(1);
-        At = V(110); Frames(); // old edge
+        Frame(); Eq(spawns[1].position, car.transform.position); On(1);
+        At = V(110); Frame(); // old edge
         Eq(spawns[0].position, At); On(0);
     }
 
@@ -147,7 +148,7 @@ public class DoorCameraTests : Scene
         });
         var car = Body("Car", -10, 1);
         var hh = player.GetComponent<heroHealth>();
-        void Enter(float x) { At = V(0, 1); Frames(); At = V(x, 1); Frames(); }
+        void Enter(float x) { At = V(0, 1); Frame(); At = V(x, 1); Frame(); }
         // transfer: up held on entering, grace time over
         Frames(60); Enter(5); Up(true); Frames(2);
         Eq(V(5, 1), At);
@@ -157,7 +158,7 @@ public class DoorCameraTests : Scene
         At = V(0, 1); Frames(50);
         Shows(a.indicator, lockSpr); Eq(V(0, 1), At);
         a.locked = false; hh.hp = 0;
-        Up(false); Frames(); Up(true); Frames(3);
+        Up(false); Frame(); Up(true); Frames(3);
         Assert.True(hh.dead); Assert.False(a.indicator.activeSelf); Eq(V(0, 1), At);
         Up(false); Frames(250); // respawn (2.5 s), then its door wait
         Shows(a.indicator, arrow);
@@ -200,11 +201,11 @@ public class DoorCameraTests : Scene
         AudioClip a = new AudioClip(), b = new AudioClip(); CameraControl cc = null;
         EngineLoop.Build(() => (cc = Make("Cam", null, typeof(Camera), typeof(AudioSource), typeof(cameraStorage), typeof(CameraControl)).GetComponent<CameraControl>()).playlist = new[] { a, b });
         var src = cc.GetComponent<AudioSource>(); var c = cc.GetComponent<Camera>();
-        Frames(); Assert.True(src.isPlaying && src.clip == a);
-        cc.newTrack = 1; Frames();
+        Frame(); Assert.True(src.isPlaying && src.clip == a);
+        cc.newTrack = 1; Frame();
         Assert.True(src.isPlaying && src.clip == b);
         src.enabled = false; // as guiManager.toggleMusic(false) does
-        cc.newTrack = 0; Frames();
+        cc.newTrack = 0; Frame();
         Assert.True(!src.isPlaying && src.clip == a);
         cc.setupCameraPosition(new Vector3(5, 6, 7), "levelHospitalLobby", 0);
         Eq(new Vector3(5, 6, -10), cc.transform.position);
@@ -228,7 +229,7 @@ public class DoorCameraTests : Scene
         });
         follow.offset = new Vector3(3, 1, -10);
         player.transform.localScale = new Vector3(-1, 1, 1);
-        Frames(); Assert.InRange(cam.transform.position.x, -2.9f, -0.1f);
+        Frame(); Assert.InRange(cam.transform.position.x, -2.9f, -0.1f);
         Frames(100); Eq(new Vector3(-3, 1, -10), cam.transform.position);
         // level 0's OnEnable blackened it, the Fader's Start faded it
         Assert.False(overlay.gameObject.activeSelf); Eq(Color.clear, overlay.color);
@@ -238,7 +239,7 @@ public class DoorCameraTests : Scene
         Assert.True(overlay.gameObject.activeSelf); Eq(Color.black, overlay.color);
         fadeIn.SetActive(true); Frames(80);
         Assert.False(overlay.gameObject.activeSelf);
-        Input.mousePosition = V(1920, 1080); Frames();
+        Input.mousePosition = V(1920, 1080); Frame();
         Assert.False(Cursor.visible);
         Eq((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition), (Vector2)cursor.transform.position);
     }

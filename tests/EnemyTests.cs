@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using static UnityEngine.EngineLoop;
 using Xunit;
 
 /// <summary>Enemies, shot with the player's own gun.</summary>
@@ -113,8 +114,8 @@ public class EnemyTests : Scene
 
         Move(3);
         Fire();
-        for (int i = 0; i < 30 && !punk.IsStunned; i++) Frames();
-        Frames();
+        for (int i = 0; i < 30 && !punk.IsStunned; i++) Frame();
+        Frame();
         Assert.True(Vx(punk) == 0 && Count(punk, "Stun") == 1);
         Assert.Equal("Stun", GameObject.Find("TempAudio").GetComponent<AudioSource>().clip.name);
         Frames(45);
@@ -215,12 +216,12 @@ public class EnemyTests : Scene
 
         h.FireGun(); // animation event of the shoot animation
         EnemyProjectile shot = h.GetComponentInChildren<EnemyProjectile>();
-        Frames();
+        Frame();
         Assert.Same(level.transform, shot.transform.parent);
         Rigidbody2D rb = shot.GetComponent<Rigidbody2D>();
         Assert.Equal(-20, rb.velocity.x, 3);
         float lowest = rb.velocity.y;
-        for (int i = 0; i < 30 && shot; i++) { lowest = Math.Min(lowest, rb.velocity.y); Frames(); }
+        for (int i = 0; i < 30 && shot; i++) { lowest = Math.Min(lowest, rb.velocity.y); Frame(); }
         Assert.True(lowest < 0);
         Assert.False(shot);
         Assert.Equal(2, player.GetComponent<PlayerHealth>().hp);
@@ -242,13 +243,13 @@ public class EnemyTests : Scene
         Assert.True(front.shooting && hit.turning && turner.turning);
         Assert.Equal(1, Count(turner, "turn"));
         Fire();
-        for (int i = 0; i < 30 && !front.IsStunned; i++) Frames();
+        for (int i = 0; i < 30 && !front.IsStunned; i++) Frame();
         Assert.False(front.shooting);
         Frames(45);
         Assert.Equal(1, Count(front, "shoot"));
         player.transform.localScale = new Vector3(-1, 1, 1);
         Fire();
-        for (int i = 0; i < 30 && hit.turning; i++) Frames();
+        for (int i = 0; i < 30 && hit.turning; i++) Frame();
         Assert.Equal(2, Count(front, "shoot"));
         Frames(50);
         Assert.True(hit.transform.localScale.x == -1 && !hit.turning && turner.transform.localScale.x == 1);
@@ -283,7 +284,7 @@ public class EnemyTests : Scene
         t.TossProjectile(); // animation event of the toss animation
         Rigidbody2D toss = GameObject.Find("Toss(Clone)").GetComponent<Rigidbody2D>();
         Assert.Equal(new Vector3(8, 1.5f, 0), toss.transform.position);
-        Frames();
+        Frame();
         Assert.Same(level.transform, toss.transform.parent);
         Vector2 aimed = toss.velocity;
         Assert.Equal(V(-8, -0.5f).normalized * 7, aimed);
@@ -300,12 +301,12 @@ public class EnemyTests : Scene
         toss = GameObject.Find("Toss(Clone)").GetComponent<Rigidbody2D>();
         Frames(20);
         Fire();
-        for (int i = 0; i < 20 && toss.gravityScale == 0; i++) Frames();
+        for (int i = 0; i < 20 && toss.gravityScale == 0; i++) Frame();
         Assert.Equal(1, toss.gravityScale);
         Move(-25);
         Frames(10);
         Assert.True(toss.velocity.y < -1);
-        while (EngineLoop.frameCount < thrown + 149) Frames();
+        while (EngineLoop.frameCount < thrown + 149) Frame();
         Assert.True(toss);
         Frames(2);
         Assert.False(toss);
@@ -351,12 +352,12 @@ public class EnemyTests : Scene
         Assert.True(landed > 2 && X(m) == landed);
         Frames(120);
         Assert.Equal(-1, m.transform.localScale.x);
-        for (int i = 0; i < 300 && !(m.grounded && m.jumping && X(m) < landed); i++) Frames();
+        for (int i = 0; i < 300 && !(m.grounded && m.jumping && X(m) < landed); i++) Frame();
         Assert.True(X(m) < landed);
 
         Fire();
-        for (int i = 0; i < 20 && !m.dead; i++) Frames();
-        Frames();
+        for (int i = 0; i < 20 && !m.dead; i++) Frame();
+        Frame();
         Assert.Equal(1, Count(m, "die"));
         Frames(48);
         Assert.True(m);
@@ -365,9 +366,9 @@ public class EnemyTests : Scene
 
         Move(17);
         player.GetComponentInChildren<PlayerGun>().Fire(big); // a custom-bullet shot, as its caller fires it
-        for (int i = 0; i < 20 && !blasted.dead; i++) Frames();
+        for (int i = 0; i < 20 && !blasted.dead; i++) Frame();
         Assert.True(blasted.tag == "projectile" && blasted.name.Contains("BananaBulletLarge"));
-        Frames();
+        Frame();
         Assert.True(Vx(blasted) > 50);
         Frames(100);
         Assert.False(blasted);
@@ -390,8 +391,8 @@ public class EnemyTests : Scene
         Frames(10);
         Assert.True(X(f) > 2.05f);
         Fire();
-        for (int i = 0; i < 20 && !f.dead; i++) Frames();
-        Frames();
+        for (int i = 0; i < 20 && !f.dead; i++) Frame();
+        Frame();
         Assert.True(!path.enabled && f.GetComponent<WeaponCollider>() == null && Count(f, "die") == 1);
         float x = X(f);
         Frames(20);

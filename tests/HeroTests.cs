@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using static UnityEngine.EngineLoop;
 using Xunit;
 
 /// <summary>The older hero and the old strawberries, joined as the old scenes join them.</summary>
@@ -91,7 +92,7 @@ public class HeroTests : Scene
 	static float Vx(Component c) => c.GetComponent<Rigidbody2D>().velocity.x;
 	static float Sx(Component c) => c.transform.localScale.x;
 	static void Hold(float x, int n) { Input.SetAxis("Horizontal", x); Frames(n); Input.SetAxis("Horizontal", 0); }
-	static void Until(Func<bool> done, int max = 60) { for (int i = 0; i < max && !done(); i++) Frames(); Assert.True(done()); }
+	static void Until(Func<bool> done, int max = 60) { for (int i = 0; i < max && !done(); i++) Frame(); Assert.True(done()); }
 	int Bananas() => lvl1.GetComponentsInChildren<bananaShot>().Length;
 	bool AtSpawn() => Vector3.Distance(new Vector3(0, 1, 0), hero.transform.position) < 0.05f;
 
@@ -121,7 +122,7 @@ public class HeroTests : Scene
 	public void HeroTakesGearWalksJumpsCutsTheRiseAndJetpacksOnce()
 	{
 		Build(() => { ps.gun = ps.cuffs = ps.jetpack = true; });
-		Frames();
+		Frame();
 		Assert.True(ctrl.doorWait && ctrl.gunOut && On("bananaGun") && !On("accessories_1") && On("cuffs") && On("jetpackObj") && ctrl.JetpackInc.activeSelf);
 		Hold(-1, 4);
 		Assert.Equal(-2f, rb.velocity.x, 3);
@@ -130,17 +131,17 @@ public class HeroTests : Scene
 		Frames(3);
 		Assert.True(rb.velocity.y > 15 && !ctrl.grounded);
 		Input.SetButton("Jump", false);
-		Frames();
+		Frame();
 		Assert.Equal(0f, rb.velocity.y, 1);
 		Press("Jump");
-		Frames();
+		Frame();
 		Assert.True(ctrl.doubleJump && rb.velocity.y > 19 && ctrl.jetpackInicatorLight.enabled && !ctrl.JetpackInc.activeSelf && Trig(rb, "Jetpack"));
 		float vy = rb.velocity.y;
 		Press("Jump");
-		Frames();
+		Frame();
 		Assert.True(rb.velocity.y < vy);
 		Until(() => ctrl.grounded, 300);
-		Frames();
+		Frame();
 		Assert.True(!ctrl.doubleJump && ctrl.JetpackInc.activeSelf && !ctrl.jetpackInicatorLight.enabled && !ctrl.doorWait);
 	}
 
@@ -181,7 +182,7 @@ public class HeroTests : Scene
 			(invis = Box("invis", phase, 2, 1, 0.5f, 2, true)).tag = "invisWall";
 			(t = Box("toon", phase, 6, 1.5f, 1, 3, false, typeof(toon))).layer = 12;
 		});
-		Frames();
+		Frame();
 		Press("Fire1");
 		var shot = lvl1.GetComponentInChildren<bananaShot>();
 		Assert.Equal(20f, Vx(shot));
@@ -203,7 +204,7 @@ public class HeroTests : Scene
 	public void GunHoldsFireOrPausedMirrorsLeftBuffersAPressAndShotsExpire()
 	{
 		Build(() => ps.gun = true);
-		Frames();
+		Frame();
 		ctrl.holdFire = true;
 		Press("Fire1");
 		ctrl.holdFire = false;
@@ -238,7 +239,7 @@ public class HeroTests : Scene
 			hero.transform.position = new Vector3(50, 5, 0);
 			Box("spikes", phase, 2.5f, 1, 1, 2, false, typeof(hurtOnCollide));
 		});
-		Frames();
+		Frame();
 		Assert.True(AtSpawn() && !lvl2.activeSelf && ps.currentLevel == lvl1 && follow.GetDepth() == -10);
 		Assert.Same(Get<Level>(lvl1).camSettings[0].camBoundry, follow.cameraBounds);
 		Frames(100);
@@ -266,7 +267,7 @@ public class HeroTests : Scene
 		var kinds = new[] { typeof(badgePickup), typeof(vestPickup), typeof(bananaGunPickup), typeof(cuffPickup), typeof(jetpackPickup) };
 		GameObject[] items = null;
 		Build(() => items = kinds.Select((k, i) => Box(k.Name, phase, 1.2f + 0.6f * i, 1, 0.4f, 1, true, k)).ToArray());
-		Frames();
+		Frame();
 		Assert.True(hh.hp == 1 && !hh.vest.activeSelf && !Badge);
 		Assert.True(On("accessories_1") && !On("bananaGun") && !On("cuffs") && !On("jetpackObj"));
 		Hold(1, 25);
@@ -307,11 +308,11 @@ public class HeroTests : Scene
 		Frames(2);
 		Assert.Equal(-5f, Vx(ai));
 		Until(() => Trig(ai, "Attack"));
-		Frames();
+		Frame();
 		Assert.True(hh.hp == 2 && Vx(ai) == 0);
 		Frames(39);
 		Assert.Equal(-1f, Sx(ai));
-		Frames();
+		Frame();
 		Assert.Equal(2f, Vx(ai));
 		Press("Fire1");
 		Until(() => Trig(ai, "stun"), 10);
@@ -331,7 +332,7 @@ public class HeroTests : Scene
 		Assert.Equal(2f, Vx(ai));
 		Until(() => Sx(ai) == 1);
 		Assert.True(ai.transform.position.x > 3.2f);
-		Frames();
+		Frame();
 		Assert.Equal(-5f, Vx(ai));
 		Until(() => Sx(ai) == -1);
 		Assert.True(ai.transform.position.x < 2.7f);
@@ -350,7 +351,7 @@ public class HeroTests : Scene
 		Input.SetAxis("Horizontal", 0);
 		Assert.True(Trig(ai, "Arrested"));
 		ai.Arrested(); // the "Arrested" animation's event
-		Frames();
+		Frame();
 		Assert.Equal(0f, Vx(ai));
 		Assert.False(ai.transform.Find("backCatch").gameObject.activeSelf || ai.transform.Find("frontAttack").gameObject.activeSelf);
 		Frames(80);
@@ -359,7 +360,7 @@ public class HeroTests : Scene
 		Assert.True(!ai && lc.enemiesCleared);
 		other.gameObject.SetActive(false); // its phase turned off, then on
 		other.gameObject.SetActive(true);
-		Frames();
+		Frame();
 		Assert.False(other);
 	}
 
@@ -374,7 +375,7 @@ public class HeroTests : Scene
 			(man = Hitman(-2.5f)).heroLayer = 1 << HeroLayer;
 			idle = Hitman(2.5f); // sees nothing: it only shoots when told
 		});
-		Frames();
+		Frame();
 		Assert.True(Trig(man, "turn"));
 		Frames(98);
 		Assert.Equal(1f, Sx(man));

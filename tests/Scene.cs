@@ -48,9 +48,6 @@ public abstract class Scene : IDisposable
         return t;
     }
 
-    /// <summary>Runs n frames.</summary>
-    protected static void Frames(int n = 1) { EngineLoop.Frames(n); }
-
     /// <summary>Holds the button through one frame.</summary>
     protected static void Press(string button) { Input.SetButton(button, true); EngineLoop.Frame(); Input.SetButton(button, false); }
 }
