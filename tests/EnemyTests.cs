@@ -8,7 +8,7 @@ using Xunit;
 /// <summary>Enemies, shot with the player's own gun.</summary>
 public class EnemyTests : Scene
 {
-    const int GroundLayer = 8, PlayerLayer = 9, EnemyLayer = 10;
+    const int PlayerLayer = 9, EnemyLayer = 10;
     GameObject player, level, impact;
     Transform phase;
 

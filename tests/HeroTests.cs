@@ -8,7 +8,7 @@ using Xunit;
 /// <summary>The older hero and the old strawberries, joined as the old scenes join them.</summary>
 public class HeroTests : Scene
 {
-	const int GroundLayer = 8, HeroLayer = 9;
+	const int HeroLayer = 9;
 	GameObject hero, lvl1, lvl2, ground;
 	Transform phase;
 	BananaControl ctrl; heroHealth hh; Rigidbody2D rb; progressStorage ps; CameraFollow follow; guiManager gui;

@@ -10,7 +10,6 @@ using static Xunit.Assert;
 /// <summary>The player in a Main scene built as the example builds it.</summary>
 public class PlayerTests : Scene
 {
-	const int GroundLayer = 8;
 	GameManagement gm;
 	Progress progress;
 	GameObject player;

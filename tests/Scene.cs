@@ -8,6 +8,9 @@ using Xunit;
 /// <summary>Starts each test on an empty engine with a fresh save folder.</summary>
 public abstract class Scene : IDisposable
 {
+    /// <summary>The layer the tests' ground and walls are on.</summary>
+    protected const int GroundLayer = 8;
+
     protected Scene()
     {
         EngineLoop.Reset();
