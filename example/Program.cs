@@ -115,7 +115,7 @@ static class Program
         var gui = canvas.AddComponent<TitleGui>();
         gui.es = es;
         gui.currentPanel = Panels.Title;
-        gui.panels = Enum.GetNames(typeof(TitleGui.Panels)).Select(n => Make(n, canvas.transform)).ToArray();
+        gui.panels = Enum.GetNames(typeof(Panels)).Select(n => Make(n, canvas.transform)).ToArray();
         gui.buttons = new GameObject[7];
         Transform start = gui.panels[(int)Panels.Start].transform, saves = gui.panels[(int)Panels.Saves].transform, delete = gui.panels[(int)Panels.Delete].transform;
         gui.buttons[(int)Panels.Start] = Button(start, "LoadGame", () => gui.ShowPanel((int)Panels.Saves)).gameObject;
